@@ -92,11 +92,15 @@ namespace DradaVio.OBSANIA
     	/// <summary>
         /// Day trend data access is set to read only.
         /// </summary>
+        [Command( "READ" )]
     	ReadOnly = 0,
     	/// <summary>
         /// Day trend data access is set to read write.
         /// </summary>
     	ReadWrite = 1,
+
+        [Command( "WRITE" )]
+        WriteOnly = 2,
     }
     
     /// <summary>
@@ -107,6 +111,7 @@ namespace DradaVio.OBSANIA
     	/// <summary>
         /// The controller is stopped
         /// </summary>
+        [Command( "STOP" )]
     	Stopped = 0,
     	/// <summary>
         /// The controller is in startup mode.
@@ -128,21 +133,9 @@ namespace DradaVio.OBSANIA
         /// The controller has found the MPP and stopped the regulation.
         /// </summary>
     	Stop = 5,
-    }
-    
-    /// <summary>
-    /// defines the MPP mode
-    /// </summary>
-    public enum MppMode
-    {
-    	/// <summary>
-        /// MPP mode is none.
-        /// </summary>
-    	None = 0,
-    	/// <summary>
-        /// MPP mode is UI.
-        /// </summary>
-    	Ui = 1,
+
+        [Command( "RUN" )]
+        Running = 6,
     }
     
     #endregion

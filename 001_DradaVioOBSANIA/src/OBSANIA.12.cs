@@ -48,10 +48,6 @@ namespace DradaVio.OBSANIA {
 		IOBSANIASystemLimits,
 		IOBSANIAMasterSlave  {
 
-		public IOBSANIASystem System { get { return this; } }
-
-		public IOBSANIAFunctionGenerator FunctionGenerator { get { return this; } }
-
 		[DriverMethod(), NimbusCompilerModified]
 		AutomotiveResult IOBSANIAFunctionGeneratorAutomotive.CalculateSequence(ref AutomotiveOutput output, ref AutomotiveInput input) {
 			using (this.AcquireLock()) {

@@ -326,6 +326,10 @@ namespace DradaVio.OBSANIA
 
     public interface IOBSANIA
     {
+        /// <summary>
+        /// The sub-objects below are all reached through this interface. The OBSANIA class
+        /// implements every one of these interfaces itself.
+        /// </summary>
         IOBSANIASystem          System           { get; }
         IOBSANIAStatus          Status           { get; }
         IOBSANIAOutput          Output           { get; }
@@ -663,7 +667,14 @@ namespace DradaVio.OBSANIA
 
     public interface IOBSANIAOutput
     {
+        [DriverProperty(SuppressPollInstrumentErrors = true)]
         IOBSANIAOutputVoltage      Voltage         { get; }
+        /// <summary>
+        /// Because the simulation default is True, an output that has never been set reads as
+        /// enabled.
+        /// </summary>
+        [DriverProperty]
+        [Simulation(SimulationMode.LastValue, Default = "True")]
         bool                       Enabled         { get; set; }
         PowerOnFailMode            PowerOnFailMode { get; set; }
         PowerOnMode                PowerOnMode     { get; set; }
@@ -714,10 +725,15 @@ namespace DradaVio.OBSANIA
 
     public interface IOBSANIAStatus
     {
+        [DriverMethod]
         void                         Clear();
+        [DriverProperty(SuppressPollInstrumentErrors = true)]
         IOBSANIAStatusStatusByte         StatusByte        { get; }
+        [DriverProperty(SuppressPollInstrumentErrors = true)]
         IOBSANIAStatusOperation          Operation         { get; }
+        [DriverProperty(SuppressPollInstrumentErrors = true)]
         IOBSANIAStatusQuestionable       Questionable      { get; }
+        [DriverProperty(SuppressPollInstrumentErrors = true)]
         IOBSANIAStatusStandardEvent      StandardEvent     { get; }
     }
 
@@ -727,23 +743,53 @@ namespace DradaVio.OBSANIA
         /// The condition register reflects the current state, while the event register holds
         /// latched transitions. The enable register is a plain int so that any combination of
         /// OperationStatusFlags bits can be written.
+        /// ConstantValue means simulated reads always give the Default, whatever has been written
+        /// to the enable registers.
         /// </summary>
+        [DriverProperty]
+        [Simulation(SimulationMode.ConstantValue, Default = "None")]
         OperationStatusFlags    ConditionRegister    { get; }
+        /// <summary>
+        /// Declared Int32, but the getter parses the device reply as Int16, so a readback is
+        /// limited to -32768..32767.
+        /// </summary>
+        [DriverProperty]
+        [Simulation(SimulationMode.LastValue, Default = "0")]
         int                     EnableRegister       { get; set; }
+        [DriverProperty]
+        [Simulation(SimulationMode.ConstantValue, Default = "None")]
         OperationStatusFlags    EventRegister        { get; }
     }
 
     public interface IOBSANIAStatusQuestionable
     {
+        [DriverProperty]
+        [Simulation(SimulationMode.ConstantValue, Default = "None")]
         QuestionableStatusFlags                EventRegister         { get; }
+        [DriverProperty]
+        [Simulation(SimulationMode.LastValue, Default = "0")]
         int                                    EnableRegister        { get; set; }
+        /// <summary>
+        /// This is simulated as Remote, not None like the other flag registers.
+        /// </summary>
+        [DriverProperty]
+        [Simulation(SimulationMode.ConstantValue, Default = "Remote")]
         QuestionableStatusFlags                ConditionRegister     { get; }
         /// <summary>
         /// The second register set is separate from the first; enabling bits in one has no effect
         /// on the other.
         /// </summary>
+        [DriverProperty]
+        [Simulation(SimulationMode.ConstantValue, Default = "None")]
         SecondQuestionableStatusFlags          SecondConditionRegister { get; }
+        /// <summary>
+        /// Unlike the other enable registers, this one is parsed as a full Int32 on readback.
+        /// </summary>
+        [DriverProperty]
+        [Simulation(SimulationMode.LastValue, Default = "0")]
         int                                    EnableSecondRegister   { get; set; }
+        [DriverProperty]
+        [Simulation(SimulationMode.ConstantValue, Default = "None")]
         SecondQuestionableStatusFlags          SecondEventRegister  { get; }
     }
 
@@ -755,7 +801,14 @@ namespace DradaVio.OBSANIA
 
     public interface IOBSANIAStatusStatusByte
     {
+        [DriverProperty]
+        [Simulation(SimulationMode.ConstantValue, Default = "None")]
         StatusByteFlags     EventRegister    { get; }
+        /// <summary>
+        /// Declared Int16, but the device reply is read into a byte, so a readback is 0..255.
+        /// </summary>
+        [DriverProperty]
+        [Simulation(SimulationMode.LastValue, Default = "0")]
         short               EnableRegister   { get; set; }
     }
 
@@ -781,18 +834,48 @@ namespace DradaVio.OBSANIA
         bool                                   RemoteControlEnabled  { set; }
         int                                    DeviceClass         { get; }
         ControlOwner                           ControlOwner        { get; }
+        /// <summary>
+        /// In simulation this returns the last value set, or UIP before any set. The getter parses
+        /// the same literal, so both strings must name the same OperationMode member.
+        /// </summary>
+        [DriverProperty]
+        [Simulation(SimulationMode.LastValue, Default = "UIP")]
         OperationMode                          OperationMode       { get; set; }
+        [DriverProperty]
+        [Simulation(SimulationMode.LastValue, Default = "")]
         string                                 UserText            { get; set; }
+        /// <summary>
+        /// Returns the device's error reply as one string. In simulation it is always empty.
+        /// </summary>
+        [DriverMethod]
         string                                 ReadAllErrors();
+        [DriverMethod]
         void                                   Restart();
+        /// <summary>
+        /// These accessors return the driver itself and do no I/O, so there is nothing to poll for
+        /// errors.
+        /// </summary>
+        [DriverProperty(SuppressPollInstrumentErrors = true)]
         IOBSANIASystemAdjustmentLimits             AdjustmentLimits    { get; }
+        [DriverProperty(SuppressPollInstrumentErrors = true)]
         IOBSANIASystemAlarms                       Alarms              { get; }
+        [DriverProperty(SuppressPollInstrumentErrors = true)]
         IOBSANIASystemAnalog                       Analog              { get; }
+        [DriverProperty(SuppressPollInstrumentErrors = true)]
         IOBSANIASystemLimits                       Limits              { get; }
+        /// <summary>
+        /// In simulation ReadDate and ReadTime return default values. WriteDate and WriteTime cache
+        /// nothing, so simulated reads never reflect a simulated write.
+        /// </summary>
+        [DriverMethod]
         SystemDate                             ReadDate();
+        [DriverMethod]
         void                                   WriteTime(SystemTime time);
+        [DriverMethod]
         void                                   WriteDate(SystemDate date);
+        [DriverMethod]
         SystemTime                             ReadTime();
+        [DriverMethod]
         void                                   ResetDeviceToDefaults();
     }
     
@@ -885,8 +968,14 @@ namespace DradaVio.OBSANIA
         Slave
     }
 
+    /// <summary>
+    /// defines the MPP mode
+    /// </summary>
     public enum MppMode
     {
+    	/// <summary>
+        /// MPP mode is none.
+        /// </summary>
         [Command( "NONE" )] 
         None,
 
@@ -900,16 +989,12 @@ namespace DradaVio.OBSANIA
         Mpp3,
 
         [Command( "MPP4" )]
-        Mpp4
-    }
+        Mpp4,
 
-    public enum MppState
-    {
-        [Command( "STOP" )]
-        Stopped,
-
-        [Command( "RUN" )]
-        Running
+    	/// <summary>
+        /// MPP mode is UI.
+        /// </summary>
+    	Ui = 5,
     }
 
     public enum MsBias
@@ -973,15 +1058,6 @@ namespace DradaVio.OBSANIA
 
         [Command( "DISABLE" )]
         Disable
-    }
-
-    public enum PVDayTrendDataAccessMode
-    {
-        [Command( "READ" )]
-        ReadOnly,
-
-        [Command( "WRITE" )]
-        WriteOnly
     }
 
     public enum PVInputMode

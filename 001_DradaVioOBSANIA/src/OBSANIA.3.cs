@@ -1,9 +1,5 @@
 using System;
-using IVI.Visa.Interop;
-using Ivi.Visa.FormattedIO4882;
 using ZennoVex.Nimbus;
-using ZennoVex.Nimbus.Interval;
-using ZennoVex.Nimbus.Hardware;
 using Ivi;
 using Ivi.Driver;
 using DradaVio.OBSANIA;

@@ -2,8 +2,6 @@ using System;
 using ZennoVex.Nimbus;
 using Ivi.Driver;
 using Ivi.DCPwr;
-using NiPoKi = Ivi.ConfigServer.Interop;
-using DradaVio.OBSANIASupport;
 
 namespace DradaVio.OBSANIA
 {
@@ -82,20 +80,20 @@ namespace DradaVio.OBSANIA
 		/// </summary>
 		[DriverProperty]
 		[Simulation(SimulationMode.LastValue, Default="None")]
-		DradaVio.OBSANIASupport.EventDetectionAction IOBSANIAInputCurrent.OverCurrentAction
+		DradaVio.OBSANIA.EventDetectionAction IOBSANIAInputCurrent.OverCurrentAction
 		{
 			[NimbusCompilerModified]
 			get
 			{
-				DradaVio.OBSANIASupport.EventDetectionAction val;
+				DradaVio.OBSANIA.EventDetectionAction val;
 				using (this.AcquireLock())
 				{
 					this.CheckDisposed();
 					if (Session.InitOptions.SimulationEnabled == true)
 					{
 						object cacheVal;
-						if (GetCacheValue(out cacheVal) == true) val = (DradaVio.OBSANIASupport.EventDetectionAction)cacheVal;
-						else val = (DradaVio.OBSANIASupport.EventDetectionAction)Enum.Parse(typeof(DradaVio.OBSANIASupport.EventDetectionAction), "None");
+						if (GetCacheValue(out cacheVal) == true) val = (DradaVio.OBSANIA.EventDetectionAction)cacheVal;
+						else val = (DradaVio.OBSANIA.EventDetectionAction)Enum.Parse(typeof(DradaVio.OBSANIA.EventDetectionAction), "None");
 						this.PollInstrumentErrors();
 						return val;
 					}
@@ -229,20 +227,20 @@ namespace DradaVio.OBSANIA
 		/// </summary>
 		[DriverProperty]
 		[Simulation(SimulationMode.LastValue, Default="None")]
-		DradaVio.OBSANIASupport.EventDetectionAction IOBSANIAInputCurrent.UnderCurrentAction
+		DradaVio.OBSANIA.EventDetectionAction IOBSANIAInputCurrent.UnderCurrentAction
 		{
 			[NimbusCompilerModified]
 			get
 			{
-				DradaVio.OBSANIASupport.EventDetectionAction val;
+				DradaVio.OBSANIA.EventDetectionAction val;
 				using (this.AcquireLock())
 				{
 					this.CheckDisposed();
 					if (Session.InitOptions.SimulationEnabled == true)
 					{
 						object cacheVal;
-						if (GetCacheValue(out cacheVal) == true) val = (DradaVio.OBSANIASupport.EventDetectionAction)cacheVal;
-						else val = (DradaVio.OBSANIASupport.EventDetectionAction)Enum.Parse(typeof(DradaVio.OBSANIASupport.EventDetectionAction), "None");
+						if (GetCacheValue(out cacheVal) == true) val = (DradaVio.OBSANIA.EventDetectionAction)cacheVal;
+						else val = (DradaVio.OBSANIA.EventDetectionAction)Enum.Parse(typeof(DradaVio.OBSANIA.EventDetectionAction), "None");
 						this.PollInstrumentErrors();
 						return val;
 					}
@@ -647,20 +645,20 @@ namespace DradaVio.OBSANIA
 		/// </summary>
 		[DriverProperty]
 		[Simulation(SimulationMode.LastValue, Default="Mpp")]
-		DradaVio.OBSANIASupport.PVInputMode IOBSANIAFunctionGeneratorPV.InputMode
+		DradaVio.OBSANIA.PVInputMode IOBSANIAFunctionGeneratorPV.InputMode
 		{
 			[NimbusCompilerModified]
 			get
 			{
-				DradaVio.OBSANIASupport.PVInputMode val;
+				DradaVio.OBSANIA.PVInputMode val;
 				using (this.AcquireLock())
 				{
 					this.CheckDisposed();
 					if (Session.InitOptions.SimulationEnabled == true)
 					{
 						object cacheVal;
-						if (GetCacheValue(out cacheVal) == true) val = (DradaVio.OBSANIASupport.PVInputMode)cacheVal;
-						else val = (DradaVio.OBSANIASupport.PVInputMode)Enum.Parse(typeof(DradaVio.OBSANIASupport.PVInputMode), "Mpp");
+						if (GetCacheValue(out cacheVal) == true) val = (DradaVio.OBSANIA.PVInputMode)cacheVal;
+						else val = (DradaVio.OBSANIA.PVInputMode)Enum.Parse(typeof(DradaVio.OBSANIA.PVInputMode), "Mpp");
 						this.PollInstrumentErrors();
 						return val;
 					}
@@ -744,20 +742,20 @@ namespace DradaVio.OBSANIA
 		/// </summary>
 		[DriverProperty]
 		[Simulation(SimulationMode.LastValue, Default="ET")]
-		DradaVio.OBSANIASupport.PVMode IOBSANIAFunctionGeneratorPV.Mode
+		DradaVio.OBSANIA.PVMode IOBSANIAFunctionGeneratorPV.Mode
 		{
 			[NimbusCompilerModified]
 			get
 			{
-				DradaVio.OBSANIASupport.PVMode val;
+				DradaVio.OBSANIA.PVMode val;
 				using (this.AcquireLock())
 				{
 					this.CheckDisposed();
 					if (Session.InitOptions.SimulationEnabled == true)
 					{
 						object cacheVal;
-						if (GetCacheValue(out cacheVal) == true) val = (DradaVio.OBSANIASupport.PVMode)cacheVal;
-						else val = (DradaVio.OBSANIASupport.PVMode)Enum.Parse(typeof(DradaVio.OBSANIASupport.PVMode), "ET");
+						if (GetCacheValue(out cacheVal) == true) val = (DradaVio.OBSANIA.PVMode)cacheVal;
+						else val = (DradaVio.OBSANIA.PVMode)Enum.Parse(typeof(DradaVio.OBSANIA.PVMode), "ET");
 						this.PollInstrumentErrors();
 						return val;
 					}

@@ -15,7 +15,7 @@ namespace DradaVio.OBSANIA
     using ZennoVex.Nimbus;
 
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
-    public sealed class OBSANIA : ZennoVex.Nimbus.Driver,
+    public sealed partial class OBSANIA : ZennoVex.Nimbus.Driver,
         DradaVio.OBSANIA.IOBSANIA,
         DradaVio.OBSANIA.IOBSANIACommunication,
         DradaVio.OBSANIA.IOBSANIACommunicationCan,

@@ -601,9 +601,9 @@ namespace Easy_Power
                     fg_pv_record_measure_energy = 0;
                     fg_pv_record_calculate_energy = 0;
                     fg_pv_record_efficiency = 0;
-                    // The bound is inclusive, so the record at index read_ok_count is written too.
-                    // The array must hold at least read_ok_count + 1 entries.
-                    for (; i <= (en50530_sas_pv_record_read_ok_count); i++) //remove the settle time, remove the first 10 second
+                    // Record N is stored at slot N-1, so the records read are in slots
+                    // 0 .. read_ok_count - 1.
+                    for (; i < (en50530_sas_pv_record_read_ok_count); i++) //remove the settle time, remove the first 10 second
                     {
                         p_ist = en50530_sas_pv_record_data_array[i].P_ist;
                         p_mpp = en50530_sas_pv_record_data_array[i].P_mpp;
@@ -613,8 +613,8 @@ namespace Easy_Power
                         if (p_ist > p_mpp) p_ist = p_mpp;
                         // Energy in Wh is power × period / 3600. For example, 500 W over a 1 s
                         // period adds about 0.139 Wh.
-                        fg_pv_record_measure_energy += (p_ist * fg_pv_record_generating_period) / 3600; //Wh
-                        fg_pv_record_calculate_energy += (p_mpp * fg_pv_record_generating_period) / 3600; //Wh
+                        fg_pv_record_measure_energy += (p_ist * en50530_sas_record_generating_period) / 3600; //Wh
+                        fg_pv_record_calculate_energy += (p_mpp * en50530_sas_record_generating_period) / 3600; //Wh
                         // This guards against division by zero while the MPP energy is still 0 at
                         // the start.
                         if (0 == fg_pv_record_calculate_energy) fg_pv_record_efficiency = 0;

@@ -4,7 +4,6 @@ using System.IO.Ports;
 using System.Linq;
 using System.Runtime.Remoting;
 using System.Security.Cryptography;
-using ZylSerialPort;
 
 namespace Easy_Power
 {

@@ -7,12 +7,10 @@ namespace Easy_Power
     using System.IO.Ports;
     using System.Threading;
     using System.Diagnostics;
-    using ChartDirector;
     using System.Data.SqlClient;
     using System.Drawing.Drawing2D;
     using System.Net.Sockets;
     using System.Management;
-    using AutoUpdaterDotNET;
     public partial class DeviceDetailInfo
 {
     /// <summary>

@@ -10,7 +10,6 @@ using System.Text; //StringBuilder for NumericUpDown, Big array[], ...
 using System.Net.Sockets;
 using System.IO;
 using System.ComponentModel.Design.Serialization;
-using SplashScreen;
 using System.Management;
 using System.Diagnostics;
 
