@@ -86,18 +86,19 @@ namespace DradaVio.OBSANIA {
 						this.FunctionGenerator.Arbitrary.StartPoint = output.SequenceStart;
 						this.FunctionGenerator.Arbitrary.EndPoint = output.SequenceEnd;
 						this.FunctionGenerator.Arbitrary.SequenceCount = output.SequenceCycles;
-						// At most 99 steps are written, indices 0 to 98, so the byte cast cannot
-						// wrap; steps beyond SequenceNumber or the array length are skipped.
+						// At most 99 steps are written, step i to sequence point i + 1 (points 1 to
+						// 99, as SequenceStart and SequenceEnd count them); steps beyond
+						// SequenceNumber or the array length are skipped.
 						for (int i = 0; i < output.SequenceNumber && i < 99 && i < output.Sequence.Length; i++) {
-							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)i, ArbitraryWaveformParameter.StartDCLevel, output.Sequence[i].StartOffset);
-							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)i, ArbitraryWaveformParameter.EndDCLevel, output.Sequence[i].EndOffset);
-							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)i, ArbitraryWaveformParameter.StartACLevel, output.Sequence[i].StartAmplitude);
-							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)i, ArbitraryWaveformParameter.EndACLevel, output.Sequence[i].EndAmplitude);
-							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)i, ArbitraryWaveformParameter.StartFrequency, output.Sequence[i].StartFrequency);
-							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)i, ArbitraryWaveformParameter.EndFrequency, output.Sequence[i].EndFrequency);
+							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)(i + 1), ArbitraryWaveformParameter.StartDCLevel, output.Sequence[i].StartOffset);
+							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)(i + 1), ArbitraryWaveformParameter.EndDCLevel, output.Sequence[i].EndOffset);
+							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)(i + 1), ArbitraryWaveformParameter.StartACLevel, output.Sequence[i].StartAmplitude);
+							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)(i + 1), ArbitraryWaveformParameter.EndACLevel, output.Sequence[i].EndAmplitude);
+							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)(i + 1), ArbitraryWaveformParameter.StartFrequency, output.Sequence[i].StartFrequency);
+							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)(i + 1), ArbitraryWaveformParameter.EndFrequency, output.Sequence[i].EndFrequency);
 							// Every step starts at phase angle zero, whatever the input.
-							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)i, ArbitraryWaveformParameter.StartAngle, 0d);
-							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)i, ArbitraryWaveformParameter.Duration, output.Sequence[i].Time);
+							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)(i + 1), ArbitraryWaveformParameter.StartAngle, 0d);
+							this.FunctionGenerator.Arbitrary.ConfigureSequence((byte)(i + 1), ArbitraryWaveformParameter.Duration, output.Sequence[i].Time);
 						}
 						// Submit is called once, after all steps are configured.
 						this.FunctionGenerator.Arbitrary.Submit();

@@ -180,7 +180,6 @@ namespace Easy_Power
         public float[,] en50530_sas_static_test_result_efficiency_array = new float[8, 3];
         public float[] en50530_sas_dynamic_test_result_efficiency_array = new float[50];
         public float[] en50530_sas_dynamic_test_result_energy_array = new float[50];
-        public float fg_pv_record_generating_period;
         public float fg_pv_record_measure_energy;
         public float fg_pv_record_calculate_energy;
         public float fg_pv_record_efficiency;

@@ -108,14 +108,15 @@ namespace Easy_Power
                 if (timer_sas != null)
                     timer_sas.Stop();
                 stopWatch_elapsed.Reset();
-                en50530_sas_status_running = false;
 
                 if (!device_write_single_coil(0x0000, 12000)) //MOD_ADDR_PV_START off
                     Debug.WriteLine("### Device ### Stop_SAS() MOD_ADDR_PV_START error!, index = {0}", _index);
+                en50530_sas_status_running = false;
             }
             catch
             {
                 Debug.WriteLine("### Device ### Stop_SAS() exception!");
+                en50530_sas_status_running = false;
             }
         }
 
@@ -128,9 +129,10 @@ namespace Easy_Power
         }
 
         /// <summary>
-        /// Loads the curve of the current test into the device: the EN50530 model of
-        /// fg_pv_mpp_uip_calculation at 1000 W/m² and 25 °C, Uoc = Umpp / FFu and Isc = Impp / FFi,
-        /// as 4096 currents from 0 V to Uoc (registers 20000.., Uoc in 19999). A static test takes
+        /// Loads the curve of the current test into the device: the EN50530 curve of
+        /// fg_pv_mpp_uip_calculation with Uoc = Umpp / FFu and Isc = Impp / FFi, without the
+        /// irradiance and temperature factors, as 4096 currents from 0 V to Uoc (registers
+        /// 20000.., Uoc in 19999). A static test takes
         /// its percentage of the panel's MPP power at its MPP voltage. A dynamic test ends on the
         /// device after its duration (register 12016). Recording and the output are switched on.
         /// </summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 
 namespace Easy_Power
 {
@@ -176,14 +177,98 @@ namespace Easy_Power
             }
         }
 
+        /// <summary>
+        /// Calculates the PV curve of this device's Sandia settings: the current at 4096 equal
+        /// voltage steps from 0 V to Uoc, one value a line into the result file, Isc first.
+        /// Advanced mode takes the Umpp and Impp calculated for irradiance and temperature. In fill
+        /// factor mode Uoc = Umpp / sqrt(FF) and Isc = Impp / sqrt(FF), so that FF = Pmpp / (Uoc *
+        /// Isc). False when the parameters give no curve within the device's nominal values.
+        /// </summary>
         public bool fg_sandia_do_calculation(int index)
         {
-            return false;
+            try
+            {
+                FgSandiaStruct s = fg_sandia_get_sequence(index);
+                DeviceDetailInfo device = get_device(index);
+                double umpp = s.enable_advanced ? s.calculated_umpp : s.umpp;
+                double impp = s.enable_advanced ? s.calculated_impp : s.impp;
+                double uoc = s.use_ff ? umpp / Math.Sqrt(s.ff) : s.uoc;
+                double isc = s.use_ff ? impp / Math.Sqrt(s.ff) : s.isc;
+                // The curve bulges above the straight line from (0, Isc) to (Uoc, 0) only when
+                // Umpp / Uoc + Impp / Isc > 1.
+                if (device == null || !(umpp > 0 && umpp < uoc && uoc <= device._NominalVoltage && impp > 0 && impp < isc && isc <= device._NominalCurrent && (umpp / uoc + impp / isc) > 1))
+                {
+                    Debug.WriteLine("### DeviceInfo ### fg_sandia_do_calculation() parameter error!");
+                    return false;
+                }
+
+                // I = Isc * (1 - (exp(U / (n * Uoc)) - 1) / (exp(1 / n) - 1)): Isc at 0 V and 0 A at
+                // Uoc; n is found by bisection so that the curve runs through (Umpp, Impp).
+                double n = 1, n_low = 1e-6, n_high = 1e6;
+                for (int i = 0; i < 100; i++)
+                {
+                    n = Math.Sqrt(n_low * n_high);
+                    if (fg_sandia_relative_current(umpp / uoc, n) < impp / isc) n_high = n;
+                    else n_low = n;
+                }
+                string[] lines = new string[4096];
+                for (int k = 0; k < 4096; k++)
+                    lines[k] = GlobalVar.get_string_with_specific_decimal_point(6, (float)(isc * fg_sandia_relative_current(k / 4095.0, n)));
+                Directory.CreateDirectory(Path.GetDirectoryName(GlobalVar.fg_sandia_calculate_result_csv_file_name));
+                File.WriteAllLines(GlobalVar.fg_sandia_calculate_result_csv_file_name, lines);
+                return true;
+            }
+            catch
+            {
+                Debug.WriteLine("### DeviceInfo ### fg_sandia_do_calculation() exception!");
+                return false;
+            }
         }
 
+        // Current over Isc at voltage x = U / Uoc, written with exponents <= 0 so that a small n
+        // does not overflow.
+        private static double fg_sandia_relative_current(double x, double n)
+        {
+            return 1 - (Math.Exp((x - 1) / n) - Math.Exp(-1 / n)) / (1 - Math.Exp(-1 / n));
+        }
+
+        /// <summary>
+        /// Writes the calculated table into the device: Uoc as the voltage of its last point
+        /// (register 19999) and the 4096 currents (registers 20000..24095), two a frame.
+        /// </summary>
         public bool fg_load_setup_to_device(int index)
         {
-            return false;
+            try
+            {
+                DeviceDetailInfo device = get_device(index);
+                if (device == null || !GlobalVar.fg_table_calculate_OK_sandia) return false;
+                byte[] SendData = new byte[16];
+                int SendDataCount = createMOBUSCommand_0x10(0, 16, 19999, 2, 1, GlobalVar.RealValueToPercentValue(GlobalVar.g_fg_pvTable_UOC, device._NominalVoltage), SendData);
+                bool send_flag = fg_send_frame(index, SendData, SendDataCount);
+                for (int k = 0; send_flag && (k < 4096); k += 2)
+                {
+                    UInt32 data32 = ((UInt32)GlobalVar.RealValueToPercentValue((float)GlobalVar.dTable_sandia[k], device._NominalCurrent) << 16)
+                        | GlobalVar.RealValueToPercentValue((float)GlobalVar.dTable_sandia[k + 1], device._NominalCurrent);
+                    SendDataCount = createMOBUSCommand_0x10(0, 16, (ushort)(20000 + k), 4, 2, data32, SendData);
+                    send_flag = fg_send_frame(index, SendData, SendDataCount);
+                }
+                if (!send_flag) Debug.WriteLine("### DeviceInfo ### fg_load_setup_to_device() reply error!");
+                return send_flag;
+            }
+            catch
+            {
+                Debug.WriteLine("### DeviceInfo ### fg_load_setup_to_device() exception!");
+                return false;
+            }
+        }
+
+        // The first count bytes of the frame to the device; false on no reply or an exception reply.
+        private bool fg_send_frame(int index, byte[] frame, int count)
+        {
+            byte[] tmp_SendData = new byte[count];
+            Array.Copy(frame, 0, tmp_SendData, 0, count);
+            byte[] ReceiveData = sendMOBUSCommand(index, tmp_SendData);
+            return (ReceiveData != null) && (ReceiveData[1] <= 0x10);
         }
     }
 }

@@ -117,20 +117,68 @@ namespace Easy_Power
             fg_numericUpDown_set_resistance_text_visible(false);
         }
 
+        // Remote, the function generator (coil 850) and the output on; the inputs stay locked
+        // until it is stopped.
         private void fg_start_handler()
         {
+            try
+            {
+                bool send_flag = GlobalVar.send_remote_command(device_index, 0xFF00);
+                send_flag = send_flag && GlobalVar.write_single_coil(device_index, 0xFF00, 850);
+                send_flag = send_flag && GlobalVar.send_output_command(device_index, 1);
+                if (!send_flag)
+                {
+                    Debug.WriteLine("### FG ### fg_start_handler() error!");
+                    return;
+                }
+                fg_is_running = true;
+                fg_set_input_mode_by_remote_and_status();
+                fg_hide_preset_for_specific_feature_while_running();
+            }
+            catch { Debug.WriteLine("### FG ### fg_start_handler() exception!"); }
         }
 
+        // Output and function generator off.
         private void fg_stop_handler()
         {
+            try
+            {
+                bool send_flag = GlobalVar.send_output_command(device_index, 0);
+                send_flag = GlobalVar.write_single_coil(device_index, 0x0000, 850) && send_flag;
+                if (!send_flag) Debug.WriteLine("### FG ### fg_stop_handler() error!");
+                fg_is_running = false;
+                fg_set_input_mode_by_remote_and_status();
+            }
+            catch { Debug.WriteLine("### FG ### fg_stop_handler() exception!"); }
         }
 
+        // A loaded table can be started: the start button turns green; otherwise it stays grey.
         private void fg_refresh_ui_after_loading(bool load_ok)
         {
+            pictureBox_sandia_start.Enabled = load_ok;
+            pictureBox_sandia_start.BackColor = System.Drawing.Color.ForestGreen;
+            pictureBox_sandia_start.Image = load_ok ? null : global::Easy_Power.Properties.Resources.button_play_grey_x48;
+            if (!load_ok) MessageBox.Show(GlobalVar.language_fg_error_parameter);
         }
 
+        // Set voltage (register 500) of the device.
         private void fg_set_preset_voltage(float voltage)
         {
+            try
+            {
+                byte[] SendData = new byte[16];
+                int SendDataCount = GlobalVar.mDeviceInfo.createMOBUSCommand(0, 6, 500, GlobalVar.RealValueToPercentValue(voltage, fg_nominal_voltage), SendData);
+                byte[] tmp_SendData = new byte[SendDataCount];
+                Array.Copy(SendData, 0, tmp_SendData, 0, SendDataCount);
+                byte[] ReceiveData = GlobalVar.mDeviceInfo.sendMOBUSCommand(device_index, tmp_SendData);
+                if (ReceiveData == null || ReceiveData[1] > 0x10)
+                {
+                    Debug.WriteLine("### FG ### fg_set_preset_voltage() reply error!");
+                    return;
+                }
+                GlobalVar.mDeviceInfo.get_device(device_index)._PresetVoltage = voltage;
+            }
+            catch { Debug.WriteLine("### FG ### fg_set_preset_voltage() exception!"); }
         }
     }
 }

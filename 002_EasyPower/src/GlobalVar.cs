@@ -116,7 +116,9 @@ namespace Easy_Power
         public static string os_right_decimal_point = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
         public static string os_wrong_decimal_point = ("," == CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator) ? "." : ",";
 
-        public static string USER_PUBLIC_DOC = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments), "EasyPower");
+        // The public documents folder; systems without one (Mono on Linux) use the user's documents.
+        public static string USER_PUBLIC_DOC = Path.Combine(("" != Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments))
+            ? Environment.GetFolderPath(Environment.SpecialFolder.CommonDocuments) : Environment.GetFolderPath(Environment.SpecialFolder.Personal), "EasyPower");
 
         // texts
         public static string language_general_v = "V";
@@ -427,44 +429,124 @@ namespace Easy_Power
             return line.Contains(",") && ("," != os_right_decimal_point);
         }
 
+        // 0 < Umpp <= nominal voltage, and below Uoc unless Uoc follows from FF.
         public static bool fg_sandia_check_user_input_umpp(float umpp, float nominal_voltage, float uoc, bool use_ff)
         {
+            if ((umpp <= 0) || (umpp > nominal_voltage) || (!use_ff && (umpp >= uoc)))
+            {
+                Debug.WriteLine("### GlobalVar ### fg_sandia_check_user_input_umpp() out of range!");
+                return false;
+            }
             return true;
         }
 
+        // 0 < Impp <= nominal current, and below Isc unless Isc follows from FF.
         public static bool fg_sandia_check_user_input_impp(float impp, float nominal_current, float isc, bool use_ff)
         {
+            if ((impp <= 0) || (impp > nominal_current) || (!use_ff && (impp >= isc)))
+            {
+                Debug.WriteLine("### GlobalVar ### fg_sandia_check_user_input_impp() out of range!");
+                return false;
+            }
             return true;
         }
 
+        // Umpp < Uoc <= nominal voltage.
         public static bool fg_sandia_check_user_input_uoc(float uoc, float nominal_voltage, float umpp)
         {
+            if ((uoc <= umpp) || (uoc > nominal_voltage))
+            {
+                Debug.WriteLine("### GlobalVar ### fg_sandia_check_user_input_uoc() out of range!");
+                return false;
+            }
             return true;
         }
 
+        // Impp < Isc <= nominal current.
         public static bool fg_sandia_check_user_input_isc(float isc, float nominal_current, float impp)
         {
+            if ((isc <= impp) || (isc > nominal_current))
+            {
+                Debug.WriteLine("### GlobalVar ### fg_sandia_check_user_input_isc() out of range!");
+                return false;
+            }
             return true;
         }
 
+        // 1 W/m² < irradiance <= reference irradiance: Umpp scales with ln(E) / ln(Eref), so a
+        // lower irradiance keeps the calculated Umpp and Impp below the panel's.
         public static bool fg_sandia_check_user_input_irradiance(float irradiance, float irradiance_ref)
         {
+            if ((irradiance <= 1) || (irradiance > irradiance_ref))
+            {
+                Debug.WriteLine("### GlobalVar ### fg_sandia_check_user_input_irradiance() out of range!");
+                return false;
+            }
             return true;
         }
 
+        // FFu between 0 and 1, beta within -1 .. 1, irradiance 0 .. 1500 W/m², temperature -40 .. 100 °C.
         public static bool fg_din_en_50530_check_manually_input(DinEn50530UserInputType type, float value)
         {
-            return true;
+            bool in_range;
+            switch (type)
+            {
+                case DinEn50530UserInputType.FFu: in_range = (value > 0) && (value < 1); break;
+                case DinEn50530UserInputType.Beta: in_range = (value >= -1) && (value <= 1); break;
+                case DinEn50530UserInputType.Simulation_day_et_e: in_range = (value >= 0) && (value <= 1500); break;
+                default: in_range = (value >= -40) && (value <= 100); break;
+            }
+            if (!in_range) Debug.WriteLine("### GlobalVar ### fg_din_en_50530_check_manually_input() {0} out of range!", type);
+            return in_range;
         }
 
+        // The range of the input, and the device's EN50530 panel at this irradiance (Isc = Impp /
+        // FFi * E / 1000) or temperature (Uoc = Umpp / FFu * (1 + beta * (T - 25))) within the
+        // device's nominal values. A panel without fill factors is not checked.
         public static bool fg_din_en_50530_check_simulation(DinEn50530UserInputType type, float value, float ffu, float ffi, int device_index)
         {
-            return true;
+            try
+            {
+                if (!fg_din_en_50530_check_manually_input(type, value)) return false;
+                DeviceDetailInfo d = get_device(device_index);
+                bool in_range = true;
+                if ((DinEn50530UserInputType.Simulation_day_et_e == type) && (ffi > 0))
+                    in_range = d.fg_en50530_struct.input_impp / ffi * value / 1000 <= d._NominalCurrent;
+                else if ((DinEn50530UserInputType.Simulation_day_et_t == type) && (ffu > 0))
+                    in_range = d.fg_en50530_struct.input_umpp / ffu * (1 + d.fg_en50530_struct.beta * (value - 25)) <= d._NominalVoltage;
+                if (!in_range) Debug.WriteLine("### GlobalVar ### fg_din_en_50530_check_simulation() {0} above the nominal value!", type);
+                return in_range;
+            }
+            catch
+            {
+                Debug.WriteLine("### GlobalVar ### fg_din_en_50530_check_simulation() exception!");
+                return false;
+            }
         }
 
+        // The 4096 currents of a table file (first field of each line) into dTable_sandia. False
+        // when the file is short or a current is outside 0 .. nominal current.
         public static bool fg_sandia_read_csv_file_for_data(string file_name, float nominal_current)
         {
-            return false;
+            try
+            {
+                string[] lines = File.ReadAllLines(file_name);
+                if (lines.Length < 4096) return false;
+                char[] separator = (get_config_file_format(lines[0]) ? "," : ";").ToCharArray();
+                double[] table = new double[4096];
+                for (int i = 0; i < 4096; i++)
+                {
+                    table[i] = double.Parse(lines[i].Split(separator)[0]);
+                    if ((table[i] < 0) || (table[i] > nominal_current)) return false;
+                }
+                Array.Copy(table, dTable_sandia, 4096);
+                return true;
+            }
+            catch
+            {
+                Debug.WriteLine("### GlobalVar ### fg_sandia_read_csv_file_for_data() exception!");
+                return false;
+            }
         }
     }
 }

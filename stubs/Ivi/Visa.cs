@@ -101,12 +101,16 @@ namespace Ivi.Visa
             ResourceName = resourceName;
             Address = host;
             Port = port;
-            _client = new TcpClient();
+            // VISA socket sessions start with Nagle's algorithm off (TCPIP_NODELAY on).
+            _client = new TcpClient { NoDelay = true };
             try
             {
                 IAsyncResult connect = _client.BeginConnect(host, port, null, null);
                 if (!connect.AsyncWaitHandle.WaitOne(timeoutMilliseconds))
+                {
+                    _client.Close();
                     throw new IOTimeoutException(string.Format("Timeout connecting to {0}.", resourceName), null);
+                }
                 _client.EndConnect(connect);
             }
             catch (SocketException e)
@@ -184,9 +188,12 @@ namespace Ivi.Visa
                         return message.ToArray();
                 }
             }
-            catch (IOException e) when (e.InnerException is SocketException && ((SocketException)e.InnerException).SocketErrorCode == SocketError.TimedOut)
+            catch (IOException e)
             {
-                throw new IOTimeoutException(string.Format("Timeout reading from {0}.", ResourceName), e);
+                var socketError = e.InnerException as SocketException;
+                if (socketError != null && (socketError.SocketErrorCode == SocketError.TimedOut || socketError.SocketErrorCode == SocketError.WouldBlock))
+                    throw new IOTimeoutException(string.Format("Timeout reading from {0}.", ResourceName), e);
+                throw new VisaException(string.Format("Reading from {0} failed: {1}", ResourceName, e.Message), e);
             }
         }
 

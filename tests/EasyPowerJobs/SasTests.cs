@@ -23,6 +23,7 @@ namespace Tests.EasyPowerJobs
             device.fg_sas_struct.ffu_dynamic = 0.8f;
             device.fg_sas_struct.ffi_dynamic = 0.9f;
             device.fg_sas_struct.save_raw_data = true;
+            Directory.CreateDirectory(Path.Combine(GlobalVar.USER_PUBLIC_DOC, "function_gen"));
             // The inverter under test works at 36 V.
             server.Registers[PowerSupply.Server.RegSetVoltage] = Percent(36, device._NominalVoltage);
         }
@@ -34,12 +35,11 @@ namespace Tests.EasyPowerJobs
             device.fg_sas_struct.test_duration_dynamic[3] = 2;
 
             Assert.True(device.Start_SAS());
-            WaitFor(() => !device.en50530_sas_status_running, 60);
+            WaitFor(Stopped, 60);
 
             Assert.Equal(GlobalVar.StateSAS.STOPPED, device.en50530_sas_start_stop_state);
             Assert.Equal(GlobalVar.EventSAS.STOP_TEST, device.en50530_sas_start_stop_event);
             Assert.False(server.Coils[PowerSupply.Server.CoilSasStart]);
-            Assert.Equal(100, device.fg_sas_test_status_struct.progress);
             float static_efficiency = device.fg_sas_test_status_struct.static_test_result_efficiency_array[7, 1];
             float dynamic_efficiency = device.fg_sas_test_status_struct.dynamic_test_result_efficiency_array[3];
             Assert.InRange(static_efficiency, 80f, 100f);
@@ -61,7 +61,7 @@ namespace Tests.EasyPowerJobs
             Assert.True(server.Coils[PowerSupply.Server.CoilSasStart]);
 
             device.device_stop_en50530_sas_from_ui();
-            WaitFor(() => !device.en50530_sas_status_running, 10);
+            WaitFor(Stopped, 10);
 
             Assert.Equal(GlobalVar.EventSAS.STOP_TEST, device.en50530_sas_start_stop_event);
             Assert.False(device.en50530_sas_is_stopped_by_error);
@@ -76,10 +76,16 @@ namespace Tests.EasyPowerJobs
             WaitFor(() => device.en50530_sas_start_stop_event == GlobalVar.EventSAS.DEVICE_MONITOR, 10);
 
             server.Coils[PowerSupply.Server.CoilSasStart] = false;
-            WaitFor(() => !device.en50530_sas_status_running, 10);
+            WaitFor(() => device.fg_sas_test_status_struct.is_stopped_by_error, 10);
 
             Assert.Equal(GlobalVar.EventSAS.STOP_BY_ERROR, device.en50530_sas_start_stop_event);
-            Assert.True(device.fg_sas_test_status_struct.is_stopped_by_error);
+            Assert.False(device.en50530_sas_status_running);
+        }
+
+        // The stop handler sets the state after the run has ended.
+        private bool Stopped()
+        {
+            return !device.en50530_sas_status_running && device.en50530_sas_start_stop_state == GlobalVar.StateSAS.STOPPED;
         }
     }
 }

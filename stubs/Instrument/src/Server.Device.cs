@@ -3,7 +3,7 @@
 // the matching query returns it; a value never set reads as its default. Unknown headers and
 // malformed or out-of-range values go into the error queue (SYST:ERR? answers "0,\"No error\""
 // when it is empty) and set the matching *ESR? bit. Measured values follow from the state: the
-// output feeds a fixed 10 ohm load and regulates to the lowest of the voltage, current and power
+// output feeds a fixed 100 ohm load and regulates to the lowest of the voltage, current and power
 // settings (in UIR mode the RES setting is the source's internal resistance). Protection and
 // detection thresholds act on the measured values, switch the output off when they trip and count
 // in the alarm counters. The PV simulation, MPP tracking and battery test work out their readings
@@ -18,7 +18,7 @@ namespace Instrument
 {
     public partial class Server
     {
-        public const double LoadOhms = 10;
+        public const double LoadOhms = 100;
 
         private const int CV = 0x100, CC = 0x200, CP = 0x400, CR = 0x800;
         private const int OVP = 1, OCP = 2, OPP = 4, OVD = 16, UVD = 32, OCD = 64, UCD = 128, OPD = 256,
@@ -207,6 +207,8 @@ namespace Instrument
                     values["SYST:LOCK"] = "False";
                     foreach (string run in new[] { "FUNC:GEN:WAVE:STAT", "FUNC:GEN:MPP:STAT", "FUNC:PHOT:STAT", "BATT:STAT" }) values.Remove(run);
                     alarms = 0;
+                    battCondition = "Idle";
+                    pvError = false;
                     return;
                 case "SYST:MS:INIT":
                     if (Get("SYST:MS:ENAB") != "True") { AddError(-221, "Settings conflict"); return; }
@@ -263,6 +265,7 @@ namespace Instrument
             string now2 = Get(p);
             if (key == "OUTP" && now2 == "True") alarms = 0;   // switching on again resets the protection
             if (now2 == "RUN" && before != "RUN") Started(key);
+            if (key == "FUNC:PHOT:STAT" && now2 == "STOP") pvError = false;
             if (key == "BATT:STAT" && now2 == "STOP" && before == "RUN")
             {
                 battSeconds = (DateTime.Now - battStart).TotalSeconds;

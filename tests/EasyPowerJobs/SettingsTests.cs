@@ -1,0 +1,94 @@
+using System.IO;
+using System.Threading;
+using Easy_Power;
+using Xunit;
+
+namespace Tests.EasyPowerJobs
+{
+    [Collection("EasyPower")]
+    public class SettingsTests : DeviceJobTest
+    {
+        [Fact]
+        public void Logging_writes_a_line_per_interval_until_stopped()
+        {
+            device.device_seqlog_struct.log_folder_name = Path.Combine(folder, "log");
+            device.device_seqlog_struct.log_file_name = "device.csv";
+            device.device_seqlog_struct.log_file_overwrite = true;
+            device.device_seqlog_struct.log_interval = 100;
+            server.Registers[PowerSupply.Server.RegSetVoltage] = Percent(12, device._NominalVoltage);
+            server.Registers[PowerSupply.Server.RegSetCurrent] = Percent(2, device._NominalCurrent);
+            Assert.True(GlobalVar.send_output_command(0, 1));
+
+            Assert.True(device.device_start_logging());
+            Thread.Sleep(1000);
+            device.device_stop_logging();
+            Thread.Sleep(300);
+
+            string[] lines = File.ReadAllLines(Path.Combine(folder, "log", "device.csv"));
+            Thread.Sleep(300);
+            Assert.Equal(lines.Length, File.ReadAllLines(Path.Combine(folder, "log", "device.csv")).Length);
+            Assert.InRange(lines.Length, 4, 12);
+            string[] last = lines[lines.Length - 1].Split(';');
+            Assert.Equal(lines[0].Split(';').Length, last.Length);
+            Assert.Equal("12.00V", last[1]);
+            Assert.Equal("On", last[9]);
+            Assert.False(device.device_seqlog_struct.log_is_running);
+        }
+
+        [Fact]
+        public void Ini_file_holds_the_sequencing_and_logging_settings()
+        {
+            device.device_seqlog_struct.log_interval = 500;
+            string ini = Path.Combine(folder, "default.ini");
+
+            Assert.True(device.create_ini_with_default_setting(ini));
+
+            string text = File.ReadAllText(ini);
+            Assert.Contains("[Sequencing]", text);
+            Assert.Contains("[Logging]", text);
+            Assert.Contains("Logging_Interval_MS=500", text);
+        }
+
+        [Fact]
+        public void Profile_saved_from_the_device_passes_the_check()
+        {
+            string profile = Path.Combine(folder, "profile.txt");
+            Assert.True(device.save_settings_to_profile_file(profile));
+
+            Assert.True(device.check_profile_settings(profile));
+            Assert.Equal(53, device.list_settings_uint32.Count);
+            Assert.Equal((uint)server.Registers[PowerSupply.Server.RegOvp], device.list_settings_uint32[18]);
+        }
+
+        [Fact]
+        public void Profile_with_a_value_out_of_range_fails_the_check()
+        {
+            string profile = Path.Combine(folder, "profile.txt");
+            Assert.True(device.save_settings_to_profile_file(profile));
+            string[] lines = File.ReadAllLines(profile);
+            lines[18] = "60000;"; // OVP above 110 %
+            File.WriteAllLines(profile, lines);
+
+            Assert.False(device.check_profile_settings(profile));
+        }
+
+        [Fact]
+        public void Pi_config_limits_follow_from_the_scale()
+        {
+            device.pi_config_p_max_uint = 500;
+            device.pi_config_p_min_uint = 10;
+            device.pi_config_p_default_uint = 100;
+            device.pi_config_p_scale_uint = 100;
+            device.pi_config_i_max_uint = 2000;
+            device.pi_config_i_min_uint = 0;
+            device.pi_config_i_default_uint = 50;
+            device.pi_config_i_scale_uint = 1000;
+
+            device.pi_config_calculate_max_min_default();
+
+            Assert.Equal(100u, device.pi_config_p_value_uint);
+            Assert.Equal(new[] { 5f, 0.1f, 1f }, new[] { device.pi_config_p_max_f, device.pi_config_p_min_f, device.pi_config_p_default_f });
+            Assert.Equal(new[] { 2f, 0f, 0.05f }, new[] { device.pi_config_i_max_f, device.pi_config_i_min_f, device.pi_config_i_default_f });
+        }
+    }
+}
