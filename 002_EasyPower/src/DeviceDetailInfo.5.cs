@@ -16,7 +16,6 @@ namespace Easy_Power
         public int _ClassID;
         public string _ModelName = "";
         public string _SerialNumber = "";
-        public string _Firmware = "";
         public string _UserText = "";
         public DeviceSupportFlag device_support_struct;
         public SeqLogParameter device_seqlog_struct;
@@ -428,7 +427,7 @@ namespace Easy_Power
         }
 
         /// <summary>
-        /// Reads device class (register 0), model (1), serial number (21), firmware (41) and the
+        /// Reads device class (register 0), model (1), serial number (21) and the
         /// nominal resistance (127, float), and sets what the device supports from them.
         /// </summary>
         private bool device_read_identity()
@@ -449,8 +448,6 @@ namespace Easy_Power
                 if (text != null) _ModelName = text;
                 text = device_read_text(21, 20);
                 if (text != null) _SerialNumber = text;
-                text = device_read_text(41, 20);
-                if (text != null) _Firmware = text;
 
                 rbRecData = device_read_registers(127, 2);
                 if (rbRecData == null)
@@ -466,8 +463,6 @@ namespace Easy_Power
                 }
 
                 device_support_struct.limit = true;
-                device_support_struct.detection = true;
-                device_support_struct.ethernet = true;
                 device_support_struct.resistance = (_NominalResistanceMax > 0);
                 device_support_struct.resistance_actual = device_support_struct.resistance;
                 device_support_struct.psb_negative = _ModelName.StartsWith("PSB");

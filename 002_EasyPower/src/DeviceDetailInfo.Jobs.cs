@@ -95,12 +95,6 @@ namespace Easy_Power
             }
         }
 
-        public void device_stop_en50530_sas_from_ui()
-        {
-            // Handled on the next tick, as for the battery simulation.
-            en50530_sas_set_state_event(GlobalVar.StateSAS.RUNNING, GlobalVar.EventSAS.STOP_TEST);
-        }
-
         private void Stop_SAS()
         {
             try

@@ -12,7 +12,6 @@ namespace Easy_Power
     /// </summary>
     public class FrmXYZoomScroll : Form
     {
-        private readonly int device_index;
         private readonly bool xy_table;
         private readonly double[] table;
         private float x_nominal;
@@ -26,7 +25,6 @@ namespace Easy_Power
         // xy_table false: the table holds the currents of a PV curve from 0 V to Uoc.
         public FrmXYZoomScroll(int device_index, bool xy_table, double[] table)
         {
-            this.device_index = device_index;
             this.xy_table = xy_table;
             this.table = table;
             DeviceDetailInfo device = GlobalVar.mDeviceInfo.get_device(device_index);

@@ -30,7 +30,6 @@ namespace Easy_Power
 
         public enum EventSAS
         {
-            START_TEST,
             CHECK_SETTING,
             LOAD_SETTING,
             DEVICE_MONITOR,

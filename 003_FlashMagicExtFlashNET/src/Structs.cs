@@ -16,7 +16,6 @@ namespace FlashMagicExtFlashNET
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
         public string ComPort;
         public int Baudrate;
-        public int HalfDuplex;
         public RawHardwareConfigurations HwConfig;
         /// <summary>When not Interfaces.NONE, ComPort and Baudrate are ignored</summary>
         public Interfaces InterfaceType;

@@ -44,7 +44,6 @@ typedef struct {
     uint32_t flashbank;
     char comport[32];
     int32_t baudrate;
-    int32_t halfduplex;
     int32_t hwconfig;
     int32_t interfacetype;
 } COMOPTIONS;
@@ -83,7 +82,7 @@ static RESULTS res;
 static const char *op = "";
 
 static struct {
-    int connected, device, running, softice, configprot, pwlen, rawopen, cancelautobaud, debug;
+    int connected, device, running, softice, configprot, pwlen, rawopen, debug;
     uint32_t bank, shorttimeout, longtimeout, abread, abwrite, config;
     int abretries;
     uint8_t *flash, *eeprom;
@@ -457,13 +456,9 @@ EXPORT RESULTS *_fm_connect(COMOPTIONS *o, int32_t size)
         return fail(ERROR_NO_DEVICE, "Unknown device %d", o->selecteddevice), out();
     if (o->selecteddevice && o->flashbank >= (uint32_t)devices[o->selecteddevice].banks)
         return fail(ERROR_PARAMETER, "Flash bank %u does not exist", o->flashbank), out();
-    t.cancelautobaud = 0;
-    for (int i = 0;; i++) {
-        if (t.cancelautobaud) return fail(ERROR_AUTOBAUD, "Autobaud cancelled"), out();
-        /* A device running its user code only answers once DTR/RTS have reset it into ISP. */
-        if (t.abread >= 20 && (!t.running || o->hwconfig == HW_DTR_RTS)) break;
-        if (i + 1 >= t.abretries) return fail(ERROR_AUTOBAUD, "No answer from the device after %d attempts", i + 1), out();
-    }
+    /* A device running its user code only answers once DTR/RTS have reset it into ISP. */
+    if (t.abread < 20 || (t.running && o->hwconfig != HW_DTR_RTS))
+        return fail(ERROR_AUTOBAUD, "No answer from the device after %d attempts", t.abretries), out();
     if (o->selecteddevice) choose_device(o->selecteddevice, o->flashbank);
     t.connected = 1;
     t.running = 0;
@@ -808,7 +803,8 @@ EXPORT RESULTS *_fm_read_misr(uint32_t block)
     return out();
 }
 
-EXPORT RESULTS *_fm_cancelautobaud(void) { begin("fm_cancelautobaud"); t.cancelautobaud = 1; return out(); }
+/* Connect answers or gives up at once, so there is never an autobaud in progress to cancel. */
+EXPORT RESULTS *_fm_cancelautobaud(void) { begin("fm_cancelautobaud"); return out(); }
 
 EXPORT void _fm_set_autobaud_configuration(uint32_t readtimeout, uint32_t writetimeout, int32_t retries)
 {

@@ -128,42 +128,18 @@ namespace Ivi.Driver
             return new PrecisionTimeSpan(milliseconds);
         }
 
-        public override string ToString()
-        {
-            return _milliseconds + " ms";
-        }
     }
 
     public class WarningEventArgs : EventArgs
     {
-        public WarningEventArgs(Guid code, string text)
-        {
-            Code = code;
-            Text = text;
-        }
-
-        public Guid Code { get; }
-        public string Text { get; }
     }
 
     public class CoercionEventArgs : EventArgs
     {
-        public CoercionEventArgs(string text)
-        {
-            Text = text;
-        }
-
-        public string Text { get; }
     }
 
     public class InterchangeCheckWarningEventArgs : EventArgs
     {
-        public InterchangeCheckWarningEventArgs(string text)
-        {
-            Text = text;
-        }
-
-        public string Text { get; }
     }
 
     /// <summary>
@@ -184,11 +160,9 @@ namespace Ivi.Driver
             : base(string.Format("Instrument error {0}: {1}", code, message))
         {
             Code = code;
-            InstrumentMessage = message;
         }
 
         public int Code { get; }
-        public string InstrumentMessage { get; }
     }
 
     public class OperationNotSupportedException : IviException

@@ -11,8 +11,8 @@ namespace Ivi.Visa
         private static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
         /// <summary>
-        /// Formats the arguments C-printf style: flags '-' and '0', width, precision and the
-        /// conversions d i u x X c s f e E g G and %%.
+        /// Formats the arguments C-printf style: flag '0', width, precision and the conversions
+        /// d s g and %%.
         /// </summary>
         internal static string Printf(string format, object[] args)
         {
@@ -31,21 +31,16 @@ namespace Ivi.Visa
                     text.Append('%');
                     continue;
                 }
-                bool left = false, zero = false;
-                for (; i < format.Length && "-0+ #".IndexOf(format[i]) >= 0; i++)
-                {
-                    if (format[i] == '-') left = true;
-                    if (format[i] == '0') zero = true;
-                }
-                int width = ReadNumber(format, ref i, 0);
+                bool zero = false;
+                for (; i < format.Length && format[i] == '0'; i++)
+                    zero = true;
+                int width = ReadNumber(format, ref i);
                 int precision = -1;
                 if (i < format.Length && format[i] == '.')
                 {
                     i++;
-                    precision = ReadNumber(format, ref i, 0);
+                    precision = ReadNumber(format, ref i);
                 }
-                while (i < format.Length && "hlLqjzt".IndexOf(format[i]) >= 0)
-                    i++;
                 if (i >= format.Length)
                     throw new VisaException(string.Format("Incomplete conversion in format '{0}'.", format));
                 if (next >= args.Length)
@@ -55,40 +50,28 @@ namespace Ivi.Visa
                 string field;
                 switch (conversion)
                 {
-                    case 'd': case 'i': case 'u':
+                    case 'd':
                         field = ToInt64(arg).ToString(Invariant);
-                        break;
-                    case 'x': case 'X':
-                        field = ToInt64(arg).ToString(conversion == 'x' ? "x" : "X", Invariant);
-                        break;
-                    case 'c':
-                        field = Convert.ToChar(arg, Invariant).ToString();
                         break;
                     case 's':
                         field = arg is IFormattable && !(arg is Enum) ? ((IFormattable)arg).ToString(null, Invariant) : Convert.ToString(arg, Invariant);
                         if (precision >= 0 && field.Length > precision) field = field.Substring(0, precision);
                         break;
-                    case 'f': case 'F':
-                        field = Convert.ToDouble(arg, Invariant).ToString("F" + (precision < 0 ? 6 : precision), Invariant);
-                        break;
-                    case 'e': case 'E':
-                        field = FormatE(Convert.ToDouble(arg, Invariant), precision < 0 ? 6 : precision, conversion == 'E', false);
-                        break;
-                    case 'g': case 'G':
-                        field = FormatG(Convert.ToDouble(arg, Invariant), precision < 0 ? 6 : precision, conversion == 'G');
+                    case 'g':
+                        field = FormatG(Convert.ToDouble(arg, Invariant), precision < 0 ? 6 : precision);
                         break;
                     default:
                         throw new VisaException(string.Format("Unsupported conversion '%{0}' in format '{1}'.", conversion, format));
                 }
-                text.Append(Pad(field, width, left, zero && !left && conversion != 's' && conversion != 'c'));
+                text.Append(Pad(field, width, zero && conversion != 's'));
             }
             return text.ToString();
         }
 
         /// <summary>
         /// Reads the input C-scanf style. Whitespace in the format matches any run of whitespace,
-        /// other characters must match exactly. Conversions: d i u f e g s c [set] t T and %%; a '*'
-        /// reads without storing. %t reads through the terminator and %T to it. Each stored value is
+        /// other characters must match exactly. Conversions: d f [set] t T and %%; a '*' reads
+        /// without storing. %t reads through the terminator and %T to it. Each stored value is
         /// converted to its output type. Throws when the input does not match.
         /// </summary>
         internal static object[] Scanf(string format, string input, Type[] types, out int consumed)
@@ -119,9 +102,6 @@ namespace Ivi.Visa
                     suppress = true;
                     i++;
                 }
-                int width = ReadNumber(format, ref i, int.MaxValue);
-                while (i < format.Length && "hlLqjz".IndexOf(format[i]) >= 0)
-                    i++;
                 if (i >= format.Length)
                     throw new VisaException(string.Format("Incomplete conversion in format '{0}'.", format));
                 char conversion = format[i];
@@ -130,17 +110,17 @@ namespace Ivi.Visa
                 bool numeric = false;
                 switch (conversion)
                 {
-                    case 'd': case 'i': case 'u':
+                    case 'd':
                         pos = SkipSpace(input, pos);
                         start = pos;
                         if (pos < input.Length && (input[pos] == '+' || input[pos] == '-')) pos++;
-                        while (pos < input.Length && pos - start < width && char.IsDigit(input[pos])) pos++;
+                        while (pos < input.Length && char.IsDigit(input[pos])) pos++;
                         token = input.Substring(start, pos - start);
                         if (token.TrimStart('+', '-').Length == 0)
                             throw Mismatch(format, input);
                         numeric = true;
                         break;
-                    case 'f': case 'e': case 'g': case 'E': case 'G':
+                    case 'f':
                         pos = SkipSpace(input, pos);
                         start = pos;
                         if (pos < input.Length && (input[pos] == '+' || input[pos] == '-')) pos++;
@@ -165,19 +145,6 @@ namespace Ivi.Visa
                         token = input.Substring(start, pos - start);
                         numeric = true;
                         break;
-                    case 's':
-                        pos = SkipSpace(input, pos);
-                        start = pos;
-                        while (pos < input.Length && pos - start < width && !char.IsWhiteSpace(input[pos])) pos++;
-                        if (pos == start)
-                            throw Mismatch(format, input);
-                        token = input.Substring(start, pos - start);
-                        break;
-                    case 'c':
-                        if (pos >= input.Length)
-                            throw Mismatch(format, input);
-                        token = input.Substring(pos++, 1);
-                        break;
                     case '[':
                         int close = format.IndexOf(']', i + (i + 1 < format.Length && format[i + 1] == '^' ? 3 : 2));
                         if (close < 0)
@@ -187,7 +154,7 @@ namespace Ivi.Visa
                         if (negate) set = set.Substring(1);
                         i = close;
                         start = pos;
-                        while (pos < input.Length && pos - start < width && (set.IndexOf(input[pos]) >= 0) != negate) pos++;
+                        while (pos < input.Length && (set.IndexOf(input[pos]) >= 0) != negate) pos++;
                         token = input.Substring(start, pos - start);
                         break;
                     case 't': case 'T':
@@ -238,7 +205,7 @@ namespace Ivi.Visa
                     }
                     throw Mismatch(format, input);
                 }
-                if (type == typeof(double) || type == typeof(float) || type == typeof(decimal))
+                if (type == typeof(double) || type == typeof(float))
                     return Convert.ChangeType(double.Parse(text, NumberStyles.Float, Invariant), type, Invariant);
                 return Convert.ChangeType(long.Parse(text, NumberStyles.Integer, Invariant), type, Invariant);
             }
@@ -263,17 +230,16 @@ namespace Ivi.Visa
             return Convert.ToInt64(arg, Invariant);
         }
 
-        private static string FormatE(double value, int precision, bool upper, bool strip)
+        private static string FormatE(double value, int precision)
         {
             string e = value.ToString("E" + precision, Invariant);
             int mark = e.IndexOf('E');
-            string mantissa = e.Substring(0, mark);
+            string mantissa = StripZeros(e.Substring(0, mark));
             int exponent = int.Parse(e.Substring(mark + 1), Invariant);
-            if (strip) mantissa = StripZeros(mantissa);
-            return mantissa + (upper ? "E" : "e") + (exponent < 0 ? "-" : "+") + Math.Abs(exponent).ToString("00", Invariant);
+            return mantissa + "e" + (exponent < 0 ? "-" : "+") + Math.Abs(exponent).ToString("00", Invariant);
         }
 
-        private static string FormatG(double value, int precision, bool upper)
+        private static string FormatG(double value, int precision)
         {
             if (precision == 0) precision = 1;
             if (double.IsNaN(value) || double.IsInfinity(value))
@@ -283,7 +249,7 @@ namespace Ivi.Visa
             string e = value.ToString("E" + (precision - 1), Invariant);
             int exponent = int.Parse(e.Substring(e.IndexOf('E') + 1), Invariant);
             if (exponent < -4 || exponent >= precision)
-                return FormatE(value, precision - 1, upper, true);
+                return FormatE(value, precision - 1);
             return StripZeros(value.ToString("F" + (precision - 1 - exponent), Invariant));
         }
 
@@ -294,23 +260,21 @@ namespace Ivi.Visa
             return number.TrimEnd('0').TrimEnd('.');
         }
 
-        private static string Pad(string field, int width, bool left, bool zero)
+        private static string Pad(string field, int width, bool zero)
         {
             if (field.Length >= width)
                 return field;
-            if (left)
-                return field.PadRight(width);
             if (!zero)
                 return field.PadLeft(width);
             int sign = field.StartsWith("-") || field.StartsWith("+") ? 1 : 0;
             return field.Substring(0, sign) + new string('0', width - field.Length) + field.Substring(sign);
         }
 
-        private static int ReadNumber(string format, ref int i, int none)
+        private static int ReadNumber(string format, ref int i)
         {
             int start = i;
             while (i < format.Length && char.IsDigit(format[i])) i++;
-            return i == start ? none : int.Parse(format.Substring(start, i - start), Invariant);
+            return i == start ? 0 : int.Parse(format.Substring(start, i - start), Invariant);
         }
 
         private static int SkipSpace(string input, int pos)

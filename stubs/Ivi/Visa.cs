@@ -12,7 +12,6 @@ namespace Ivi.Visa
 {
     public interface IVisaSession : IDisposable
     {
-        string ResourceName { get; }
         int TimeoutMilliseconds { get; set; }
         void Clear();
     }
@@ -27,8 +26,6 @@ namespace Ivi.Visa
 
     public interface ITcpipSocketSession : IMessageBasedSession
     {
-        string Address { get; }
-        int Port { get; }
         bool NoDelay { get; set; }
     }
 
@@ -99,8 +96,6 @@ namespace Ivi.Visa
         internal TcpipSocketSession(string resourceName, string host, int port, int timeoutMilliseconds)
         {
             ResourceName = resourceName;
-            Address = host;
-            Port = port;
             // VISA socket sessions start with Nagle's algorithm off (TCPIP_NODELAY on).
             _client = new TcpClient { NoDelay = true };
             try
@@ -125,8 +120,6 @@ namespace Ivi.Visa
         }
 
         public string ResourceName { get; }
-        public string Address { get; }
-        public int Port { get; }
         public byte TerminationCharacter { get; set; }
         public bool TerminationCharacterEnabled { get; set; }
         public IMessageBasedFormattedIO FormattedIO { get { return _formattedIO; } }

@@ -34,6 +34,7 @@ namespace Tests.DriverJobs
                 Assert.Equal(24, again.Output.Voltage.Level);
             using (var reset = _instrument.Open())
                 Assert.Equal(0, reset.Output.Voltage.Level);
+            Assert.Throws<Ivi.Driver.IOException>(() => new OBSANIA("GPIB0::5::INSTR", false, false));
         }
 
         [Fact]

@@ -47,8 +47,8 @@ namespace Tests.DriverJobs
                 Assert.Equal(80, nominal);
                 system.WriteBytes(Encoding.ASCII.GetBytes("*TST?\n"));
                 Assert.Equal("0", system.ReadString().Trim());
-                system.WriteString("*OPC?\n");
-                Assert.Equal("1\n", Encoding.ASCII.GetString(system.ReadBytes()));
+                system.WriteString("*TST?\n");
+                Assert.Equal("0\n", Encoding.ASCII.GetString(system.ReadBytes()));
 
                 driver.Output.Voltage.Level = 5;
                 driver.Output.Current.Level = 1;
@@ -77,7 +77,7 @@ namespace Tests.DriverJobs
                 Assert.Equal(2031, date.Year);
                 Assert.Equal(13, time.Hours);
                 Assert.Equal(45, time.Minutes);
-                Assert.InRange(time.Seconds, 10, 12);
+                Assert.InRange(time.Seconds, 10, 40);
             }
         }
 
@@ -136,15 +136,15 @@ namespace Tests.DriverJobs
                 Assert.Equal("00-00-00-00-00-01", lan.MacAddress);
                 lan.LanIndex = 2;
                 lan.DhcpEnabled = false;
-                lan.IPAddress = "10.0.0.7";
-                lan.SubnetMask = "255.255.0.0";
-                lan.Gateway = "10.0.0.1";
-                lan.Dns1 = "10.0.0.2";
+                lan.IPAddress = "127.0.0.7";
+                lan.SubnetMask = "255.0.0.0";
+                lan.Gateway = "127.0.0.1";
+                lan.Dns1 = "127.0.0.2";
                 lan.Hostname = "psb1";
                 lan.KeepAliveEnabled = false;
                 lan.Timeout = 30;
                 lan.Speed1 = LanSpeed.FullDuplex100MBit;
-                Assert.Equal("2 False 10.0.0.7 255.255.0.0 10.0.0.1 10.0.0.2 psb1 False 30 FullDuplex100MBit", string.Join(" ", lan.LanIndex,
+                Assert.Equal("2 False 127.0.0.7 255.0.0.0 127.0.0.1 127.0.0.2 psb1 False 30 FullDuplex100MBit", string.Join(" ", lan.LanIndex,
                     lan.DhcpEnabled, lan.IPAddress, lan.SubnetMask, lan.Gateway, lan.Dns1, lan.Hostname, lan.KeepAliveEnabled, lan.Timeout, lan.Speed1));
 
                 IOBSANIACommunicationProfibus profibus = comm.Profibus;

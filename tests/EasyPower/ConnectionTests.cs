@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Tests.EasyPower
 {
+    [Collection("EasyPower")]
     public class ConnectionTests : IDisposable
     {
         private readonly PowerSupply.Server server = PowerSupply.Server.Start(0);
@@ -99,7 +100,6 @@ namespace Tests.EasyPower
 
             byte[] bad_crc = Frame(3, 0x0079, 6);
             bad_crc[7] ^= 0xFF;                                                 // the device drops it
-            device.modbus_timeout_ms = 300;
             Assert.True(device.device_connect("127.0.0.1", server.Port));
             Assert.Null(device.sendMOBUSCommand(bad_crc));
             Assert.NotNull(device.sendMOBUSCommand(Frame(3, 0x0079, 6)));       // the next exchange works

@@ -53,22 +53,6 @@ namespace Tests.EasyPowerJobs
         }
 
         [Fact]
-        public void Stop_from_the_ui_ends_the_test_on_the_device()
-        {
-            device.fg_sas_struct.test_time_static = 60;
-            Assert.True(device.Start_SAS());
-            WaitFor(() => device.en50530_sas_start_stop_event == GlobalVar.EventSAS.DEVICE_MONITOR, 10);
-            Assert.True(server.Coils[PowerSupply.Server.CoilSasStart]);
-
-            device.device_stop_en50530_sas_from_ui();
-            WaitFor(Stopped, 10);
-
-            Assert.Equal(GlobalVar.EventSAS.STOP_TEST, device.en50530_sas_start_stop_event);
-            Assert.False(device.en50530_sas_is_stopped_by_error);
-            Assert.False(server.Coils[PowerSupply.Server.CoilSasStart]);
-        }
-
-        [Fact]
         public void A_static_test_ended_by_the_device_stops_by_error()
         {
             device.fg_sas_struct.test_time_static = 60;

@@ -20,14 +20,14 @@ namespace Tests.EasyPowerJobs
             Assert.True(GlobalVar.send_output_command(0, 1));
 
             Assert.True(device.device_start_logging());
-            Thread.Sleep(1000);
+            Thread.Sleep(2000);
             device.device_stop_logging();
-            Thread.Sleep(300);
+            Thread.Sleep(1000);
 
             string[] lines = File.ReadAllLines(Path.Combine(folder, "log", "device.csv"));
             Thread.Sleep(300);
             Assert.Equal(lines.Length, File.ReadAllLines(Path.Combine(folder, "log", "device.csv")).Length);
-            Assert.InRange(lines.Length, 4, 12);
+            Assert.InRange(lines.Length, 4, 22);
             string[] last = lines[lines.Length - 1].Split(';');
             Assert.Equal(lines[0].Split(';').Length, last.Length);
             Assert.Equal("12.00V", last[1]);

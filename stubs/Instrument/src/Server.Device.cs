@@ -110,12 +110,10 @@ namespace Instrument
             switch (key)
             {
                 case "*IDN": return Identity;
-                case "*OPC": return "1";
                 case "*TST": return "0";
                 case "*ESR": { int r = esr; esr = 0; return r.ToString(CI); }
                 case "*STB": return StatusByte().ToString(CI);
                 case "SYST:ERR":
-                case "SYST:ERR:NEXT":
                     {
                         if (errors.Count == 0) return "0,\"No error\"";
                         string e = errors[0];
@@ -128,14 +126,10 @@ namespace Instrument
                         errors.Clear();
                         return all;
                     }
-                case "SYST:ERR:COUN": return errors.Count.ToString(CI);
                 case "STAT:OPER:COND": return operCondition.ToString(CI);
-                case "STAT:OPER":
-                case "STAT:OPER:EVEN": { int r = operEvent; operEvent = 0; return r.ToString(CI); }
+                case "STAT:OPER": { int r = operEvent; operEvent = 0; return r.ToString(CI); }
                 case "STAT:QUES:COND": return quesCondition.ToString(CI);
-                case "STAT:QUES":
-                case "STAT:QUES:EVEN": { int r = quesEvent; quesEvent = 0; return r.ToString(CI); }
-                case "STAT:SEC:QUES":
+                case "STAT:QUES": { int r = quesEvent; quesEvent = 0; return r.ToString(CI); }
                 case "STAT:SEC:QUES:COND":
                 case "STAT:SEC:QUES:EVEN": return "0";
                 case "MEAS:VOLT": return Num(measuredU);
@@ -199,8 +193,6 @@ namespace Instrument
             {
                 case "*RST": Rst(); return;
                 case "*CLS": errors.Clear(); esr = operEvent = quesEvent = 0; return;
-                case "*OPC": esr |= 1; return;
-                case "*WAI": return;
                 case "SYST:CONF:REST":
                     // warm restart: output off, back to local control, functions stopped
                     values["OUTP"] = "False";

@@ -16,11 +16,9 @@ namespace PowerSupply
         public const int RegClassId = 0;                // ushort device class
         public const int RegModel = 1;                  // 20 regs, ASCII, zero padded
         public const int RegSerial = 21;                // 20 regs
-        public const int RegFirmware = 41;              // 20 regs
         public const int RegNominal = 121;              // 6 regs: float U, I, P
         public const int RegNominalResistance = 127;    // 2 regs: float R max
         // control
-        public const int CoilRemote = 402;
         public const int CoilOutput = 405;
         public const int CoilResistanceMode = 409;
         public const int RegSetVoltage = 500;
@@ -45,8 +43,8 @@ namespace PowerSupply
         public const int RegRecord = 12024;             // 8 regs: index (uint32), U, I, P, Umpp, Impp, Pmpp
 
         // status word bits
-        public const uint StatusRemote = 1, StatusOutput = 2, StatusAlarmOv = 0x10, StatusAlarmOc = 0x20,
-            StatusAlarmOp = 0x40, StatusCurve = 0x80, StatusResistanceMode = 0x100;
+        public const uint StatusOutput = 2, StatusAlarmOv = 0x10, StatusAlarmOc = 0x20, StatusAlarmOp = 0x40,
+            StatusResistanceMode = 0x100;
         // bits 2..3: regulation 0 = CV, 1 = CR, 2 = CP
 
         public const int TickMs = 100;                  // one EN50530 record per tick
@@ -60,7 +58,6 @@ namespace PowerSupply
             Registers[RegClassId] = 1;
             WriteString(RegModel, 20, "PS 80-120");
             WriteString(RegSerial, 20, "0000012345");
-            WriteString(RegFirmware, 20, "V1.00");
             WriteFloat(RegNominal, 80f);
             WriteFloat(RegNominal + 2, 120f);
             WriteFloat(RegNominal + 4, 5000f);
@@ -140,9 +137,7 @@ namespace PowerSupply
             Registers[RegActualPower] = Percent(u * i, pn);
 
             uint status = alarms | (mode << 2);
-            if (Coils[CoilRemote]) status |= StatusRemote;
             if (Coils[CoilOutput]) status |= StatusOutput;
-            if (curve) status |= StatusCurve;
             if (Coils[CoilResistanceMode]) status |= StatusResistanceMode;
             WriteUInt32(RegStatus, status);
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace ZennoVex.Nimbus
 {
@@ -240,13 +239,5 @@ namespace ZennoVex.Nimbus
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
 	internal sealed class InstrumentFamiliesAttribute : NimbusAttribute
 	{
-		/// <summary>
-		/// Returns the models of the family, or null when the class does not list it.
-		/// </summary>
-		internal static string[] GetMembers(Type familiesClass, string family)
-		{
-			FieldInfo field = familiesClass.GetField(family + "Members", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
-			return field == null ? null : (string[])field.GetValue(null);
-		}
 	}
 }

@@ -73,10 +73,6 @@ namespace ZennoVex.Nimbus
 
 		internal string ResourceName { get; private set; }
 
-		internal LockType LockType { get; private set; }
-
-		internal string AccessKey { get; private set; }
-
 		internal int LockTimeoutMilliseconds { get; private set; }
 
 		/// <summary>
@@ -86,7 +82,7 @@ namespace ZennoVex.Nimbus
 
 		/// <summary>
 		/// Opens the driver session. The option string sets Simulate, Cache, RangeCheck,
-		/// QueryInstrumentStatus, RecordCoercions, InterchangeCheck and DriverSetup; DriverSetup
+		/// QueryInstrumentStatus and DriverSetup; DriverSetup
 		/// entries other than Model go to ProcessCustomDriverSetupOption. Simulated sessions do no
 		/// I/O. Otherwise the VISA session is opened (openTimeout), given the I/O timeout, and
 		/// InitializeIO, InitializeIdentification, CheckInstrumentSupported (on idQuery) and Reset
@@ -96,13 +92,11 @@ namespace ZennoVex.Nimbus
 		{
 			ValidateDriverAttributes(GetType());
 			ResourceName = resourceName ?? string.Empty;
-			LockType = lockType;
-			AccessKey = accessKey ?? string.Empty;
 			LockTimeoutMilliseconds = lockTimeoutMilliseconds;
 
 			InitOptions initOptions = CreateInitOptions();
 			initOptions.Parse(options, ProcessCustomDriverSetupOption);
-			_session = new SessionInfo(ResourceName, initOptions);
+			_session = new SessionInfo(initOptions);
 
 			if (initOptions.SimulationEnabled)
 			{
@@ -173,19 +167,10 @@ namespace ZennoVex.Nimbus
 		}
 
 		/// <summary>
-		/// Tells whether the instrument belongs to the family, from the family's member list in the
-		/// class marked InstrumentFamiliesAttribute.
+		/// Tells whether the instrument belongs to the family. The default knows no families.
 		/// </summary>
 		protected virtual bool InstrumentInFamily(string family)
 		{
-			foreach (Type type in GetType().Assembly.GetTypes())
-			{
-				if (type.IsDefined(typeof(InstrumentFamiliesAttribute), false))
-				{
-					string[] members = InstrumentFamiliesAttribute.GetMembers(type, family);
-					return members != null && Array.IndexOf(members, _session.InstrumentModel) >= 0;
-				}
-			}
 			return false;
 		}
 

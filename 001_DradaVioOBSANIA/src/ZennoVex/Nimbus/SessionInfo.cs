@@ -9,17 +9,14 @@ namespace ZennoVex.Nimbus
 	/// </summary>
 	internal sealed class SessionInfo
 	{
-		internal SessionInfo(string resourceName, InitOptions initOptions)
+		internal SessionInfo(InitOptions initOptions)
 		{
-			ResourceName = resourceName;
 			InitOptions = initOptions;
 			InstrumentManufacturer = string.Empty;
 			InstrumentModel = string.Empty;
 			InstrumentSerialNumber = string.Empty;
 			InstrumentFirmwareRevision = string.Empty;
 		}
-
-		internal string ResourceName { get; private set; }
 
 		internal InitOptions InitOptions { get; private set; }
 
@@ -72,10 +69,6 @@ namespace ZennoVex.Nimbus
 
 		internal bool QueryInstrumentStatusEnabled { get; set; }
 
-		internal bool RecordCoercionsEnabled { get; set; }
-
-		internal bool InterchangeCheckingEnabled { get; set; }
-
 		internal string DriverSetup { get; private set; }
 
 		/// <summary>
@@ -115,12 +108,6 @@ namespace ZennoVex.Nimbus
 					case "queryinstrumentstatus":
 					case "queryinstrstatus":
 						QueryInstrumentStatusEnabled = SessionInfo.ParseOptionBooleanValue(option.Key, option.Value);
-						break;
-					case "recordcoercions":
-						RecordCoercionsEnabled = SessionInfo.ParseOptionBooleanValue(option.Key, option.Value);
-						break;
-					case "interchangecheck":
-						InterchangeCheckingEnabled = SessionInfo.ParseOptionBooleanValue(option.Key, option.Value);
 						break;
 					default:
 						throw new OptionStringFormatException(string.Format("Unknown option '{0}' in the option string '{1}'.", option.Key, options));
