@@ -591,6 +591,9 @@ namespace Easy_Power
         {
             try
             {
+                // The set values are read with the status; the other values are read at connect.
+                device_read_status_actual();
+
                 ushort number_percent_preset_u_set;
                 ushort number_percent_preset_i_set;
                 ushort number_percent_preset_i_set_4q;

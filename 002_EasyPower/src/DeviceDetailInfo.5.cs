@@ -293,6 +293,7 @@ namespace Easy_Power
                 }
                 device_read_limit();
                 device_read_OXP();
+                device_read_detection();
                 device_read_TCPIP(device_support_struct.anybus);
                 return true;
             }

@@ -78,6 +78,7 @@ namespace Easy_Power
                 en50530_sas_is_stopped_by_error = false;
                 fg_sas_test_status_struct.is_stopped_by_error = false;
                 stopWatch_elapsed.Reset();
+                Directory.CreateDirectory(Path.Combine(GlobalVar.USER_PUBLIC_DOC, "function_gen")); // for the raw data files
 
                 en50530_sas_set_state_event(GlobalVar.StateSAS.STOPPED, GlobalVar.EventSAS.CHECK_SETTING);
                 timer_sas = new My_Timer(2, 1000, new My_Timer.ElapsedTimerDelegate(timer_sas_callback));
@@ -208,28 +209,40 @@ namespace Easy_Power
         #endregion
 
         /// <summary>
-        /// Status word (registers 505, 506), actual voltage, current and power (507..509). When the
-        /// device closed the connection, sendMOBUSCommand has cleared _Enable.
+        /// Set voltage, current, power and resistance (registers 500..503), status word (505, 506),
+        /// actual voltage, current and power (507..509) and, on a device with sink values, the sink
+        /// set current, power and resistance (510..512). When the device closed the connection,
+        /// sendMOBUSCommand has cleared _Enable.
         /// </summary>
         public bool device_read_status_actual()
         {
             if (GlobalVar.boolDemoMode) return true;
             try
             {
-                byte[] rbRecData = device_read_registers(505, 5);
+                byte[] rbRecData = device_read_registers(500, (ushort)(device_support_struct.psb_negative ? 13 : 10));
                 if (rbRecData == null)
                 {
                     Debug.WriteLine("### Device ### device_read_status_actual() reply error!");
                     return false;
                 }
-                uint status = ((uint)rbRecData[3] << 24) | ((uint)rbRecData[4] << 16) | ((uint)rbRecData[5] << 8) | rbRecData[6];
+                _PresetVoltage = get_register_value(rbRecData, 0, GlobalVar.Output_Type.Voltage, _NominalVoltage);
+                _PresetCurrent = get_register_value(rbRecData, 1, GlobalVar.Output_Type.Current, _NominalCurrent);
+                _PresetPower = get_register_value(rbRecData, 2, GlobalVar.Output_Type.Power, _NominalPower);
+                _PresetResistance = get_register_value(rbRecData, 3, GlobalVar.Output_Type.Resistance, _NominalResistanceMax);
+                uint status = ((uint)get_register(rbRecData, 5) << 16) | get_register(rbRecData, 6);
                 _Output = (status & 0x02) != 0;
                 _Regulation_Mode = (int)((status >> 2) & 0x03);
                 _Alarm = (status & 0x70) != 0; // OV, OC, OP
                 _Operation_Mode = (status & 0x100) != 0;
-                _ActualVoltage = GlobalVar.PercentValueToRealValue((ushort)((rbRecData[7] << 8) | rbRecData[8]), _NominalVoltage);
-                _ActualCurrent = GlobalVar.PercentValueToRealValue((ushort)((rbRecData[9] << 8) | rbRecData[10]), _NominalCurrent);
-                _ActualPower = GlobalVar.PercentValueToRealValue((ushort)((rbRecData[11] << 8) | rbRecData[12]), _NominalPower);
+                _ActualVoltage = GlobalVar.PercentValueToRealValue(get_register(rbRecData, 7), _NominalVoltage);
+                _ActualCurrent = GlobalVar.PercentValueToRealValue(get_register(rbRecData, 8), _NominalCurrent);
+                _ActualPower = GlobalVar.PercentValueToRealValue(get_register(rbRecData, 9), _NominalPower);
+                if (device_support_struct.psb_negative)
+                {
+                    _PresetCurrent_sink = get_register_value(rbRecData, 10, GlobalVar.Output_Type.Current, _NominalCurrent);
+                    _PresetPower_sink = get_register_value(rbRecData, 11, GlobalVar.Output_Type.Power, _NominalPower);
+                    _PresetResistance_sink = get_register_value(rbRecData, 12, GlobalVar.Output_Type.Resistance, _NominalResistanceMax);
+                }
                 return true;
             }
             catch
@@ -237,6 +250,62 @@ namespace Easy_Power
                 Debug.WriteLine("### Device ### device_read_status_actual() exception!");
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Detection thresholds UVD, OVD, UCD, OCD, OPD (registers 576, 578, .. 584) and, on a device
+        /// with sink values, UCD, OCD, OPD sink (586, 588, 590); each is followed by its event
+        /// register (the _adjust value: 0 none, 1 signal, 2 warning, 3 alarm).
+        /// </summary>
+        private bool device_read_detection()
+        {
+            if (GlobalVar.boolDemoMode) return true;
+            try
+            {
+                byte[] rbRecData = device_read_registers(576, (ushort)(device_support_struct.psb_negative ? 16 : 10));
+                if (rbRecData == null)
+                {
+                    Debug.WriteLine("### Device ### device_read_detection(GET_UVD..GET_OPD) reply error!");
+                    return false;
+                }
+                _UVD = get_register_value(rbRecData, 0, GlobalVar.Output_Type.Voltage, _NominalVoltage);
+                _UVD_adjust = get_register(rbRecData, 1);
+                _OVD = get_register_value(rbRecData, 2, GlobalVar.Output_Type.Voltage, _NominalVoltage);
+                _OVD_adjust = get_register(rbRecData, 3);
+                _UCD = get_register_value(rbRecData, 4, GlobalVar.Output_Type.Current, _NominalCurrent);
+                _UCD_adjust = get_register(rbRecData, 5);
+                _OCD = get_register_value(rbRecData, 6, GlobalVar.Output_Type.Current, _NominalCurrent);
+                _OCD_adjust = get_register(rbRecData, 7);
+                _OPD = get_register_value(rbRecData, 8, GlobalVar.Output_Type.Power, _NominalPower);
+                _OPD_adjust = get_register(rbRecData, 9);
+                if (device_support_struct.psb_negative)
+                {
+                    _UCD_sink = get_register_value(rbRecData, 10, GlobalVar.Output_Type.Current, _NominalCurrent);
+                    _UCD_adjust_sink = get_register(rbRecData, 11);
+                    _OCD_sink = get_register_value(rbRecData, 12, GlobalVar.Output_Type.Current, _NominalCurrent);
+                    _OCD_adjust_sink = get_register(rbRecData, 13);
+                    _OPD_sink = get_register_value(rbRecData, 14, GlobalVar.Output_Type.Power, _NominalPower);
+                    _OPD_adjust_sink = get_register(rbRecData, 15);
+                }
+                return true;
+            }
+            catch
+            {
+                Debug.WriteLine("### Device ### device_read_detection() exception!");
+                return false;
+            }
+        }
+
+        // Register k of a read reply.
+        private static ushort get_register(byte[] reply, int k)
+        {
+            return (ushort)((reply[3 + 2 * k] << 8) | reply[4 + 2 * k]);
+        }
+
+        // Register k of a read reply as a real value of this nominal value, with the decimals it is shown with.
+        private float get_register_value(byte[] reply, int k, GlobalVar.Output_Type type, float nominal)
+        {
+            return truncate_unnecessary_decimal(GlobalVar.PercentValueToRealValue(get_register(reply, k), nominal), type, nominal);
         }
 
         // Number of slaves of an initialised master (register 662).

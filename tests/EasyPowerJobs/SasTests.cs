@@ -23,7 +23,6 @@ namespace Tests.EasyPowerJobs
             device.fg_sas_struct.ffu_dynamic = 0.8f;
             device.fg_sas_struct.ffi_dynamic = 0.9f;
             device.fg_sas_struct.save_raw_data = true;
-            Directory.CreateDirectory(Path.Combine(GlobalVar.USER_PUBLIC_DOC, "function_gen"));
             // The inverter under test works at 36 V.
             server.Registers[PowerSupply.Server.RegSetVoltage] = Percent(36, device._NominalVoltage);
         }
