@@ -1,5 +1,6 @@
 using System;
 using DradaVio.OBSANIA;
+using Ivi.Driver;
 
 namespace OBSANIAExample
 {
@@ -17,9 +18,10 @@ namespace OBSANIAExample
                 return 2;
             }
 
-            OBSANIA Driver = new OBSANIA(args[0], true, true);
+            OBSANIA Driver = null;
             try
             {
+                Driver = new OBSANIA(args[0], true, true);
                 Console.WriteLine("Instrument: {0} {1}, firmware {2}", Driver.Identity.InstrumentManufacturer,
                     Driver.Identity.InstrumentModel, Driver.Identity.InstrumentFirmwareRevision);
 
@@ -31,9 +33,14 @@ namespace OBSANIAExample
 
                 Driver.Output.Enabled = false;
             }
+            catch (IviException ex)
+            {
+                Console.WriteLine("Failed: " + ex.Message);
+                return 1;
+            }
             finally
             {
-                Driver.Close();
+                if (Driver != null) Driver.Close();
             }
             return 0;
         }

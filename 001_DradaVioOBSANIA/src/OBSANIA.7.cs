@@ -5,6 +5,7 @@ namespace DradaVio.OBSANIA
     using System;
     using System.ComponentModel;
     using System.Diagnostics.CodeAnalysis;
+    using System.Globalization;
     using System.Runtime.Versioning;
     using Ivi.Driver;
 
@@ -919,9 +920,9 @@ namespace DradaVio.OBSANIA
                 // Field 0 is skipped. Fields 1 to 3 are trimmed, and only the text before the
                 // first space is parsed, which drops a trailing unit. For example, "x, 12.5 V, 3.2
                 // A, 60 s" gives 12.5, 3.2 and 60.
-                firstValue = double.Parse(values[1].Trim().Split(new char[] { ' ' })[0]);
-                secondValue = double.Parse(values[2].Trim().Split(new char[] { ' ' })[0]);
-                dwellTime = int.Parse(values[3].Trim().Split(new char[] { ' ' })[0]);
+                firstValue = double.Parse(values[1].Trim().Split(new char[] { ' ' })[0], CultureInfo.InvariantCulture);
+                secondValue = double.Parse(values[2].Trim().Split(new char[] { ' ' })[0], CultureInfo.InvariantCulture);
+                dwellTime = int.Parse(values[3].Trim().Split(new char[] { ' ' })[0], CultureInfo.InvariantCulture);
             }
             catch
             {

@@ -260,6 +260,12 @@ namespace DradaVio.OBSANIA
                 using (AcquireLock())
                 {
                     CheckDisposed();
+                    if (Session.InitOptions.SimulationEnabled)
+                    {
+                        UpdateCacheValue(value);
+                        PollInstrumentErrors();
+                        return;
+                    }
                     IO.FormattedIO.PrintfAndFlush("FUNC:PHOT:REC:ACT %s\n", value);
                     PollInstrumentErrors();
                     return;

@@ -1139,6 +1139,12 @@ namespace DradaVio.OBSANIA
                 using (this.AcquireLock())
                 {
                     this.CheckDisposed();
+                    if (this.Session.InitOptions.SimulationEnabled)
+                    {
+                        this.UpdateCacheValue(value);
+                        this.PollInstrumentErrors();
+                        return;
+                    }
                     // Write-only property. "SYST:LOCK 1" requests remote control and "SYST:LOCK 0"
                     // releases it. InitializeIO always sends the "1" form during connection.
                     this.IO.FormattedIO.PrintfAndFlush("SYST:LOCK %s\n", value ? "1" : "0");

@@ -50,9 +50,10 @@ namespace FlashMagicExample
                 FM.Disconnect();
                 return 0;
             }
-            catch (FMException ex)
+            catch (Exception ex)
             {
-                Console.WriteLine("Failed: " + ex);
+                // An FMException shows its error code; an unknown device name is a plain Exception.
+                Console.WriteLine("Failed: " + (ex is FMException ? ex.ToString() : ex.Message));
                 FM.Disconnect();
                 return 1;
             }

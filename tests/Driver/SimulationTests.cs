@@ -40,6 +40,8 @@ namespace Tests.Driver
                 Assert.Equal(0.0, driver.Input.Power.Level);
                 driver.Input.Power.Level = 12.5;
                 driver.Output.Power.Level = 3.0;
+                driver.System.RemoteControlEnabled = false;
+                driver.FunctionGenerator.PV.DataRecording.Enabled = PVDataRecording.Enable;
                 Assert.Equal(12.5, driver.Input.Power.Level);
                 Assert.Equal(3.0, driver.Output.Power.Level);
 

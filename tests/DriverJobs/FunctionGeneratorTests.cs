@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Threading;
 using DradaVio.OBSANIA;
 using Xunit;
@@ -127,6 +128,10 @@ namespace Tests.DriverJobs
                 PVDayTrendETDataSet et = day.ReadETData(1);
                 PVDayTrendUIDataSet ui = day.ReadUIData(2);
                 Assert.Equal(new[] { 800, 30, 60, 38.5, 7.25, 120 }, new[] { et.Irradiation, et.Temperature, et.DwellTime, ui.Umpp, ui.Impp, ui.DwellTime });
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try { Assert.Equal(7.25, day.ReadUIData(2).Impp); }
+                finally { Thread.CurrentThread.CurrentCulture = culture; }
                 day.ClearAllData();
                 Assert.Equal(0, day.DataCount);
             }
