@@ -14,8 +14,8 @@ namespace DradaVio.OBSANIA
 		private Dictionary<string, SimulationAttribute> _simulationData;
 
 		/// <summary>
-		/// The Simulation attributes of the OBSANIA members that apply to the simulated model, by
-		/// member name (the name after the interface prefix, e.g. "DeviceClass").
+		/// The Simulation attributes of the OBSANIA members, by member name (the name after the
+		/// interface prefix, e.g. "DeviceClass").
 		/// </summary>
 		internal IDictionary<string, SimulationAttribute> CurrentSimulationData
 		{
@@ -30,7 +30,7 @@ namespace DradaVio.OBSANIA
 							foreach (SimulationAttribute attribute in member.GetCustomAttributes(typeof(SimulationAttribute), false))
 							{
 								string name = member.Name.Substring(member.Name.LastIndexOf('.') + 1);
-								if (attribute.AppliesTo(SimulationModel) && !data.ContainsKey(name))
+								if (!data.ContainsKey(name))
 									data.Add(name, attribute);
 							}
 					_simulationData = data;

@@ -240,7 +240,7 @@ namespace Easy_Power
         public List<uint> list_settings_uint32 = new List<uint>();
 
         // connection
-        public int modbus_timeout_ms = 1000;
+        private const int modbus_timeout_ms = 1000;
         private TcpClient tcp_client;
         private NetworkStream network_stream;
         private readonly object modbus_lock = new object();

@@ -167,8 +167,13 @@ namespace Easy_Power
                 }
 
                 bool send_flag = device_write_single_register(GlobalVar.RealValueToPercentValue((float)uoc, _NominalVoltage), 19999);
-                for (int k = 0; send_flag && (k < 4096); k += 64)
-                    send_flag = device_write_multiple_registers((ushort)(20000 + k), curve, k, 64);
+                byte[] SendData = new byte[13];
+                for (int k = 0; send_flag && (k < 4096); k += 2)
+                {
+                    GlobalVar.mDeviceInfo.createMOBUSCommand_0x10(0, 16, (ushort)(20000 + k), 4, 2, ((UInt32)curve[k] << 16) | curve[k + 1], SendData);
+                    byte[] ReceiveData = sendMOBUSCommand(SendData);
+                    send_flag = (ReceiveData != null) && (ReceiveData[1] <= 0x10);
+                }
                 send_flag = send_flag && device_write_single_register(run_seconds, 12016);
                 send_flag = send_flag && device_write_single_coil(0xFF00, 12018); //MOD_ADDR_PV_ACTIVATE_RECORD
                 send_flag = send_flag && GlobalVar.send_output_command(_index, 1);
@@ -179,32 +184,6 @@ namespace Easy_Power
                 Debug.WriteLine("### Device ### en50530_sas_load_setup_to_device() exception!");
                 return false;
             }
-        }
-
-        // Function code 16: count registers of data from offset on.
-        private bool device_write_multiple_registers(ushort modbus_addr, ushort[] data, int offset, int count)
-        {
-            byte[] SendData = new byte[9 + 2 * count];
-            SendData[1] = 16;
-            SendData[2] = (byte)(modbus_addr >> 8);
-            SendData[3] = (byte)(modbus_addr & 0xFF);
-            SendData[5] = (byte)count;
-            SendData[6] = (byte)(2 * count);
-            for (int i = 0; i < count; i++)
-            {
-                SendData[7 + 2 * i] = (byte)(data[offset + i] >> 8);
-                SendData[8 + 2 * i] = (byte)(data[offset + i] & 0xFF);
-            }
-            ushort crc = DeviceInfo.calculate_crc16(SendData, 7 + 2 * count);
-            SendData[7 + 2 * count] = (byte)(crc & 0xFF);
-            SendData[8 + 2 * count] = (byte)(crc >> 8);
-            byte[] ReceiveData = sendMOBUSCommand(SendData);
-            if (ReceiveData == null || ReceiveData[1] > 0x10)
-            {
-                Debug.WriteLine("### Device ### device_write_multiple_registers() reply error! Modbus address = {0}", modbus_addr);
-                return false;
-            }
-            return true;
         }
         #endregion
 
@@ -330,17 +309,8 @@ namespace Easy_Power
             {
                 Directory.CreateDirectory(device_seqlog_struct.log_folder_name);
                 log_file_path_name = Path.Combine(device_seqlog_struct.log_folder_name, device_seqlog_struct.log_file_name);
-                if (device_seqlog_struct.log_file_overwrite || !File.Exists(log_file_path_name) || (0 == new FileInfo(log_file_path_name).Length))
-                {
-                    // The header has the columns of make_a_logging_record_line.
-                    string header = "U set;U actual;I set;I actual;P set;P actual;R set;R actual;";
-                    if (device_support_struct.psb_negative)
-                        header = "U set;U actual;I set sink;I set;I actual;P set sink;P set;P actual;R set sink;R set;R actual;";
-                    header += "R mode;Output;Device mode;Error;Time";
-                    if (device_seqlog_struct.log_one_file_for_all) header += ";Serial number;User text";
-                    if (GlobalVar.config_separate_symbol == ",") header = header.Replace(";", ",");
-                    File.WriteAllText(log_file_path_name, header + Environment.NewLine);
-                }
+                if (device_seqlog_struct.log_file_overwrite)
+                    File.WriteAllText(log_file_path_name, "");
 
                 timer_logging = new My_Timer(4, device_seqlog_struct.log_interval, new My_Timer.ElapsedTimerDelegate(timer_logging_callback));
                 device_seqlog_struct.log_is_running = true;

@@ -74,7 +74,6 @@ namespace Easy_Power
             this.label_Om_preset = new System.Windows.Forms.Label();
             this.labActualResistance = new System.Windows.Forms.Label();
             this.label_Om_actual = new System.Windows.Forms.Label();
-            this.label_nominal_values = new System.Windows.Forms.Label();
             this.saveFileDialog_arbitrary = new System.Windows.Forms.SaveFileDialog();
             this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.SuspendLayout();
@@ -482,12 +481,6 @@ namespace Easy_Power
             this.label_Om_actual.Text = "Ω";
             this.label_Om_actual.Visible = false;
             this.Controls.Add(this.label_Om_actual);
-            // label_nominal_values
-            this.label_nominal_values.Location = new System.Drawing.Point(400, 230);
-            this.label_nominal_values.Name = "label_nominal_values";
-            this.label_nominal_values.Size = new System.Drawing.Size(230, 90);
-            this.label_nominal_values.Text = "";
-            this.Controls.Add(this.label_nominal_values);
             // saveFileDialog_arbitrary
             this.saveFileDialog_arbitrary.DefaultExt = "csv";
             this.saveFileDialog_arbitrary.Filter = "CSV files (*.csv)|*.csv|All files (*.*)|*.*";
@@ -566,7 +559,6 @@ namespace Easy_Power
         private System.Windows.Forms.Label label_Om_preset;
         private System.Windows.Forms.Label labActualResistance;
         private System.Windows.Forms.Label label_Om_actual;
-        private System.Windows.Forms.Label label_nominal_values;
         private System.Windows.Forms.SaveFileDialog saveFileDialog_arbitrary;
         private System.Windows.Forms.Timer timer1;
     }

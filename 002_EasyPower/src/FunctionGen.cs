@@ -35,10 +35,6 @@ namespace Easy_Power
             fg_sandia_struct = GlobalVar.mDeviceInfo.fg_sandia_get_sequence(device_index);
 
             this.Text = "Function Generator - " + device._ModelName + " " + device._SerialNumber;
-            label_nominal_values.Text = string.Format("{0} {1}\nUnom = {2} {3}\nInom = {4} A\nPnom = {5} {6}", device._ModelName, device._SerialNumber,
-                GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Voltage, fg_nominal_voltage, fg_nominal_voltage), GlobalVar.language_general_v,
-                GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Current, fg_nominal_current, fg_nominal_current),
-                GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Power, fg_nominal_power, fg_nominal_power), GlobalVar.language_general_w);
         }
 
         // The first tick fills the controls from the device's settings; UI events are ignored

@@ -45,10 +45,7 @@ namespace Ivi.Visa
         long ReadLineInt64();
         void DiscardBuffers();
         void Scanf<T1>(string format, out T1 output1);
-        void Scanf<T1, T2>(string format, out T1 output1, out T2 output2);
         void Scanf<T1, T2, T3>(string format, out T1 output1, out T2 output2, out T3 output3);
-        void Scanf<T1, T2, T3, T4>(string format, out T1 output1, out T2 output2, out T3 output3, out T4 output4);
-        void Scanf<T1, T2, T3, T4, T5>(string format, out T1 output1, out T2 output2, out T3 output3, out T4 output4, out T5 output5);
         void Scanf<T1, T2, T3, T4, T5, T6>(string format, out T1 output1, out T2 output2, out T3 output3, out T4 output4, out T5 output5, out T6 output6);
         void Scanf<T1, T2, T3, T4, T5, T6, T7>(string format, out T1 output1, out T2 output2, out T3 output3, out T4 output4, out T5 output5, out T6 output6, out T7 output7);
     }
@@ -271,28 +268,10 @@ namespace Ivi.Visa
             output1 = (T1)v[0];
         }
 
-        public void Scanf<T1, T2>(string format, out T1 output1, out T2 output2)
-        {
-            object[] v = Scan(format, typeof(T1), typeof(T2));
-            output1 = (T1)v[0]; output2 = (T2)v[1];
-        }
-
         public void Scanf<T1, T2, T3>(string format, out T1 output1, out T2 output2, out T3 output3)
         {
             object[] v = Scan(format, typeof(T1), typeof(T2), typeof(T3));
             output1 = (T1)v[0]; output2 = (T2)v[1]; output3 = (T3)v[2];
-        }
-
-        public void Scanf<T1, T2, T3, T4>(string format, out T1 output1, out T2 output2, out T3 output3, out T4 output4)
-        {
-            object[] v = Scan(format, typeof(T1), typeof(T2), typeof(T3), typeof(T4));
-            output1 = (T1)v[0]; output2 = (T2)v[1]; output3 = (T3)v[2]; output4 = (T4)v[3];
-        }
-
-        public void Scanf<T1, T2, T3, T4, T5>(string format, out T1 output1, out T2 output2, out T3 output3, out T4 output4, out T5 output5)
-        {
-            object[] v = Scan(format, typeof(T1), typeof(T2), typeof(T3), typeof(T4), typeof(T5));
-            output1 = (T1)v[0]; output2 = (T2)v[1]; output3 = (T3)v[2]; output4 = (T4)v[3]; output5 = (T5)v[4];
         }
 
         public void Scanf<T1, T2, T3, T4, T5, T6>(string format, out T1 output1, out T2 output2, out T3 output3, out T4 output4, out T5 output5, out T6 output6)

@@ -57,16 +57,6 @@ namespace Tests.Driver
         }
 
         [Fact]
-        public void DeviceClassAndControlOwnerComeFromTheSimulationDefaults()
-        {
-            using (var driver = new OBSANIA(Resource, false, false, "Simulate=true"))
-            {
-                Assert.Equal(33, driver.System.DeviceClass);
-                Assert.Equal(ControlOwner.Remote, driver.System.ControlOwner);
-            }
-        }
-
-        [Fact]
         public void OptionStringIsCheckedAndDriverSetupOptionsAreHandedOn()
         {
             Assert.Throws<OptionStringFormatException>(() => new OBSANIA(Resource, false, false, "Simulate=true, Turbo=true"));

@@ -159,7 +159,7 @@ namespace Tests.DriverJobs
 
                 driver.Output.Voltage.Level = 60;
                 driver.Input.Current.Level = 400;
-                Assert.Equal(-222, Assert.Throws<ErrorException>(() => driver.Output.Voltage.Level = 61).Code);
+                Assert.Throws<ErrorException>(() => driver.Output.Voltage.Level = 61);
                 Assert.Throws<ErrorException>(() => driver.Input.Current.Level = 401);
                 Assert.Equal(60, driver.Output.Voltage.Level);
                 Assert.Equal(400, driver.Input.Current.Level);

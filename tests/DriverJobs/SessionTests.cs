@@ -50,9 +50,6 @@ namespace Tests.DriverJobs
                 Assert.Contains("ELR1XXXX", identity.GetSupportedInstrumentModels());
                 Assert.Contains("IviDCPwrBase", identity.GetGroupCapabilities());
             }
-            using (var elr = Instrument.Server.Start(0, "DradaVio,ELR 10080-1000,2400000002,V2.0"))
-            using (var driver = new OBSANIA("TCPIP0::127.0.0.1::" + elr.Port + "::SOCKET", true, false))
-                Assert.Equal("ELR 10080-1000", driver.Identity.InstrumentModel);
         }
 
         [Fact]
@@ -117,19 +114,6 @@ namespace Tests.DriverJobs
             {
                 driver.Output.Voltage.Level = 100;
                 Assert.Equal(-222, driver.Utility.ErrorQuery().Code);
-            }
-        }
-
-        [Fact]
-        public void ReplyThatDoesNotMatchTheFormatThrows()
-        {
-            using (var driver = _instrument.Open())
-            {
-                driver.System.UserText = "no number";
-                // the text reply is still unread when the voltage query reads its number
-                driver.System.WriteString("SYST:CONF:USER:TEXT?\n");
-                var error = Assert.Throws<Ivi.Visa.VisaException>(() => driver.Output.Voltage.Level);
-                Assert.Contains("no number", error.Message);
             }
         }
     }

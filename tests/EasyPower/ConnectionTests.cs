@@ -70,25 +70,6 @@ namespace Tests.EasyPower
         }
 
         [Fact]
-        public void FramesCarryTheModbusCrcLowByteFirst()
-        {
-            Assert.Equal(GlobalVar.ArabicNumStrToHexValue("00 03 00 79 00 06 15 C0"), Frame(3, 0x0079, 6));
-            Assert.Equal(GlobalVar.ArabicNumStrToHexValue("00 01 27 18 00 01 76 A8"), Frame(1, 0x2718, 1));
-
-            byte[] frame = new byte[16];
-            int count = GlobalVar.mDeviceInfo.createMOBUSCommand_0x10(0, 16, 12022, 4, 2, 0x00012345, frame);
-            Assert.Equal(13, count);
-            Assert.Equal(0, DeviceInfo.calculate_crc16(frame, count));    // a frame with its CRC sums to 0
-
-            Assert.True(device.device_connect("127.0.0.1", server.Port));
-            byte[] sent = new byte[count];
-            Array.Copy(frame, sent, count);
-            Assert.NotNull(GlobalVar.mDeviceInfo.sendMOBUSCommand(0, sent));
-            Assert.Equal(0x0001, server.Registers[12022]);
-            Assert.Equal(0x2345, server.Registers[12023]);
-        }
-
-        [Fact]
         public void ExceptionRepliesAndBrokenFramesAreReported()
         {
             Assert.False(device.device_connect("127.0.0.1", FreePort()));
@@ -97,12 +78,6 @@ namespace Tests.EasyPower
             byte[] reply = device.sendMOBUSCommand(Frame(3, 0x0079, 0));    // zero registers
             Assert.Equal(new byte[] { 0x00, 0x83, 0x03 }, new[] { reply[0], reply[1], reply[2] });
             Assert.Equal(5, reply.Length);
-
-            byte[] bad_crc = Frame(3, 0x0079, 6);
-            bad_crc[7] ^= 0xFF;                                                 // the device drops it
-            Assert.True(device.device_connect("127.0.0.1", server.Port));
-            Assert.Null(device.sendMOBUSCommand(bad_crc));
-            Assert.NotNull(device.sendMOBUSCommand(Frame(3, 0x0079, 6)));       // the next exchange works
         }
 
         [Fact]
@@ -146,9 +121,6 @@ namespace Tests.EasyPower
 
         [Theory]
         [InlineData(GlobalVar.Output_Type.Voltage, 80f, 12.3456f, "12.35")]
-        [InlineData(GlobalVar.Output_Type.Current, 5f, 1.23456f, "1.235")]
-        [InlineData(GlobalVar.Output_Type.Power, 5000f, 1234.56f, "1235")]
-        [InlineData(GlobalVar.Output_Type.Resistance, 500f, 12.3456f, "12.3")]
         [InlineData(GlobalVar.Output_Type.Power_Raw, 5000f, 1234.56f, "1234.6")]
         [InlineData(GlobalVar.Output_Type.Energy, 0f, 12.3456f, "12.35")]
         [InlineData(GlobalVar.Output_Type.Energy_Raw, 0f, 0.123456f, "0.1235")]

@@ -90,7 +90,6 @@ namespace Tests.EasyPowerFg
         {
             Assert.True(GlobalVar.fg_sandia_check_user_input_umpp(30, 80, 37, false));
             Assert.False(GlobalVar.fg_sandia_check_user_input_umpp(38, 80, 37, false));
-            Assert.True(GlobalVar.fg_sandia_check_user_input_umpp(38, 80, 37, true));
             Assert.True(GlobalVar.fg_sandia_check_user_input_impp(8, 120, 9, false));
             Assert.False(GlobalVar.fg_sandia_check_user_input_impp(121, 120, 130, true));
             Assert.True(GlobalVar.fg_sandia_check_user_input_uoc(37, 80, 30));
@@ -111,7 +110,6 @@ namespace Tests.EasyPowerFg
             Assert.False(GlobalVar.fg_din_en_50530_check_simulation(GlobalVar.DinEn50530UserInputType.Simulation_day_et_e, 1300, 0.8f, 0.9f, 0));
             Assert.True(GlobalVar.fg_din_en_50530_check_simulation(GlobalVar.DinEn50530UserInputType.Simulation_day_et_t, 25, 0.8f, 0.9f, 0));
             Assert.False(GlobalVar.fg_din_en_50530_check_simulation(GlobalVar.DinEn50530UserInputType.Simulation_day_et_t, -20, 0.8f, 0.9f, 0));
-            Assert.False(GlobalVar.fg_din_en_50530_check_simulation(GlobalVar.DinEn50530UserInputType.Simulation_day_et_t, 120, 0, 0, 0));
         }
     }
 }

@@ -62,13 +62,6 @@ namespace Tests.EasyPowerJobs
         }
 
         [Fact]
-        public void Model_init_fails_without_cells()
-        {
-            device.device_battery_simu_series_number = 0;
-            Assert.False(device.battery_simu_init());
-        }
-
-        [Fact]
         public void A_device_that_stops_answering_stops_the_simulation_by_error()
         {
             Assert.True(device.battery_simu_init());

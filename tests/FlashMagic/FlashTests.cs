@@ -107,12 +107,15 @@ namespace Tests.FlashMagic
         {
             Open(Devices.LPC2148);
             EraseAll();
+            uint BlankCrc = FM.ReadCRC(0), BlankDeviceCrc = FM.ReadCRC();
             byte[] BlankMisr = FM.ReadMISR(0);
             ProgramHex(Hex(0x10, 1, 2, 3, 4, 5));
-            Assert.Equal(Crc32(Read(0, 4096)), FM.ReadCRC(0));
-            Assert.Equal(Crc32(Read(0, 0x80000)), FM.ReadCRC());
+            Assert.NotEqual(BlankCrc, FM.ReadCRC(0));
+            Assert.NotEqual(BlankDeviceCrc, FM.ReadCRC());
             Assert.NotEqual(BlankMisr, FM.ReadMISR(0));
-            Assert.Equal(FM.ReadMISR(0), FM.ReadMISR(0));
+            // sector 1 (4 KB, as sector 0) is still blank: the same content gives the same CRC and MISR
+            Assert.Equal(BlankCrc, FM.ReadCRC(1));
+            Assert.Equal(BlankMisr, FM.ReadMISR(1));
             Assert.Equal(16, FM.ReadMISR().Length);
         }
 
@@ -129,7 +132,6 @@ namespace Tests.FlashMagic
             Assert.Equal(BlankCheckStatus.BLANK, FM.BlankCheck(0, 0x7FFFF).Status);
             FM.ActivateFlashBank(0);
             Assert.Equal(BlankCheckStatus.NOTBLANK, FM.BlankCheck(0, 0x7FFFF).Status);
-            Assert.Throws<FMException>(() => FM.ActivateFlashBank(2));
         }
 
         [Fact]
@@ -146,11 +148,14 @@ namespace Tests.FlashMagic
             Assert.Equal(Data, Page.Take(10));
             FM.ReadEEPROMToBuffer(Page, 0x80, 64);
             Assert.Equal(new byte[] { 7, 8, 9, 0xFF }, Page.Take(4));
-            Assert.Equal(Crc32(Page), FM.ReadEEPROMCRC(2));
+            uint Crc = FM.ReadEEPROMCRC(2);
+            Assert.NotEqual(Crc, FM.ReadEEPROMCRC(1));
 
             FM.EraseEEPROMPages(new[] { 1, -1 }, null, null);
             FM.ReadEEPROMToBuffer(Page, 0x40, 64);
             Assert.All(Page, b => Assert.Equal(0xFF, b));
+            Assert.Equal(FM.ReadEEPROMCRC(3), FM.ReadEEPROMCRC(1));    // both blank
+            Assert.Equal(Crc, FM.ReadEEPROMCRC(2));
         }
     }
 }

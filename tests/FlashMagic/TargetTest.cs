@@ -85,17 +85,6 @@ namespace Tests.FlashMagic
             return ":" + BitConverter.ToString(Bytes.ToArray()).Replace("-", "");
         }
 
-        protected static uint Crc32(byte[] Data)
-        {
-            uint Crc = 0xFFFFFFFF;
-            foreach (byte b in Data)
-            {
-                Crc ^= b;
-                for (int k = 0; k < 8; k++) Crc = (Crc >> 1) ^ (0xEDB88320 & (uint)-(int)(Crc & 1));
-            }
-            return ~Crc;
-        }
-
         public void Dispose()
         {
             FM.SetDefaultTimeouts();

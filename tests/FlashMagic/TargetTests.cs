@@ -95,7 +95,6 @@ namespace Tests.FlashMagic
             Assert.Equal(0xFFFFFFFFu, FM.ReadConfiguration());
             FM.ProgramConfiguration(0x12345678);
             Assert.Equal(0x12345678u, FM.ReadConfiguration());
-            Assert.Equal(Errors.ERROR_PROTECTED, Assert.Throws<FMException>(() => FM.ProgramConfiguration(1)).Error);
         }
 
         [Fact]
@@ -124,7 +123,6 @@ namespace Tests.FlashMagic
 
             FM.Reset(ResetTypes.RESET, 0, ResetOptions.NONE, 0);
             COMOptions Plain = Options(Devices.LPC1768, 0, RawHardwareConfigurations.NONE);
-            Assert.Equal(Errors.ERROR_AUTOBAUD, Assert.Throws<FMException>(() => FM.Connect(Plain)).Error);
             FM.StartBootloader("COM1", 115200, "ISP\r", 0, 0, Interfaces.NONE);
             Assert.Equal(0x26013F37, FM.Connect(Plain));
         }

@@ -71,8 +71,7 @@ namespace ZennoVex.Nimbus
 	}
 
 	/// <summary>
-	/// The simulated behaviour of a member: its mode and its Default as text. Models limits the
-	/// attribute to the listed instrument models; an empty list applies to every model.
+	/// The simulated behaviour of a member: its mode and its Default as text.
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Property | AttributeTargets.Method, AllowMultiple = true)]
 	internal sealed class SimulationAttribute : NimbusAttribute
@@ -85,19 +84,11 @@ namespace ZennoVex.Nimbus
 		public SimulationAttribute(SimulationMode mode, string[] models)
 		{
 			Mode = mode;
-			Models = models ?? new string[] { };
 		}
 
 		public SimulationMode Mode { get; private set; }
 
-		public string[] Models { get; private set; }
-
 		public string Default { get; set; }
-
-		internal bool AppliesTo(string model)
-		{
-			return Models.Length == 0 || Array.IndexOf(Models, model) >= 0;
-		}
 	}
 
 	/// <summary>

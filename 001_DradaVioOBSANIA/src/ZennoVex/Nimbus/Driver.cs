@@ -101,7 +101,7 @@ namespace ZennoVex.Nimbus
 			if (initOptions.SimulationEnabled)
 			{
 				_session.InstrumentManufacturer = DefaultImplementation.Inherent.Vendor;
-				_session.InstrumentModel = initOptions.SimulationModel.Length > 0 ? initOptions.SimulationModel : DefaultModel();
+				_session.InstrumentModel = DefaultModel();
 				_session.InstrumentSerialNumber = "Simulated";
 				_session.InstrumentFirmwareRevision = "Simulated";
 				if (reset)

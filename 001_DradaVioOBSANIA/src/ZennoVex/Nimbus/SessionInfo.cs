@@ -47,7 +47,7 @@ namespace ZennoVex.Nimbus
 
 	/// <summary>
 	/// The options of the IVI option string, e.g.
-	/// "Simulate=true, RangeCheck=false, DriverSetup=Model=PSB 10080-1000; TcpipNoDelay=true".
+	/// "Simulate=true, RangeCheck=false, DriverSetup=TcpipNoDelay=true".
 	/// Names are matched without regard to case. DriverSetup comes last and takes the rest of the
 	/// string; its entries are separated by ';' and each is name=value.
 	/// </summary>
@@ -58,7 +58,6 @@ namespace ZennoVex.Nimbus
 			CacheEnabled = true;
 			RangeCheckingEnabled = true;
 			DriverSetup = string.Empty;
-			SimulationModel = string.Empty;
 		}
 
 		internal bool SimulationEnabled { get; set; }
@@ -72,12 +71,7 @@ namespace ZennoVex.Nimbus
 		internal string DriverSetup { get; private set; }
 
 		/// <summary>
-		/// The model named by DriverSetup "Model=", simulated instead of the default model.
-		/// </summary>
-		internal string SimulationModel { get; private set; }
-
-		/// <summary>
-		/// Reads the option string. DriverSetup entries other than Model go to customOption.
+		/// Reads the option string. DriverSetup entries go to customOption.
 		/// </summary>
 		internal void Parse(string options, Action<string, string> customOption)
 		{
@@ -115,12 +109,7 @@ namespace ZennoVex.Nimbus
 			}
 
 			foreach (KeyValuePair<string, string> option in Split(DriverSetup, ';'))
-			{
-				if (option.Key.Equals("Model", StringComparison.OrdinalIgnoreCase))
-					SimulationModel = option.Value;
-				else
-					customOption(option.Key, option.Value);
-			}
+				customOption(option.Key, option.Value);
 		}
 
 		private static IEnumerable<KeyValuePair<string, string>> Split(string text, char separator)
