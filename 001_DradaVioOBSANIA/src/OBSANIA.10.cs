@@ -417,9 +417,8 @@ namespace DradaVio.OBSANIA
                 }
                 // This is the same command and argument order as WriteETData: index, two values,
                 // dwell time. The command itself does not say whether the values are
-                // voltage/current or irradiation/temperature. %g keeps six significant digits, so
-                // 12.3456789 is sent as 12.3457 and 0.0000123456 as 1.23456e-05.
-                this.IO.FormattedIO.PrintfAndFlush(@"FUNC:PHOT:DAY:DATA %d,%g,%g,%d" + "\n", new object[] { index, umpp, impp, dwellTime });
+                // voltage/current or irradiation/temperature.
+                this.IO.FormattedIO.PrintfAndFlush(@"FUNC:PHOT:DAY:DATA %d,%0.15g,%0.15g,%d" + "\n", new object[] { index, umpp, impp, dwellTime });
                 this.PollInstrumentErrors();
             }
         }
@@ -440,9 +439,9 @@ namespace DradaVio.OBSANIA
                     this.PollInstrumentErrors();
                     return;
                 }
-                // This is the same DATA command as WriteUIData, with the same %g rounding to six
-                // significant digits. Here the two values are irradiation and temperature.
-                this.IO.FormattedIO.PrintfAndFlush(@"FUNC:PHOT:DAY:DATA %d,%g,%g,%d" + "\n", new object[] { index, irradiation, temperature, dwellTime });
+                // This is the same DATA command as WriteUIData. Here the two values are irradiation
+                // and temperature.
+                this.IO.FormattedIO.PrintfAndFlush(@"FUNC:PHOT:DAY:DATA %d,%0.15g,%0.15g,%d" + "\n", new object[] { index, irradiation, temperature, dwellTime });
                 this.PollInstrumentErrors();
             }
         }
@@ -1069,7 +1068,7 @@ namespace DradaVio.OBSANIA
                 double pact;
                 // This uses the same unit-bearing reply layout as GetMppResult, for example 35.2
                 // V,8.1 A,285.12 W.
-                this.IO.FormattedIO.Scanf("%f V,%f A,%f W", out uact, out iact, out pact);
+                this.IO.FormattedIO.Scanf("%f V,%f A,%f W%*t", out uact, out iact, out pact);
                 Mpp4MeasuredValues returnValue1 = new Mpp4MeasuredValues
                 {
                     Uact   = uact,

@@ -201,7 +201,7 @@ namespace DradaVio.OBSANIA
 					// does DATA apply to that point.
 					IO.FormattedIO.PrintfAndFlush("FUNC:GEN:MPP:IND 8\n");
 					IO.FormattedIO.PrintfAndFlush("FUNC:GEN:MPP:LEV %d\n", index);
-					IO.FormattedIO.PrintfAndFlush("FUNC:GEN:MPP:DATA %g\n", val);
+					IO.FormattedIO.PrintfAndFlush("FUNC:GEN:MPP:DATA %0.15g\n", val);
 					PollInstrumentErrors();
 				}
 			}
@@ -747,7 +747,7 @@ namespace DradaVio.OBSANIA
 					// values must match the device's numbering. IND must come before PULS because
 					// PULS acts on the selected parameter.
 					IO.FormattedIO.PrintfAndFlush("BATT:IND %d\n", (int)parameter);
-					IO.FormattedIO.PrintfAndFlush("BATT:PULS %g\n", value);
+					IO.FormattedIO.PrintfAndFlush("BATT:PULS %0.15g\n", value);
 					PollInstrumentErrors();
 				}
 			}

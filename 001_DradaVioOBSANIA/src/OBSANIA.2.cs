@@ -224,7 +224,7 @@ namespace DradaVio.OBSANIA
                 IO.FormattedIO.PrintfAndFlush("SYST:DAT?\n");
                 // The reply order is day,month,year. Day and month parse into bytes and the year
                 // into an int.
-                IO.FormattedIO.Scanf<byte, byte, int>("%d,%d,%d", out day, out month, out year);
+                IO.FormattedIO.Scanf<byte, byte, int>("%d,%d,%d%*t", out day, out month, out year);
                 SystemDate date = new SystemDate { Day = day, Month = month, Year = year };
                 PollInstrumentErrors();
                 return date;
@@ -281,7 +281,7 @@ namespace DradaVio.OBSANIA
                 byte hours, minutes, seconds;
                 IO.FormattedIO.PrintfAndFlush("SYST:TIM?\n");
                 // The reply order is hours,minutes,seconds, and each value is parsed into a byte.
-                IO.FormattedIO.Scanf<byte, byte, byte>("%d,%d,%d", out hours, out minutes, out seconds);
+                IO.FormattedIO.Scanf<byte, byte, byte>("%d,%d,%d%*t", out hours, out minutes, out seconds);
                 SystemTime time = new SystemTime { Hours = hours, Minutes = minutes, Seconds = seconds };
                 PollInstrumentErrors();
                 return time;

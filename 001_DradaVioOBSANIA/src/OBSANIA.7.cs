@@ -806,9 +806,7 @@ namespace DradaVio.OBSANIA
                 // whatever pair was selected before.
                 this.IO.FormattedIO.PrintfAndFlush("FUNC:GEN:WAVE:LEV %d\n", sequence);
                 this.IO.FormattedIO.PrintfAndFlush("FUNC:GEN:WAVE:IND %d\n", ((int)(parameter)));
-                // %g is given no explicit precision here, while the current setters send up to 15
-                // significant digits with %0.15g.
-                this.IO.FormattedIO.PrintfAndFlush("FUNC:GEN:WAVE:DATA %g\n", value);
+                this.IO.FormattedIO.PrintfAndFlush("FUNC:GEN:WAVE:DATA %0.15g\n", value);
                 // Errors are polled once, after all three commands, so a rejected LEV or IND is
                 // reported only after DATA has also been sent.
                 this.PollInstrumentErrors();

@@ -424,10 +424,7 @@ namespace DradaVio.OBSANIA
 					// commands must stay in this order and under the same lock, so that no other
 					// caller can move the row between them.
 					IO.FormattedIO.PrintfAndFlush("FUNC:GEN:XY:LEV %d\n", index);
-					// The table data goes out with %g, which keeps six significant digits, unlike
-					// the %0.15g used by the property setters. For example, 0.123456789 is sent as
-					// 0.123457 and 1234567 as 1.23457e+06.
-					IO.FormattedIO.PrintfAndFlush("FUNC:GEN:XY:DATA %g\n", value);
+					IO.FormattedIO.PrintfAndFlush("FUNC:GEN:XY:DATA %0.15g\n", value);
 					this.PollInstrumentErrors();
 					return;
 				}
@@ -555,7 +552,7 @@ namespace DradaVio.OBSANIA
 				if (Session.InitOptions.SimulationEnabled == false)
 				{
 					IO.FormattedIO.PrintfAndFlush("FUNC:GEN:XY:SEC:LEV %d\n", index);
-					IO.FormattedIO.PrintfAndFlush("FUNC:GEN:XY:SEC:DATA %g\n", value);
+					IO.FormattedIO.PrintfAndFlush("FUNC:GEN:XY:SEC:DATA %0.15g\n", value);
 					this.PollInstrumentErrors();
 					return;
 				}

@@ -190,7 +190,7 @@ namespace DradaVio.OBSANIA
                 // Current 4.8, Power 168.96, Umpp 36, Impp 5 and Pmpp 180. The commas, spaces and
                 // unit letters are matched as literal text, so the reply must carry them exactly
                 // as written here.
-                IO.FormattedIO.Scanf("%d,%f V,%f A,%f W,%f V,%f A,%f W", out pointNumber, out voltage, out current, out power, out maximumPowerPointVoltage, out maximumPowerPointCurrent, out maximumPowerPoint);
+                IO.FormattedIO.Scanf("%d,%f V,%f A,%f W,%f V,%f A,%f W%*t", out pointNumber, out voltage, out current, out power, out maximumPowerPointVoltage, out maximumPowerPointCurrent, out maximumPowerPoint);
                 PVDataSet _ReadDataReturnValue = new PVDataSet() { Voltage = voltage, Current = current, Power = power, Umpp = maximumPowerPointVoltage, Impp = maximumPowerPointCurrent, Pmpp = maximumPowerPoint };
                 PollInstrumentErrors();
                 return _ReadDataReturnValue;

@@ -194,7 +194,6 @@ namespace Ivi.Visa
 
         public void Write(byte[] buffer)
         {
-            _formattedIO.DiscardBuffers();
             _stream.Write(buffer, 0, buffer.Length);
             _stream.Flush();
         }
@@ -213,7 +212,8 @@ namespace Ivi.Visa
 
     /// <summary>
     /// Formatted I/O over a message-based session: printf-style writes and scanf-style reads of the
-    /// reply, one message at a time.
+    /// reply, one message at a time. What a read leaves of a reply stays buffered until it is read or
+    /// discarded.
     /// </summary>
     public sealed class MessageBasedFormattedIO : IMessageBasedFormattedIO
     {

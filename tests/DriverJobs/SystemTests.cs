@@ -43,7 +43,7 @@ namespace Tests.DriverJobs
                 Assert.Equal(3000, system.IOTimeout.TotalMilliseconds);
                 system.DirectIO.PrintfAndFlush("SYST:NOM:VOLT?\n");
                 double nominal;
-                system.DirectIO.Scanf("%f", out nominal);
+                system.DirectIO.Scanf("%f%*t", out nominal);
                 Assert.Equal(80, nominal);
                 system.WriteBytes(Encoding.ASCII.GetBytes("*TST?\n"));
                 Assert.Equal("0", system.ReadString().Trim());
