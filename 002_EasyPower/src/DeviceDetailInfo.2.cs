@@ -596,7 +596,9 @@ namespace Easy_Power
                     if (fg_sas_struct.user_select_static) i = fg_sas_struct.settle_time_static * 10;
                     else i = fg_sas_struct.settle_time_dynamic * 10;
 
-                    writer.WriteLine("Index; U actual; I actual; P actual; U mpp; I mpp; P mpp; E actual; E mpp; Efficiency");
+                    strOutput = "Index; U actual; I actual; P actual; U mpp; I mpp; P mpp; E actual; E mpp; Efficiency";
+                    if (GlobalVar.config_separate_symbol == ",") strOutput = strOutput.Replace(";", ",");
+                    writer.WriteLine(strOutput);
 
                     fg_pv_record_measure_energy = 0;
                     fg_pv_record_calculate_energy = 0;
@@ -641,8 +643,8 @@ namespace Easy_Power
                         }
                         strOutput = i.ToString() + ";" + u_ist_str + ";" + i_ist_str + ";" + p_ist_str + ";"
                                    + u_mpp_str + ";" + i_mpp_str + ";" + p_mpp_str + ";" + e_ist_str + ";" + e_mpp_str + ";" + eff_str;
-                        // When comma is the chosen separator, every semicolon is swapped. This
-                        // includes the header, which was already written with semicolons.
+                        // When comma is the chosen separator, every semicolon is swapped, as in
+                        // the header.
                         if (GlobalVar.config_separate_symbol == ",") strOutput = strOutput.Replace(";", ",");
                         writer.WriteLine(strOutput);
                     }

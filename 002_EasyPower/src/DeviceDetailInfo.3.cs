@@ -822,12 +822,12 @@ namespace Easy_Power
                     timer_battery_simu = new My_Timer(3, device_battery_simu_time, timer_battery_simu_delegate);
                 }                
 
+                // The state and event are set before the timer is started, so the first tick
+                // cannot see a stop request left from the previous run.
+                battery_simu_set_state_event(GlobalVar.StateBatterySimu.STOPPED, GlobalVar.EventBatterySimu.START_TEST);
+
                 timer_battery_simu.Start();
                 battery_simu_status_running = true;
-
-                // The state and event are set after the timer is started. A tick that fires
-                // earlier sees whatever state was left from the previous run.
-                battery_simu_set_state_event(GlobalVar.StateBatterySimu.STOPPED, GlobalVar.EventBatterySimu.START_TEST);
 
                 Debug.WriteLine("### Device ### Start_Battery_Simu() : timer interval = {0}", device_battery_simu_time);
 

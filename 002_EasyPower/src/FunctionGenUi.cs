@@ -91,11 +91,10 @@ namespace Easy_Power
 
         private void btn_sandia_calculate_Click(object sender, EventArgs e)
         {
+            // The current caption is kept so it can be restored after the "calculating" text.
+            string language_button_str = btn_sandia_calculate.Text;
             try
             {
-                // The current caption is kept so it can be restored after the "calculating" text.
-                // After an exception the caption stays on "calculating".
-                string language_button_str = btn_sandia_calculate.Text;
                 btn_sandia_calculate.Text = GlobalVar.language_general_calculating + "...";
                 GlobalVar.fg_table_calculate_OK_sandia = GlobalVar.mDeviceInfo.fg_sandia_do_calculation(device_index);
                 if (GlobalVar.fg_table_calculate_OK_sandia)
@@ -123,7 +122,12 @@ namespace Easy_Power
                 }
                 btn_sandia_calculate.Text = language_button_str;
             }
-            catch { Debug.WriteLine("### FG ### btn_sandia_calculate_Click() exception!"); }
+            catch
+            {
+                Debug.WriteLine("### FG ### btn_sandia_calculate_Click() exception!");
+                btn_sandia_calculate.Text = language_button_str;
+                MessageBox.Show(GlobalVar.language_fg_error_parameter);
+            }
         }
 
         private void btn_sandia_show_Click(object sender, EventArgs e)

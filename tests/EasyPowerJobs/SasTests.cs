@@ -33,8 +33,13 @@ namespace Tests.EasyPowerJobs
             device.fg_sas_struct.enable_test_dynamic[3] = true;
             device.fg_sas_struct.test_duration_dynamic[3] = 2;
 
-            Assert.True(device.Start_SAS());
-            WaitFor(Stopped, 60);
+            GlobalVar.config_separate_symbol = ",";
+            try
+            {
+                Assert.True(device.Start_SAS());
+                WaitFor(Stopped, 60);
+            }
+            finally { GlobalVar.config_separate_symbol = ";"; }
 
             Assert.Equal(GlobalVar.StateSAS.STOPPED, device.en50530_sas_start_stop_state);
             Assert.Equal(GlobalVar.EventSAS.STOP_TEST, device.en50530_sas_start_stop_event);
@@ -48,7 +53,12 @@ namespace Tests.EasyPowerJobs
             string[] raw = Directory.GetFiles(folder, "*SAS_Raw_*", SearchOption.AllDirectories);
             Assert.Equal(2, raw.Length);
             foreach (string file in raw)
-                Assert.True(File.ReadAllLines(file).Length > 10);
+            {
+                // the header has as many comma-separated columns as the records
+                string[] lines = File.ReadAllLines(file);
+                Assert.True(lines.Length > 10);
+                Assert.Equal(lines[1].Split(',').Length, lines[0].Split(',').Length);
+            }
         }
 
         [Fact]
