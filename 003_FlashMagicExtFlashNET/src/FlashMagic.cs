@@ -386,7 +386,7 @@ namespace FlashMagicExtFlashNET
         /// <returns>A version string</returns>
         public string Version()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
 
             // The returned block is copied into a managed RESULTS right away, and nothing later
             // reads through Res.
@@ -408,7 +408,7 @@ namespace FlashMagicExtFlashNET
         /// <returns>A version string</returns>
         public string LongVersion()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
 
             Res = fm_longversion();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
@@ -429,7 +429,7 @@ namespace FlashMagicExtFlashNET
         public Int32 Connect(COMOptions Options)
         {
             IntPtr COM = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(COMOptions)));
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
 
             Marshal.StructureToPtr(Options, COM, true);
             // The native side receives the byte size of the marshalled COMOptions together with
@@ -498,7 +498,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="FlashBank">Flash bank to select</param>
         public void SelectDevice(Devices Device, UInt32 FlashBank)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_select_device(Device, FlashBank);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -515,7 +515,7 @@ namespace FlashMagicExtFlashNET
         /// <returns>Device signature string</returns>
         public string ReadSignature()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_read_signature();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -538,7 +538,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="Path">Internal Flash Magic trace files Path. Should be left empty unless the EraseTypes.FLASH_MAGIC value is used</param>
         public void Erase(EraseTypes Mode, int[] Blocks, int ProtectISP, PROGRESSFUNC Progress, object CallbackParam, string Path)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             // The handler and parameter are stored before the native call because the native side
             // calls back while the call is still running.
             ProgressCallbackHandler = Progress;
@@ -575,7 +575,7 @@ namespace FlashMagicExtFlashNET
             ProgrammingFinishingOptions FinishOpt, ProgrammingOptions Options, PROGRESSFUNC Progress, object CallbackParam)
         {
 
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             ProgressCallbackHandler = Progress;
             this.CallbackParam = CallbackParam;
 
@@ -606,7 +606,7 @@ namespace FlashMagicExtFlashNET
             ProductionTask[] Tasks, ProgrammingFinishingOptions FinishOpt, ProgrammingOptions Options, PROGRESSFUNC Progress, object CallbackParam)
         {
 
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             int TaskNum = 0;
 
             // A null task list is sent as a count of 0 together with a null array. The count
@@ -638,7 +638,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="CallbackParam">Call back function parameter. Passed to the Progress function as is.</param>
         public void Verify(string Path, Int32 IgnoreChecksumLocs, PROGRESSFUNC Progress, object CallbackParam)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             ProgressCallbackHandler = Progress;
             this.CallbackParam = CallbackParam;
 
@@ -676,7 +676,7 @@ namespace FlashMagicExtFlashNET
             // Holds one int per status byte. Only the first 96 of the 128 data bytes are copied.
             int[] Vectors = new int[96];
 
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_read_security_bits();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -701,7 +701,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="Bits">Array of 96 values representing the security bits to program</param>
         public void ProgramSecurityBits(int[] Bits)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
 
             Res = fm_program_security_bits(Bits);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
@@ -722,7 +722,7 @@ namespace FlashMagicExtFlashNET
         /// <returns>The status of the Blank Check command containing the blank check status and in case the flash is not blank the address of the first non-blank location</returns>
         public BlankCheckResult BlankCheck(uint Start, uint End)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_blank_check(Start, End);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -764,7 +764,7 @@ namespace FlashMagicExtFlashNET
         public void ReadData(uint Start, uint End, string Path, PROGRESSFUNC Progress, object CallbackParam)
         {
 
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             ProgressCallbackHandler = Progress;
             this.CallbackParam = CallbackParam;
 
@@ -785,7 +785,7 @@ namespace FlashMagicExtFlashNET
         public BootVectorStatusByte ReadBootVectorStatusByte()
         {
 
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_read_boot_vector_status_byte();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -809,7 +809,7 @@ namespace FlashMagicExtFlashNET
         /// </summary>
         public void EraseBootVectorStatusByte()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_erase_boot_vector_status_byte();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -827,7 +827,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="Value">Boot vector value. Used for BlockChainingBootLoader boot block on LPC11xx and LPC13xx devices</param>
         public void ProgramBootVector(uint Value)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             // The unchecked cast keeps the bit pattern, so values of 0x80000000 and above reach
             // the native side as negative ints.
             Res = fm_program_boot_vector((int)Value);
@@ -846,7 +846,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="Value">Value to program</param>
         public void ProgramStatusByte(byte Value)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_program_status_byte(Value);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -867,7 +867,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="CallbackParam">Call back function parameter. Passed to the Progress function as is.</param>
         public void ReadDataToBuffer(uint Start, uint End, byte[] Buffer, PROGRESSFUNC Progress, object CallbackParam)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             ProgressCallbackHandler = Progress;
             this.CallbackParam = CallbackParam;
 
@@ -889,7 +889,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="CloseDelay">Delay after reset command in milliseconds</param>
         public void Reset(ResetTypes Type, uint Address, ResetOptions Options, ushort CloseDelay)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             // Packs two values into one uint. Options goes in the low 16 bits and CloseDelay in
             // the high 16. For example Options 3 with CloseDelay 500 (0x01F4) gives 0x01F40003. A
             // ResetOptions value above 0xFFFF would add into the delay field.
@@ -911,7 +911,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="Path">Directory where the trace.txt file must be created, only used in trace modes</param>
         public void SelectDebugMode(DebugModes Mode, string Path)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_select_debug_mode(Mode, Path);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -934,7 +934,7 @@ namespace FlashMagicExtFlashNET
         /// The communication parameters are instead retrieved from the FlashMagicARMInterfaceParams global variable.</param>
         public void StartBootloader(string ComPortName, int Baudrate, string Command, int HalfDuplex, int Brk, Interfaces InterfaceType)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             // The interface enum is sent to the native side as a plain int.
             Res = fm_start_bootloader(ComPortName, Baudrate, Command, HalfDuplex, Brk, (int)InterfaceType);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
@@ -952,7 +952,7 @@ namespace FlashMagicExtFlashNET
         /// <returns>Clocks bit value</returns>
         public byte ReadClocksBit()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_read_clocks_bit();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -970,7 +970,7 @@ namespace FlashMagicExtFlashNET
         /// </summary>
         public void ProgramClocksBit()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_program_clocks_bit();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -987,7 +987,7 @@ namespace FlashMagicExtFlashNET
         /// <returns>Configuration value</returns>
         public uint ReadConfiguration()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_read_configuration();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1008,7 +1008,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="Configuration"></param>
         public void ProgramConfiguration(uint Configuration)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_program_configuration(Configuration);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1024,7 +1024,7 @@ namespace FlashMagicExtFlashNET
         /// </summary>
         public void ClearConfigurationProtection()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_clear_configuration_protection();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1044,7 +1044,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="CallbackParam">Call back function parameter. Passed to the Progress function as is.</param>
         public void ErasePages(int[] Pages, int ProtectISP, PROGRESSFUNC Progress, object CallbackParam)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             ProgressCallbackHandler = Progress;
             this.CallbackParam = CallbackParam;
 
@@ -1065,7 +1065,7 @@ namespace FlashMagicExtFlashNET
         /// <returns>CRC value</returns>
         public uint ReadCRC(uint Block)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_read_crc(Block);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1084,7 +1084,7 @@ namespace FlashMagicExtFlashNET
         /// <returns>CRC value</returns>
         public uint ReadCRC()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             // The whole-device CRC is requested by passing EraseTypes.DEVICE as the block number.
             Res = fm_read_crc(Convert.ToUInt32(EraseTypes.DEVICE));
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
@@ -1106,7 +1106,7 @@ namespace FlashMagicExtFlashNET
         public byte[] ReadMISR(uint Block)
         {
 
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             // Only the first 16 data bytes are returned, in the order they arrive.
             byte[] Val = new byte[16];
             Res = fm_read_misr(Block);
@@ -1133,7 +1133,7 @@ namespace FlashMagicExtFlashNET
         public byte[] ReadMISR()
         {
 
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             byte[] Val = new byte[16];
             // The whole-device MISR is requested by passing EraseTypes.DEVICE as the block number.
             Res = fm_read_misr(Convert.ToUInt32(EraseTypes.DEVICE));
@@ -1159,7 +1159,7 @@ namespace FlashMagicExtFlashNET
         /// </summary>
         public void CancelAutobaud()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_cancelautobaud();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1177,7 +1177,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="PasswordLength">The length of the password</param>
         public void SetPassword(byte[] Password, int PasswordLength)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             // PasswordLength is passed as given and is not checked here against Password.Length.
             Res = fm_set_password(Password, PasswordLength);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
@@ -1205,7 +1205,7 @@ namespace FlashMagicExtFlashNET
         /// </summary>
         public void ResetPassword()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_reset_password();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1223,7 +1223,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="PasswordLength">The length of the password</param>
         public void VerifyPassword(byte[] Password, int PasswordLength)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             // PasswordLength is passed as given and is not checked here against Password.Length.
             Res = fm_verify_password(Password, PasswordLength);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
@@ -1258,7 +1258,7 @@ namespace FlashMagicExtFlashNET
         /// </summary>
         public void EnableSoftICE()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_enable_softice();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1275,7 +1275,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="Bits">Array with the bit values to program. The use depends by the actual device. Refer to Flash MAgic documentation for details</param>
         public void ProgramAdditionalSecurityBits(int[] Bits)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_program_addl_security_bits(Bits);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1291,7 +1291,7 @@ namespace FlashMagicExtFlashNET
         /// </summary>
         public void EraseAdditionalSecurityBits()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_erase_addl_security_bits();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1308,7 +1308,7 @@ namespace FlashMagicExtFlashNET
         /// <returns>An array with the bits status</returns>
         public int[] ReadAdditionalSecurityBits()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             // Only data[0..2] are returned, one int per byte.
             int[] Value = new int[3];
 
@@ -1338,7 +1338,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="CallbackParam">Call back function parameter. Passed to the Progress function as is.</param>
         public void UpdateBootloader(string Path, PROGRESSFUNC Progress, object CallbackParam)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             ProgressCallbackHandler = Progress;
             this.CallbackParam = CallbackParam;
 
@@ -1361,7 +1361,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="InterfaceType">Communication interface type to use</param>
         public void RawConnect(string ComPortName, int Baudrate, RawHardwareConfigurations Configuration, Interfaces InterfaceType)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
 
             Res = fm_raw_connect(ComPortName, Baudrate, Configuration, (int)InterfaceType);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
@@ -1378,7 +1378,7 @@ namespace FlashMagicExtFlashNET
         /// </summary>
         public void RawDisconnect()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
 
             Res = fm_raw_disconnect();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
@@ -1397,7 +1397,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="BytesToWrite">Number of bytes to write</param>
         public void RawTransmit(byte[] Buffer, UInt32 BytesToWrite)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
 
             // BytesToWrite is passed as given and is not checked here against Buffer.Length.
             Res = fm_raw_transmit(Buffer, BytesToWrite);
@@ -1418,7 +1418,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="BytesRead">Number of bytes read from the device</param>
         public void RawReceive(byte[] Buffer, UInt32 BytesToRead, out UInt32 BytesRead)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
 
             // BytesRead can be smaller than BytesToRead. Only that many leading bytes of Buffer
             // hold received data.
@@ -1437,7 +1437,7 @@ namespace FlashMagicExtFlashNET
         /// </summary>
         public void RawCancelReceive()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_raw_cancelreceive();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1454,7 +1454,7 @@ namespace FlashMagicExtFlashNET
         /// <returns>Bootloader version</returns>
         public string BootloaderVersion()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_bootloader_version();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1474,7 +1474,7 @@ namespace FlashMagicExtFlashNET
         /// <returns>Device serial number</returns>
         public string SerialNumber()
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_serial_number();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1497,7 +1497,7 @@ namespace FlashMagicExtFlashNET
             // Holds one int per status byte, using the same 96-entry layout as ReadSecurityBits.
             int[] Bits = new int[96];
 
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_read_eeprom_security_bits();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1522,7 +1522,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="Bits">Array of 96 values representing the security bits to program</param>
         public void ProgramEEPROMSecurityBits(int[] Bits)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
 
             Res = fm_program_eeprom_security_bits(Bits);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
@@ -1543,7 +1543,7 @@ namespace FlashMagicExtFlashNET
         public void EraseEEPROMPages(int[] Pages, PROGRESSFUNC Progress, object CallbackParam)
         {
 
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             ProgressCallbackHandler = Progress;
             this.CallbackParam = CallbackParam;
             Res = fm_erase_eeprom_pages(Pages, new INTERNALPROGRESSFUNC(InternalProgressCallbackHandler), IntPtr.Zero);
@@ -1564,7 +1564,7 @@ namespace FlashMagicExtFlashNET
         public uint ReadEEPROMCRC(uint Page)
         {
 
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_read_eeprom_crc(Page);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 
@@ -1593,7 +1593,7 @@ namespace FlashMagicExtFlashNET
         public void ProgramEEPROM(string Path, Int32 Checksums, Int32 Fill, byte FillByte,
             string JITCmd, string JITOptions, int JITTimeout, PROGRESSFUNC Progress, object CallbackParam)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             ProgressCallbackHandler = Progress;
             this.CallbackParam = CallbackParam;
 
@@ -1613,7 +1613,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="FlashBank">Flash bank to activate</param>
         public void ActivateFlashBank(uint FlashBank)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             // The unchecked cast keeps the bit pattern, so bank numbers of 0x80000000 and above
             // reach the native side as negative ints.
             Res = fm_activate_flash_bank((int)FlashBank);
@@ -1635,7 +1635,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="Length">Length of the data</param>
         public void ProgramEEPROMFromBuffer(byte[] Buffer, uint EEPROMAddress, uint Length)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             // Length is passed as given and is not checked here against Buffer.Length.
             Res = fm_program_eeprom_from_buffer(Buffer, EEPROMAddress, Length);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
@@ -1656,7 +1656,7 @@ namespace FlashMagicExtFlashNET
         /// <param name="Length">Length of the data</param>
         public void ReadEEPROMToBuffer(byte[] Buffer, uint EEPROMAddress, uint Length)
         {
-            IntPtr Res = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(RESULTS)));
+            IntPtr Res;
             Res = fm_read_eeprom_to_buffer(Buffer, EEPROMAddress, Length);
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
 

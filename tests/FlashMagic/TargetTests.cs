@@ -30,6 +30,23 @@ namespace Tests.FlashMagic
         }
 
         [Fact]
+        public void Calls_LeaveNoUnmanagedMemoryBehind()
+        {
+            // 100000 calls that each kept a RESULTS block (532 bytes) would hold about 50 MB
+            FM.Version();
+            long Before = PrivateBytes();
+            for (int i = 0; i < 100000; i++) FM.Version();
+            Assert.InRange(PrivateBytes() - Before, long.MinValue, 20L << 20);
+        }
+
+        private static long PrivateBytes()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            return System.Diagnostics.Process.GetCurrentProcess().PrivateMemorySize64;
+        }
+
+        [Fact]
         public void Connect_SelectDevice_ReadSignature()
         {
             Assert.Equal(0x0402FF25, Open(Devices.LPC2148));
