@@ -26,10 +26,10 @@ namespace DradaVio.OBSANIA
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							object objTemp;
+							object cached;
 							// In simulation the last written value is returned. Before any write,
 							// the default 1 is returned.
-							returnValue = GetCacheValue(out objTemp) ? (byte)objTemp : Convert.ToByte("1", CultureInfo.CurrentCulture);
+							returnValue = GetCacheValue(out cached) ? (byte)cached : Convert.ToByte("1", CultureInfo.CurrentCulture);
 							PollInstrumentErrors();
 						}
 						else
@@ -87,8 +87,8 @@ namespace DradaVio.OBSANIA
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							object objTemp;
-							returnValue = GetCacheValue(out objTemp) ? (byte)objTemp : Convert.ToByte("1", CultureInfo.CurrentCulture);
+							object cached;
+							returnValue = GetCacheValue(out cached) ? (byte)cached : Convert.ToByte("1", CultureInfo.CurrentCulture);
 							PollInstrumentErrors();
 						}
 						else
@@ -140,8 +140,8 @@ namespace DradaVio.OBSANIA
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							object objTemp;
-							returnValue = GetCacheValue(out objTemp) ? (int)objTemp : Convert.ToInt32("0", CultureInfo.CurrentCulture);
+							object cached;
+							returnValue = GetCacheValue(out cached) ? (int)cached : Convert.ToInt32("0", CultureInfo.CurrentCulture);
 							PollInstrumentErrors();
 						}
 						else
@@ -238,7 +238,7 @@ namespace DradaVio.OBSANIA
 			return returnValue;
 		}
 
-		#region fxp
+		#region IOBSANIAFunctionGeneratorBatteryTest
 		
 		/// <summary>
 		/// Reads the summary of the battery test from a single BATT:TEST? reply.
@@ -365,8 +365,8 @@ namespace DradaVio.OBSANIA
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							object objTemp;
-							returnValue = GetCacheValue(out objTemp) ? (BatteryMode)objTemp : (BatteryMode)Enum.Parse(typeof(BatteryMode), "Idle");
+							object cached;
+							returnValue = GetCacheValue(out cached) ? (BatteryMode)cached : (BatteryMode)Enum.Parse(typeof(BatteryMode), "Idle");
 							PollInstrumentErrors();
 						}
 						else
@@ -413,8 +413,8 @@ namespace DradaVio.OBSANIA
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							object objTemp;
-							returnValue = GetCacheValue(out objTemp) ? (double)objTemp : Convert.ToDouble("0", CultureInfo.CurrentCulture);
+							object cached;
+							returnValue = GetCacheValue(out cached) ? (double)cached : Convert.ToDouble("0", CultureInfo.CurrentCulture);
 							PollInstrumentErrors();
 						}
 						else
@@ -462,8 +462,8 @@ namespace DradaVio.OBSANIA
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							object objTemp;
-							returnValue = GetCacheValue(out objTemp) ? (double)objTemp : Convert.ToDouble("0", CultureInfo.CurrentCulture);
+							object cached;
+							returnValue = GetCacheValue(out cached) ? (double)cached : Convert.ToDouble("0", CultureInfo.CurrentCulture);
 							PollInstrumentErrors();
 						}
 						else
@@ -510,8 +510,8 @@ namespace DradaVio.OBSANIA
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							object objTemp;
-							returnValue = GetCacheValue(out objTemp) ? (double)objTemp : Convert.ToDouble("0", CultureInfo.CurrentCulture);
+							object cached;
+							returnValue = GetCacheValue(out cached) ? (double)cached : Convert.ToDouble("0", CultureInfo.CurrentCulture);
 							PollInstrumentErrors();
 						}
 						else
@@ -556,8 +556,8 @@ namespace DradaVio.OBSANIA
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							object objTemp;
-							returnValue = GetCacheValue(out objTemp) ? (double)objTemp : Convert.ToDouble("0", CultureInfo.CurrentCulture);
+							object cached;
+							returnValue = GetCacheValue(out cached) ? (double)cached : Convert.ToDouble("0", CultureInfo.CurrentCulture);
 							PollInstrumentErrors();
 						}
 						else
@@ -604,8 +604,8 @@ namespace DradaVio.OBSANIA
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							object objTemp;
-							returnValue = GetCacheValue(out objTemp) ? (double)objTemp : Convert.ToDouble("0", CultureInfo.CurrentCulture);
+							object cached;
+							returnValue = GetCacheValue(out cached) ? (double)cached : Convert.ToDouble("0", CultureInfo.CurrentCulture);
 							PollInstrumentErrors();
 						}
 						else
@@ -650,8 +650,8 @@ namespace DradaVio.OBSANIA
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							object objTemp;
-							returnValue = GetCacheValue(out objTemp) ? (BatteryAction)objTemp : (BatteryAction)Enum.Parse(typeof(BatteryAction), "None");
+							object cached;
+							returnValue = GetCacheValue(out cached) ? (BatteryAction)cached : (BatteryAction)Enum.Parse(typeof(BatteryAction), "None");
 							PollInstrumentErrors();
 						}
 						else

@@ -67,14 +67,14 @@ namespace DradaVio.OBSANIA
 					{
 						
 						this.IO.FormattedIO.PrintfAndFlush("SYST:COMM:PROT:SCP?\n");
-						string dotnetString;
-						this.IO.FormattedIO.Scanf("%[^\n]%*t", out dotnetString);
+						string response;
+						this.IO.FormattedIO.Scanf("%[^\n]%*t", out response);
 						
 						// Only an exact "ENABLE" after trimming counts as true. "DISABLE", an
 						// empty line or any other reply gives false rather than an error. The
 						// setter sends the same two keywords, so a value written and read back
 						// stays the same.
-						bool result = dotnetString.Trim() == "ENABLE";
+						bool result = response.Trim() == "ENABLE";
 						PollInstrumentErrors();
 						return result;
 					}
@@ -86,8 +86,7 @@ namespace DradaVio.OBSANIA
 						// to the literal below, which must stay equal to the Simulation attribute
 						// default. The cast relies on the cache holding what the setter stored, a
 						// bool.
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToBoolean("True");
 						else
 							result = (bool)cachedValue;
@@ -143,8 +142,7 @@ namespace DradaVio.OBSANIA
 					{
 						int result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToInt32("0");
 						else
 							result = (int)cachedValue;
@@ -251,8 +249,7 @@ namespace DradaVio.OBSANIA
 					{
 						int result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToInt32("0");
 						else
 							result = (int)cachedValue;
@@ -304,8 +301,7 @@ namespace DradaVio.OBSANIA
 					{
 						CanAddressFormat result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = (CanAddressFormat)Enum.Parse(typeof(CanAddressFormat), "Base");
 						else
 							result = (CanAddressFormat)cachedValue;
@@ -360,8 +356,7 @@ namespace DradaVio.OBSANIA
 					{
 						int result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToInt32("0");
 						else
 							result = (int)cachedValue;
@@ -413,8 +408,7 @@ namespace DradaVio.OBSANIA
 					{
 						int result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToInt32("0");
 						else
 							result = (int)cachedValue;
@@ -466,8 +460,7 @@ namespace DradaVio.OBSANIA
 					{
 						CanDataLength result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = (CanDataLength)Enum.Parse(typeof(CanDataLength), "Auto");
 						else
 							result = (CanDataLength)cachedValue;
@@ -519,8 +512,7 @@ namespace DradaVio.OBSANIA
 					{
 						int result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToInt32("0");
 						else
 							result = (int)cachedValue;
@@ -572,8 +564,7 @@ namespace DradaVio.OBSANIA
 					{
 						int result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToInt32("0");
 						else
 							result = (int)cachedValue;
@@ -625,8 +616,7 @@ namespace DradaVio.OBSANIA
 					{
 						int result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToInt32("0");
 						else
 							result = (int)cachedValue;
@@ -678,8 +668,7 @@ namespace DradaVio.OBSANIA
 					{
 						int result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToInt32("0");
 						else
 							result = (int)cachedValue;
@@ -733,8 +722,7 @@ namespace DradaVio.OBSANIA
 					{
 						bool result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToBoolean("True");
 						else
 							result = (bool)cachedValue;
@@ -786,8 +774,7 @@ namespace DradaVio.OBSANIA
 					{
 						int result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToInt32("0");
 						else
 							result = (int)cachedValue;
@@ -839,8 +826,7 @@ namespace DradaVio.OBSANIA
 					{
 						int result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToInt32("0");
 						else
 							result = (int)cachedValue;
@@ -892,8 +878,7 @@ namespace DradaVio.OBSANIA
 					{
 						int result;
 						object cachedValue;
-						bool gotValue = GetCacheValue(out cachedValue);
-						if ( ! gotValue )
+						if ( ! GetCacheValue(out cachedValue) )
 							result = Convert.ToInt32("0");
 						else
 							result = (int)cachedValue;

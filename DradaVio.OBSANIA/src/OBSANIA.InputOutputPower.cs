@@ -111,7 +111,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				double result;
-				object type;
+				object cachedValue;
 				
 				// The lock spans the query, the parse and the error poll, so another thread cannot
 				// send a command between SINK:POW? and its response and then receive the wrong
@@ -126,11 +126,11 @@ namespace DradaVio.OBSANIA
 					{
 						// The cache holds the last value written through this property's own
 						// setter. Until one is written, the fallback below is used.
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
 							// Unboxing needs the exact stored type. The setter stores a double, so
 							// this cast holds only while the setter keeps taking a double.
-							result = (double)type;
+							result = (double)cachedValue;
 						}
 						else
 						{
@@ -189,7 +189,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				EventDetectionAction result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -197,9 +197,9 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
-							result = (EventDetectionAction)type;
+							result = (EventDetectionAction)cachedValue;
 						}
 						else
 						{
@@ -257,7 +257,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				double result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -265,9 +265,9 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
-							result = (double)type;
+							result = (double)cachedValue;
 						}
 						else
 						{
@@ -316,7 +316,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				double result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -324,9 +324,9 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
-							result = (double)type;
+							result = (double)cachedValue;
 						}
 						else
 						{
@@ -379,7 +379,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				EventDetectionAction result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -387,9 +387,9 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
-							result = (EventDetectionAction)type;
+							result = (EventDetectionAction)cachedValue;
 						}
 						else
 						{
@@ -440,7 +440,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				EventDetectionAction result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -448,9 +448,9 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
-							result = (EventDetectionAction)type;
+							result = (EventDetectionAction)cachedValue;
 						}
 						else
 						{
@@ -499,7 +499,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				double result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -507,9 +507,9 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
-							result = (double)type;
+							result = (double)cachedValue;
 						}
 						else
 						{
@@ -558,7 +558,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				double result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -566,9 +566,9 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
-							result = (double)type;
+							result = (double)cachedValue;
 						}
 						else
 						{
@@ -621,7 +621,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				double result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -629,9 +629,9 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
-							result = (double)type;
+							result = (double)cachedValue;
 						}
 						else
 						{
@@ -682,7 +682,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				double result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -690,9 +690,9 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
-							result = (double)type;
+							result = (double)cachedValue;
 						}
 						else
 						{
@@ -743,7 +743,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				EventDetectionAction result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -751,9 +751,9 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
-							result = (EventDetectionAction)type;
+							result = (EventDetectionAction)cachedValue;
 						}
 						else
 						{
@@ -801,7 +801,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				double result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -809,9 +809,9 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
-							result = (double)type;
+							result = (double)cachedValue;
 						}
 						else
 						{
@@ -862,7 +862,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				double result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -870,9 +870,9 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
-							result = (double)type;
+							result = (double)cachedValue;
 						}
 						else
 						{
@@ -925,7 +925,7 @@ namespace DradaVio.OBSANIA
 			get
 			{
 				short result;
-				object type;
+				object cachedValue;
 				
 				using (AcquireLock())
 				{
@@ -933,12 +933,12 @@ namespace DradaVio.OBSANIA
 					
 					if (this.Session.InitOptions.SimulationEnabled)
 					{
-						if (this.GetCacheValue(out type))
+						if (this.GetCacheValue(out cachedValue))
 						{
 							// The cache holds a boxed short here, and unboxing it as any other
 							// type throws InvalidCastException, so the setter must keep storing a
 							// short.
-							result = (short)type;
+							result = (short)cachedValue;
 						}
 						else
 						{

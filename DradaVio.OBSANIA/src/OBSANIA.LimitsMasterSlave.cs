@@ -110,8 +110,8 @@ namespace DradaVio.OBSANIA
                         // The cache holds only what the setter stored in simulation, boxed as
                         // AiMonitor. The cast unboxes it and needs exactly that type. Before the
                         // first set, the default named in the attribute is returned.
-                        if (GetCacheValue(out object _mapm_result))
-                            _monitor = (AiMonitor)_mapm_result;
+                        if (GetCacheValue(out object cached))
+                            _monitor = (AiMonitor)cached;
                         else
                             _monitor = (AiMonitor)Enum.Parse(typeof(AiMonitor), "Default");
                         
@@ -314,8 +314,8 @@ namespace DradaVio.OBSANIA
                     if (Session.InitOptions.SimulationEnabled)
                     {
                         int _address;
-                        if (GetCacheValue(out object _mapm_result))
-                            _address = (int)_mapm_result;
+                        if (GetCacheValue(out object cached))
+                            _address = (int)cached;
                         else
                             _address = Convert.ToInt32("0");
                         
@@ -366,8 +366,8 @@ namespace DradaVio.OBSANIA
                     if (Session.InitOptions.SimulationEnabled)
                     {
                         bool _enabled;
-                        if (GetCacheValue(out object _mapm_result))
-                            _enabled = (bool)_mapm_result;
+                        if (GetCacheValue(out object cached))
+                            _enabled = (bool)cached;
                         else
                             _enabled = Convert.ToBoolean("True");
                         
@@ -419,8 +419,8 @@ namespace DradaVio.OBSANIA
                     if (Session.InitOptions.SimulationEnabled)
                     {
                         MasterSlaveMode _mode;
-                        if (GetCacheValue(out object _mapm_result))
-                            _mode = (MasterSlaveMode)_mapm_result;
+                        if (GetCacheValue(out object cached))
+                            _mode = (MasterSlaveMode)cached;
                         else
                             _mode = (MasterSlaveMode)Enum.Parse(typeof(MasterSlaveMode), "Master");
                         
@@ -498,8 +498,8 @@ namespace DradaVio.OBSANIA
                     if (Session.InitOptions.SimulationEnabled)
                     {
                         MasterSlaveMode _share_mode;
-                        if (GetCacheValue(out object _mapm_result))
-                            _share_mode = (MasterSlaveMode)_mapm_result;
+                        if (GetCacheValue(out object cached))
+                            _share_mode = (MasterSlaveMode)cached;
                         else
                             _share_mode = (MasterSlaveMode)Enum.Parse(typeof(MasterSlaveMode), "Master");
                         
@@ -680,8 +680,8 @@ namespace DradaVio.OBSANIA
                     if (Session.InitOptions.SimulationEnabled)
                     {
                         MsBias _bias;
-                        if (GetCacheValue(out object _mapm_result))
-                            _bias = (MsBias)_mapm_result;
+                        if (GetCacheValue(out object cached))
+                            _bias = (MsBias)cached;
                         else
                             _bias = (MsBias)Enum.Parse(typeof(MsBias), "0");
                         
@@ -730,8 +730,8 @@ namespace DradaVio.OBSANIA
                     if (Session.InitOptions.SimulationEnabled)
                     {
                         MsTermination _termination;
-                        if (GetCacheValue(out object _mapm_result))
-                            _termination = (MsTermination)_mapm_result;
+                        if (GetCacheValue(out object cached))
+                            _termination = (MsTermination)cached;
                         else
                             _termination = (MsTermination)Enum.Parse(typeof(MsTermination), "Off");
                         
@@ -780,8 +780,8 @@ namespace DradaVio.OBSANIA
                     if (Session.InitOptions.SimulationEnabled)
                     {
                         int _baud_rate;
-                        if (GetCacheValue(out object _mapm_result))
-                            _baud_rate = (int)_mapm_result;
+                        if (GetCacheValue(out object cached))
+                            _baud_rate = (int)cached;
                         else
                             _baud_rate = Convert.ToInt32("0");
                         
@@ -833,8 +833,8 @@ namespace DradaVio.OBSANIA
                     if (Session.InitOptions.SimulationEnabled)
                     {
                         bool _modbus_enabled;
-                        if (GetCacheValue(out object _mapm_result))
-                            _modbus_enabled = (bool)_mapm_result;
+                        if (GetCacheValue(out object cached))
+                            _modbus_enabled = (bool)cached;
                         else
                             _modbus_enabled = Convert.ToBoolean("True");
                         
@@ -844,12 +844,12 @@ namespace DradaVio.OBSANIA
                     }
 
                     IO.FormattedIO.PrintfAndFlush("SYST:COMM:PROT:MODB?\n");
-                    IO.FormattedIO.Scanf("%[^\n]%*t", out string _trash);
+                    IO.FormattedIO.Scanf("%[^\n]%*t", out string reply);
                     // The reply is trimmed before the comparison, so a trailing carriage return or
                     // blank cannot turn an enabled reply into false. Only the exact upper-case
                     // text ENABLE gives true. DISABLE, an empty line or any other text gives
                     // false.
-                    bool modbus_enabled = _trash.Trim() == "ENABLE";
+                    bool modbus_enabled = reply.Trim() == "ENABLE";
                     
                     PollInstrumentErrors();
                     

@@ -78,7 +78,7 @@ IO.FormattedIO.Scanf(@"%[^
 						{
 							// In simulation the value is cached as given, with no range or
 							// instrument check, and the next get returns it.
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -137,7 +137,7 @@ IO.FormattedIO.Scanf(@"%[^
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -251,7 +251,7 @@ IO.FormattedIO.Scanf(@"%[^
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -306,7 +306,7 @@ IO.FormattedIO.Scanf(@"%[^
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -346,7 +346,7 @@ IO.FormattedIO.Scanf(@"%[^
                             {
                                 // Default for an unset simulated value, matching Default = "0" on
                                 // the attribute.
-                                __retVal = (double)Convert.ToDouble(@"0");
+                                __retVal = Convert.ToDouble(@"0");
                             }
 							PollInstrumentErrors();
 							return __retVal;
@@ -369,7 +369,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -407,7 +407,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
                             }
 							else
                             {
-                                __retVal = (double)Convert.ToDouble(@"0");
+                                __retVal = Convert.ToDouble(@"0");
                             }
 							PollInstrumentErrors();
 							return __retVal;
@@ -427,7 +427,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -507,7 +507,7 @@ IO.FormattedIO.Scanf(@"%[^
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -559,7 +559,7 @@ IO.FormattedIO.Scanf(@"%[^
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -594,7 +594,7 @@ IO.FormattedIO.Scanf(@"%[^
                             }
 							else
                             {
-                                __retVal = (double)Convert.ToDouble(@"0");
+                                __retVal = Convert.ToDouble(@"0");
                             }
 							PollInstrumentErrors();
 							return __retVal;
@@ -614,7 +614,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -649,7 +649,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
                             }
 							else
                             {
-                                __retVal = (double)Convert.ToDouble(@"0");
+                                __retVal = Convert.ToDouble(@"0");
                             }
 							PollInstrumentErrors();
 							return __retVal;
@@ -669,7 +669,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -707,7 +707,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
                             }
 							else
                             {
-                                __retVal = (double)Convert.ToDouble(@"0");
+                                __retVal = Convert.ToDouble(@"0");
                             }
 							PollInstrumentErrors();
 							return __retVal;
@@ -727,7 +727,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -758,7 +758,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
                             }
 							else
                             {
-                                __retVal = (double)Convert.ToDouble(@"0");
+                                __retVal = Convert.ToDouble(@"0");
                             }
 							PollInstrumentErrors();
 							return __retVal;
@@ -778,7 +778,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -809,7 +809,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
                             }
 							else
                             {
-                                __retVal = (double)Convert.ToDouble(@"0");
+                                __retVal = Convert.ToDouble(@"0");
                             }
 							PollInstrumentErrors();
 							return __retVal;
@@ -829,7 +829,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -860,7 +860,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
                             }
 							else
                             {
-                                __retVal = (double)Convert.ToDouble(@"0");
+                                __retVal = Convert.ToDouble(@"0");
                             }
 							PollInstrumentErrors();
 							return __retVal;
@@ -880,7 +880,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}
@@ -915,7 +915,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
                             }
 							else
                             {
-                                __retVal = (double)Convert.ToDouble(@"0");
+                                __retVal = Convert.ToDouble(@"0");
                             }
 							PollInstrumentErrors();
 							return __retVal;
@@ -935,7 +935,7 @@ IO.FormattedIO.Scanf(@"%f%*t", out __retVal);
 						CheckDisposed();
 						if (Session.InitOptions.SimulationEnabled)
 						{
-							UpdateCacheValue((object)value);
+							UpdateCacheValue(value);
 							PollInstrumentErrors();
 							return;
 						}

@@ -204,14 +204,13 @@ namespace DradaVio.OBSANIA
                         this.PollInstrumentErrors();
                         return result;
                     }
-                    double i;
+                    double reply;
                     // The query and the read form one exchange. %*t discards the rest of the reply
                     // up to its terminator, so leftover characters are not read by the next query.
                     this.IO.FormattedIO.PrintfAndFlush(@"FUNC:PHOT:FACT:CU?" + "\n");
-                    this.IO.FormattedIO.Scanf("%f%*t", out i);
-                    double returnValue = i;
+                    this.IO.FormattedIO.Scanf("%f%*t", out reply);
                     this.PollInstrumentErrors();
-                    return returnValue;
+                    return reply;
                 }
             }
             [NimbusCompilerModified()]
@@ -263,14 +262,13 @@ namespace DradaVio.OBSANIA
                         this.PollInstrumentErrors();
                         return result;
                     }
-                    PVDayTrendDataAccessMode i;
+                    PVDayTrendDataAccessMode reply;
                     this.IO.FormattedIO.PrintfAndFlush(@"FUNC:PHOT:DAY:MOD?" + "\n");
                     // %[^\n] reads the whole reply line as text, and that text is converted into
                     // the enum. %*t then drops the terminator.
-                    this.IO.FormattedIO.Scanf("%[^\n]%*t", out i);
-                    PVDayTrendDataAccessMode returnValue = i;
+                    this.IO.FormattedIO.Scanf("%[^\n]%*t", out reply);
                     this.PollInstrumentErrors();
-                    return returnValue;
+                    return reply;
                 }
             }
             [NimbusCompilerModified()]
@@ -338,12 +336,11 @@ namespace DradaVio.OBSANIA
                         this.PollInstrumentErrors();
                         return result;
                     }
-                    int i;
+                    int reply;
                     this.IO.FormattedIO.PrintfAndFlush(@"FUNC:PHOT:DAY:NUMB?" + "\n");
-                    this.IO.FormattedIO.Scanf("%d%*t", out i);
-                    int returnValue = i;
+                    this.IO.FormattedIO.Scanf("%d%*t", out reply);
                     this.PollInstrumentErrors();
-                    return returnValue;
+                    return reply;
                 }
             }
         }
@@ -372,13 +369,12 @@ namespace DradaVio.OBSANIA
                         this.PollInstrumentErrors();
                         return result;
                     }
-                    bool i;
+                    bool reply;
                     this.IO.FormattedIO.PrintfAndFlush(@"FUNC:PHOT:DAY:INT?" + "\n");
                     // The reply line is read as text and converted to bool.
-                    this.IO.FormattedIO.Scanf("%[^\n]%*t", out i);
-                    bool returnValue = i;
+                    this.IO.FormattedIO.Scanf("%[^\n]%*t", out reply);
                     this.PollInstrumentErrors();
-                    return returnValue;
+                    return reply;
                 }
             }
             [NimbusCompilerModified()]
@@ -476,14 +472,14 @@ namespace DradaVio.OBSANIA
                 // ReadDayTrendData is shared with ReadUIData. Here its two values are taken as
                 // irradiation and temperature.
                 this.ReadDayTrendData(out irradiation, out temperature, out dwellTime);
-                PVDayTrendETDataSet returnValue1 = new PVDayTrendETDataSet
+                PVDayTrendETDataSet dataSet = new PVDayTrendETDataSet
                 {
                     Irradiation   = irradiation,
                     Temperature   = temperature,
                     DwellTime   = dwellTime
                 };
                 this.PollInstrumentErrors();
-                return returnValue1;
+                return dataSet;
             }
         }
         /// <summary>
@@ -516,14 +512,14 @@ namespace DradaVio.OBSANIA
                 // The reply is parsed the same way as in ReadETData. Here the two values are taken
                 // as voltage and current at the MPP.
                 this.ReadDayTrendData(out umpp, out impp, out dwellTime);
-                PVDayTrendUIDataSet returnValue1 = new PVDayTrendUIDataSet
+                PVDayTrendUIDataSet dataSet = new PVDayTrendUIDataSet
                 {
                     Umpp   = umpp,
                     Impp   = impp,
                     DwellTime   = dwellTime
                 };
                 this.PollInstrumentErrors();
-                return returnValue1;
+                return dataSet;
             }
         }
         #endregion
@@ -595,17 +591,16 @@ namespace DradaVio.OBSANIA
                         this.PollInstrumentErrors();
                         return result;
                     }
-                    MppMode i;
+                    MppMode reply;
                     // The MPP parameters share one DATA command, addressed by the IND index.
                     // Selection and access go out in one message separated by ';' so they travel
                     // together. The indices used in this file are: 0 mode, 1 Uoc, 2 Isc, 3 Umpp, 5
                     // Pmpp, 6 DeltaP, 7 tracking result, 9 measured values, 10 regulation
                     // interval.
                     this.IO.FormattedIO.PrintfAndFlush(@"FUNC:GEN:MPP:IND 0;FUNC:GEN:MPP:DATA?" + "\n");
-                    this.IO.FormattedIO.Scanf("%[^\n]%*t", out i);
-                    MppMode returnValue = i;
+                    this.IO.FormattedIO.Scanf("%[^\n]%*t", out reply);
                     this.PollInstrumentErrors();
-                    return returnValue;
+                    return reply;
                 }
             }
             [NimbusCompilerModified()]
@@ -650,13 +645,12 @@ namespace DradaVio.OBSANIA
                         this.PollInstrumentErrors();
                         return result;
                     }
-                    MppState i;
+                    MppState reply;
                     // The state has its own STAT? query and needs no IND selection.
                     this.IO.FormattedIO.PrintfAndFlush(@"FUNC:GEN:MPP:STAT?" + "\n");
-                    this.IO.FormattedIO.Scanf("%[^\n]%*t", out i);
-                    MppState returnValue = i;
+                    this.IO.FormattedIO.Scanf("%[^\n]%*t", out reply);
                     this.PollInstrumentErrors();
-                    return returnValue;
+                    return reply;
                 }
             }
         }
@@ -684,14 +678,13 @@ namespace DradaVio.OBSANIA
                         this.PollInstrumentErrors();
                         return result;
                     }
-                    double i;
+                    double reply;
                     // IND 1 selects the open-circuit voltage. The setter below must use the same
                     // index.
                     this.IO.FormattedIO.PrintfAndFlush(@"FUNC:GEN:MPP:IND 1;FUNC:GEN:MPP:DATA?" + "\n");
-                    this.IO.FormattedIO.Scanf("%f%*t", out i);
-                    double returnValue = i;
+                    this.IO.FormattedIO.Scanf("%f%*t", out reply);
                     this.PollInstrumentErrors();
-                    return returnValue;
+                    return reply;
                 }
             }
             [NimbusCompilerModified()]
@@ -737,13 +730,12 @@ namespace DradaVio.OBSANIA
                         this.PollInstrumentErrors();
                         return result;
                     }
-                    double i;
+                    double reply;
                     // IND 2 selects the short-circuit current for both reading and writing.
                     this.IO.FormattedIO.PrintfAndFlush(@"FUNC:GEN:MPP:IND 2;FUNC:GEN:MPP:DATA?" + "\n");
-                    this.IO.FormattedIO.Scanf("%f%*t", out i);
-                    double returnValue = i;
+                    this.IO.FormattedIO.Scanf("%f%*t", out reply);
                     this.PollInstrumentErrors();
-                    return returnValue;
+                    return reply;
                 }
             }
             [NimbusCompilerModified()]
@@ -787,13 +779,12 @@ namespace DradaVio.OBSANIA
                         this.PollInstrumentErrors();
                         return result;
                     }
-                    double i;
+                    double reply;
                     // IND 3 selects the MPP voltage for both reading and writing.
                     this.IO.FormattedIO.PrintfAndFlush(@"FUNC:GEN:MPP:IND 3;FUNC:GEN:MPP:DATA?" + "\n");
-                    this.IO.FormattedIO.Scanf("%f%*t", out i);
-                    double returnValue = i;
+                    this.IO.FormattedIO.Scanf("%f%*t", out reply);
                     this.PollInstrumentErrors();
-                    return returnValue;
+                    return reply;
                 }
             }
             [NimbusCompilerModified()]
@@ -837,13 +828,12 @@ namespace DradaVio.OBSANIA
                         this.PollInstrumentErrors();
                         return result;
                     }
-                    double i;
+                    double reply;
                     // IND 5 selects the MPP power for both reading and writing.
                     this.IO.FormattedIO.PrintfAndFlush(@"FUNC:GEN:MPP:IND 5;FUNC:GEN:MPP:DATA?" + "\n");
-                    this.IO.FormattedIO.Scanf("%f%*t", out i);
-                    double returnValue = i;
+                    this.IO.FormattedIO.Scanf("%f%*t", out reply);
                     this.PollInstrumentErrors();
-                    return returnValue;
+                    return reply;
                 }
             }
             [NimbusCompilerModified()]
@@ -887,13 +877,12 @@ namespace DradaVio.OBSANIA
                         this.PollInstrumentErrors();
                         return result;
                     }
-                    double i;
+                    double reply;
                     // IND 6 selects the power deviation for both reading and writing.
                     this.IO.FormattedIO.PrintfAndFlush(@"FUNC:GEN:MPP:IND 6;FUNC:GEN:MPP:DATA?" + "\n");
-                    this.IO.FormattedIO.Scanf("%f%*t", out i);
-                    double returnValue = i;
+                    this.IO.FormattedIO.Scanf("%f%*t", out reply);
                     this.PollInstrumentErrors();
-                    return returnValue;
+                    return reply;
                 }
             }
             [NimbusCompilerModified()]
@@ -962,12 +951,11 @@ namespace DradaVio.OBSANIA
                         this.PollInstrumentErrors();
                         return result;
                     }
-                    int i;
+                    int reply;
                     this.IO.FormattedIO.PrintfAndFlush(@"FUNC:GEN:MPP:IND 10;FUNC:GEN:MPP:DATA?" + "\n");
-                    this.IO.FormattedIO.Scanf("%d%*t", out i);
-                    int returnValue = i;
+                    this.IO.FormattedIO.Scanf("%d%*t", out reply);
                     this.PollInstrumentErrors();
-                    return returnValue;
+                    return reply;
                 }
             }
             [NimbusCompilerModified()]
@@ -1026,14 +1014,14 @@ namespace DradaVio.OBSANIA
                 // The format has no %*t, so whatever remains of the reply is discarded here before
                 // the next command.
                 this.IO.FormattedIO.DiscardBuffers();
-                MppTrackingResult returnValue1 = new MppTrackingResult
+                MppTrackingResult trackingResult = new MppTrackingResult
                 {
                     Umpp   = umpp,
                     Impp   = impp,
                     Pmpp   = pmpp
                 };
                 this.PollInstrumentErrors();
-                return returnValue1;
+                return trackingResult;
             }
         }
         #endregion
@@ -1069,14 +1057,14 @@ namespace DradaVio.OBSANIA
                 // This uses the same unit-bearing reply layout as GetMppResult, for example 35.2
                 // V,8.1 A,285.12 W.
                 this.IO.FormattedIO.Scanf("%f V,%f A,%f W%*t", out uact, out iact, out pact);
-                Mpp4MeasuredValues returnValue1 = new Mpp4MeasuredValues
+                Mpp4MeasuredValues measuredValues = new Mpp4MeasuredValues
                 {
                     Uact   = uact,
                     Iact   = iact,
                     Pact   = pact
                 };
                 this.PollInstrumentErrors();
-                return returnValue1;
+                return measuredValues;
             }
         }
         #endregion

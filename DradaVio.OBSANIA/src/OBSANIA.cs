@@ -1166,12 +1166,10 @@ namespace DradaVio.OBSANIA
                     this.CheckDisposed();
                     if (this.Session.InitOptions.SimulationEnabled)
                     {
-                        Int32 @default;
                         // In simulation the value comes from the simulation data for
                         // "DeviceClass", with 33 as the default given by the Simulation attribute.
                         // Errors are still polled on this path.
-                        @default = Convert.ToInt32(((OBSANIAInitOptions)this.Session.InitOptions).MapSimulationValue("DeviceClass", (object)SimulationMode.ConstantValue, false, ((OBSANIAInitOptions)this.Session.InitOptions).CurrentSimulationData));
-                        value = @default;
+                        value = Convert.ToInt32(((OBSANIAInitOptions)this.Session.InitOptions).MapSimulationValue("DeviceClass", SimulationMode.ConstantValue, false, ((OBSANIAInitOptions)this.Session.InitOptions).CurrentSimulationData));
                         this.PollInstrumentErrors();
                         return value;
                     }
@@ -1200,21 +1198,17 @@ namespace DradaVio.OBSANIA
                     this.CheckDisposed();
                     if (this.Session.InitOptions.SimulationEnabled)
                     {
-                        ControlOwner @default;
                         // The simulated text, "Remote" by default, is parsed case-insensitively. A
                         // value that is not a ControlOwner name makes Enum.Parse throw.
-                        @default = (ControlOwner)Enum.Parse(typeof(ControlOwner), ((OBSANIAInitOptions)this.Session.InitOptions).MapSimulationValue("ControlOwner", (object)SimulationMode.ConstantValue, false, ((OBSANIAInitOptions)this.Session.InitOptions).CurrentSimulationData), true);
-                        value = @default;
+                        value = (ControlOwner)Enum.Parse(typeof(ControlOwner), ((OBSANIAInitOptions)this.Session.InitOptions).MapSimulationValue("ControlOwner", SimulationMode.ConstantValue, false, ((OBSANIAInitOptions)this.Session.InitOptions).CurrentSimulationData), true);
                         this.PollInstrumentErrors();
                         return value;
                     }
 
                     this.IO.FormattedIO.PrintfAndFlush("SYST:LOCK:OWN?\n");
-                    ControlOwner @default1;
                     // %[^\n] takes the whole reply line up to the line feed, and %*t discards the
                     // terminator.
-                    this.IO.FormattedIO.Scanf("%[^\n]%*t", out @default1);
-                    value = @default1;
+                    this.IO.FormattedIO.Scanf("%[^\n]%*t", out value);
                     this.PollInstrumentErrors();
                 }
 

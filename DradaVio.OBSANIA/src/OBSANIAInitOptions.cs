@@ -24,9 +24,9 @@ namespace DradaVio.OBSANIA
 				if (_simulationData == null)
 				{
 					var data = new Dictionary<string, SimulationAttribute>();
-					const BindingFlags members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+					const BindingFlags memberFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 					foreach (Type type in new[] { typeof(OBSANIA), typeof(OBSANIAOutputChannel) })
-						foreach (MemberInfo member in type.GetMembers(members))
+						foreach (MemberInfo member in type.GetMembers(memberFlags))
 							foreach (SimulationAttribute attribute in member.GetCustomAttributes(typeof(SimulationAttribute), false))
 							{
 								string name = member.Name.Substring(member.Name.LastIndexOf('.') + 1);

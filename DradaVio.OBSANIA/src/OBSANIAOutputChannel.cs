@@ -550,7 +550,7 @@ namespace DradaVio.OBSANIA
 				// The setters are called through the interface so that they keep their simulation
 				// caching and checks. The behavior is set first, so a non-Trip behavior throws
 				// before the limit is written.
-				IIviDCPwrOutput selfReference = (IIviDCPwrOutput)this;
+				IIviDCPwrOutput selfReference = this;
 				selfReference.CurrentLimitBehavior = behavior;
 				selfReference.CurrentLimit = limit;
 				PollInstrumentErrors();
@@ -579,13 +579,13 @@ namespace DradaVio.OBSANIA
 
             // The range is only checked against the adjustment limits. Nothing is written to the
             // instrument, because it has no range setting.
-            var systemLimitsRoot = PrimaryRoot<IOBSANIASystemAdjustmentLimits>();
+            var adjustmentLimits = PrimaryRoot<IOBSANIASystemAdjustmentLimits>();
 
             if (rangeType == RangeType.Current)
             {
                 // Validity check on range
-                double minRange = systemLimitsRoot.MinimumCurrent;
-                double maxRange = systemLimitsRoot.MaximumCurrent;
+                double minRange = adjustmentLimits.MinimumCurrent;
+                double maxRange = adjustmentLimits.MaximumCurrent;
 
                 // Both bounds are inclusive. With limits of 0 to 40, a range of 40 passes and 40.1
                 // throws OutOfRange.
@@ -598,8 +598,8 @@ namespace DradaVio.OBSANIA
             else if (rangeType == RangeType.Voltage)
             {
                 // Validity check on range
-                double minRange = systemLimitsRoot.MinimumVoltage;
-                double maxRange = systemLimitsRoot.MaximumVoltage;
+                double minRange = adjustmentLimits.MinimumVoltage;
+                double maxRange = adjustmentLimits.MaximumVoltage;
 
                 if (range < minRange || range > maxRange)
                 {
@@ -632,7 +632,7 @@ namespace DradaVio.OBSANIA
 			using (AcquireLock())
 			{
 				CheckDisposed();
-				IIviDCPwrOutput selfReference = (IIviDCPwrOutput)this;
+				IIviDCPwrOutput selfReference = this;
 				// Enabled is set before the limit. A false value therefore throws before any OVP
 				// limit is written.
 				selfReference.OvpEnabled = enabled;
@@ -684,16 +684,16 @@ namespace DradaVio.OBSANIA
 		double IIviDCPwrOutput.QueryCurrentLimitMax(double voltageLevel)
 		{
 
-			double measurement;
+			double currentLimitMax;
 			using (AcquireLock())
 			{
 				CheckDisposed();
             if (Session.InitOptions.SimulationEnabled)
             {
                 // Simulation returns a fixed 20.0 and does not read the power or voltage limits.
-                measurement = 20.0;
+                currentLimitMax = 20.0;
                 PollInstrumentErrors();
-                return measurement;
+                return currentLimitMax;
             }
             // Custom code //
             double maxPower = PrimaryRoot<IOBSANIASystemLimits>().MaximumPower;
@@ -701,11 +701,11 @@ namespace DradaVio.OBSANIA
             // This is the current available at full voltage within the power limit: 3000 W / 80 V
             // gives 37.5 A. A maximum voltage of 0 gives infinity rather than an exception,
             // because this is double division.
-            measurement = maxPower / maxVoltage;
+            currentLimitMax = maxPower / maxVoltage;
             PollInstrumentErrors();
 				}
 
-				return measurement;
+				return currentLimitMax;
 			}
 
 
@@ -780,16 +780,16 @@ namespace DradaVio.OBSANIA
 		double IIviDCPwrOutput.QueryVoltageLevelMax(double currentLimit)
 		{
 
-			double measurement;
+			double voltageLevelMax;
 			using (AcquireLock())
 			{
 				CheckDisposed();
             if (Session.InitOptions.SimulationEnabled)
             {
                 // Simulation returns a fixed 100.0 and does not read the power or current limits.
-                measurement = 100.0;
+                voltageLevelMax = 100.0;
                 PollInstrumentErrors();
-                return measurement;
+                return voltageLevelMax;
             }
 				double maxPower;
             double maxCurrent;
@@ -797,11 +797,11 @@ namespace DradaVio.OBSANIA
             maxCurrent = PrimaryRoot<IOBSANIASystemLimits>().MaximumCurrent;
             // This is the voltage available at full current within the power limit: 3000 W / 120 A
             // gives 25 V. A maximum current of 0 gives infinity.
-            measurement = maxPower / maxCurrent;
+            voltageLevelMax = maxPower / maxCurrent;
             PollInstrumentErrors();
 				}
 
-				return measurement;
+				return voltageLevelMax;
 			}
 
 
@@ -817,7 +817,7 @@ namespace DradaVio.OBSANIA
 			{
 				CheckDisposed();
 
-				IIviDCPwrOutput selfReference = (IIviDCPwrOutput)this;
+				IIviDCPwrOutput selfReference = this;
 				// Protection is reset only by re-enabling the output. Going through the interface
 				// setter keeps simulation caching, so simulation then reads Enabled as true.
 				selfReference.Enabled = true;
@@ -853,7 +853,7 @@ namespace DradaVio.OBSANIA
 
         #endregion
 	}
-	#endregion	//OutputChannel region
+	#endregion	//RepCap declaration
 
 	#region RepCap Collection
 

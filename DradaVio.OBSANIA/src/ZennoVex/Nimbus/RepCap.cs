@@ -43,13 +43,13 @@ namespace ZennoVex.Nimbus
 			Parent = parent;
 			Root = parent.Root;
 			RepCapName = repCapName;
-			var names = (PhysicalNamesAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(PhysicalNamesAttribute));
-			if (names == null)
+			var physicalNames = (PhysicalNamesAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(PhysicalNamesAttribute));
+			if (physicalNames == null)
 				throw new DriverAttributeValidationException<PhysicalNamesAttribute>(string.Format(NclResources.MissingPhysicalNamesAttribute, repCapName));
-			foreach (string name in names.GetNames())
+			foreach (string name in physicalNames.GetNames())
 			{
 				var item = new T();
-				item.Attach(parent, names.UseQualifiedNames ? repCapName + name : name);
+				item.Attach(parent, physicalNames.UseQualifiedNames ? repCapName + name : name);
 				_items.Add(item);
 			}
 		}
