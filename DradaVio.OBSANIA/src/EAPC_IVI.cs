@@ -193,7 +193,7 @@ private AutomotiveResult setupLV123Curve(ref AutomotiveOutput output, ref Automo
                 // truncated to an integer by the uint cast.
                 DelayTimeTransition = (uint)((EndAmplitude - StartAmplitude) / 20.0 * 1000);
                 DelayTimeShortTransition = (uint)((EndAmplitude - StartAmplitude) / 20.0 * 1000);
-                // Row 0 replaces the computed rise and fall times with fixed, longer values, 3330
+                // Row 0 replaces the computed rise and fall times with fixed values, 3330
                 // µs up and 6660 µs down. The computed value for that row would be 5000 µs for
                 // both.
                 if (idx == 0)
@@ -410,7 +410,7 @@ private AutomotiveResult setupLV124Curve(ref AutomotiveOutput output, ref Automo
                 // The u suffixes make the product 3,600,000,000 be computed as uint. It still fits
                 // below the uint limit of about 4.29e9, whereas the same product in int arithmetic
                 // would not compile as a constant.
-                DelayTimeUpperLimited = (uint) (3600u * 1000u * 1000u);
+                DelayTimeUpperLimited = 3600u * 1000u * 1000u;
                 DelayTimeTransition = (uint) (10 * 1000);
 
                 SequenceArray = new ArbitrarySequence[SequenceNumber[ (int) input.Test]];
@@ -949,7 +949,7 @@ private AutomotiveResult setupLV148Curve(ref AutomotiveOutput output, ref Automo
                 EndAmplitude = Array_E_01_E48_01a[idx, 1];
                 
                 DelayTimeUnlimited = (uint)(1 * 1000 * 1000);
-                DelayTimeUpperLimited = (uint) (3600u * 1000u * 1000u);
+                DelayTimeUpperLimited = 3600u * 1000u * 1000u;
                 
                 if(idx == 0)
                 {
@@ -1344,7 +1344,7 @@ private AutomotiveResult setupLV148Curve(ref AutomotiveOutput output, ref Automo
                 SequenceArray = new ArbitrarySequence[SequenceNumber[(int)input.Test]];
                 SetupArbitrarySequence(ref SequenceArray[SequenceArrayIndex++], 0, 0, 0, 0, 0, StartAmplitude, StartAmplitude, DelayTimeUnlimited, iviTimeInSeconds);
                 // The groups give 10 + 9 + 9 + 19 = 47 drops to 0 V, each followed by 10 s at 48
-                // V, for 95 entries. The last group runs drops from 200,000 µs up to 1,900,000 µs.
+                // V, for 95 entries. The last group runs drops from 200,000 µs up to 2,000,000 µs.
                 for (int i = 0; i < 10; i++)
                 {
                     DelayTimeTransition = (uint)(100 + 100 * i);

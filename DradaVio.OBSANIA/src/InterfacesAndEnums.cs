@@ -150,8 +150,8 @@ namespace DradaVio.OBSANIA
         CurrentLevel1,
         CurrentLevel2,
         /// <summary>
-        /// Enum member names double as keys, so renaming or reordering changes any value derived
-        /// from them; none of these carries a Command attribute, so the names are never sent as
+        /// Each member's numeric value is sent as the BATT:IND index, so reordering changes the
+        /// command; none of these carries a Command attribute, so the names are never sent as
         /// strings.
         /// </summary>
         TimeLevel1,

@@ -111,7 +111,7 @@ namespace DradaVio.OBSANIA
                 {
                     this.CheckDisposed();
                     // Null is rejected before the simulation branch, so it throws in both modes.
-                    // The cache never holds null, and "%s" is never sent with an empty argument.
+                    // The cache never holds null, and "%s" is never sent with a null argument.
                     if (value == null)
                     {
                         throw new ArgumentNullException("value");
@@ -406,8 +406,7 @@ namespace DradaVio.OBSANIA
                     // Sub-interface accessors return this same object cast to the narrower
                     // interface, so no instrument traffic takes place. That is why error polling
                     // is suppressed on them.
-                    IOBSANIAFunctionGeneratorArbitrary result = (IOBSANIAFunctionGeneratorArbitrary)this;
-                    return result;
+                    return this;
                 }
             }
         }
@@ -424,8 +423,7 @@ namespace DradaVio.OBSANIA
                 using (this.AcquireLock())
                 {
                     this.CheckDisposed();
-                    IOBSANIAFunctionGeneratorPV result = (IOBSANIAFunctionGeneratorPV)this;
-                    return result;
+                    return this;
                 }
             }
         }
@@ -442,8 +440,7 @@ namespace DradaVio.OBSANIA
                 using (this.AcquireLock())
                 {
                     this.CheckDisposed();
-                    IOBSANIAFunctionGeneratorXY result = (IOBSANIAFunctionGeneratorXY)this;
-                    return result;
+                    return this;
                 }
             }
         }
@@ -516,8 +513,7 @@ namespace DradaVio.OBSANIA
                 using (this.AcquireLock())
                 {
                     this.CheckDisposed();
-                    IOBSANIAFunctionGeneratorMPP result = (IOBSANIAFunctionGeneratorMPP)this;
-                    return result;
+                    return this;
                 }
             }
         }
@@ -535,8 +531,7 @@ namespace DradaVio.OBSANIA
                 using (this.AcquireLock())
                 {
                     this.CheckDisposed();
-                    IOBSANIAFunctionGeneratorBatteryTest result = (IOBSANIAFunctionGeneratorBatteryTest)this;
-                    return result;
+                    return this;
                 }
             }
         }
@@ -554,8 +549,7 @@ namespace DradaVio.OBSANIA
                 using (this.AcquireLock())
                 {
                     this.CheckDisposed();
-                    IOBSANIAFunctionGeneratorAutomotive result = (IOBSANIAFunctionGeneratorAutomotive)this;
-                    return result;
+                    return this;
                 }
             }
         }

@@ -83,7 +83,7 @@ namespace ZennoVex.Nimbus
 		/// <summary>
 		/// Opens the driver session. The option string sets Simulate, Cache, RangeCheck,
 		/// QueryInstrumentStatus and DriverSetup; DriverSetup
-		/// entries other than Model go to ProcessCustomDriverSetupOption. Simulated sessions do no
+		/// entries go to ProcessCustomDriverSetupOption. Simulated sessions do no
 		/// I/O. Otherwise the VISA session is opened (openTimeout), given the I/O timeout, and
 		/// InitializeIO, InitializeIdentification, CheckInstrumentSupported (on idQuery) and Reset
 		/// (on reset) run in that order; on failure the session is closed again.
