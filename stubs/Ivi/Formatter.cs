@@ -71,8 +71,8 @@ namespace Ivi.Visa
         /// <summary>
         /// Reads the input C-scanf style. Whitespace in the format matches any run of whitespace,
         /// other characters must match exactly. Conversions: d f [set] t T and %%; a '*' reads
-        /// without storing. %t reads through the terminator and %T to it. Each stored value is
-        /// converted to its output type. Throws when the input does not match.
+        /// without storing. %t and %T read the rest of the reply, stored without its terminator.
+        /// Each stored value is converted to its output type. Throws when the input does not match.
         /// </summary>
         internal static object[] Scanf(string format, string input, Type[] types, out int consumed)
         {

@@ -71,7 +71,7 @@ namespace Instrument
             mppResult = new double[3]; mppActual = new double[3]; mppStored = new double[3];
             battSeconds = 0;
             battCondition = "Idle";
-            Model();
+            UpdateModel();
         }
 
         /// <summary>Runs one line of commands and returns the answers of its queries (null when there are none).</summary>
@@ -86,7 +86,7 @@ namespace Instrument
                 string header = sp < 0 ? p : p.Substring(0, sp), args = sp < 0 ? "" : p.Substring(sp + 1).Trim();
                 string key = Normalise(header);
                 if (key == "INP") key = "OUTP";
-                Model();
+                UpdateModel();
                 if (header.EndsWith("?"))
                 {
                     string a = Query(key);
@@ -99,7 +99,7 @@ namespace Instrument
                         Record();
                 }
             }
-            Model();
+            UpdateModel();
             return answers.Count > 0 ? string.Join(";", answers.ToArray()) : null;
         }
 
@@ -147,7 +147,7 @@ namespace Instrument
                     {
                         double ah = Charge(battSeconds) / 3600;
                         long ms = (long)Math.Round(battSeconds * 1000);
-                        return string.Format(CI, "{0} Ah, {1} Wh, {2}:{3:00}:{4:00}.{5:000}", Num(ah), Num(ah * D("VOLT")),
+                        return string.Format(CI, "{0} Ah, {1} Wh, {2}:{3:00}:{4:00}.{5:000}", Num(ah), Num(ah * Number("VOLT")),
                             ms / 3600000, ms / 60000 % 60, ms / 1000 % 60, ms % 1000);
                     }
                 case "FUNC:PHOT:OCV": return Num(Pv()[0]);
@@ -158,7 +158,7 @@ namespace Instrument
                 case "FUNC:PHOT:REC:NUMB": return records.Count.ToString(CI);
                 case "FUNC:PHOT:REC:DATA":
                     {
-                        int n = (int)D("FUNC:PHOT:REC:IND");
+                        int n = (int)Number("FUNC:PHOT:REC:IND");
                         if (n >= 1 && n <= records.Count) return records[n - 1];
                         AddError(-222, "Data out of range");
                         return null;
@@ -166,16 +166,16 @@ namespace Instrument
                 case "FUNC:PHOT:DAY:NUMB": return dayTrend.Count.ToString(CI);
                 case "FUNC:PHOT:DAY:DATA":
                     {
-                        int n = (int)D("FUNC:PHOT:DAY:IND");
+                        int n = (int)Number("FUNC:PHOT:DAY:IND");
                         double[] d;
                         if (!dayTrend.TryGetValue(n, out d)) d = new double[3];
                         return string.Format(CI, "{0},{1},{2},{3}", n, Num(d[0]), Num(d[1]), Num(d[2]));
                     }
                 case "FUNC:GEN:MPP:DATA":
                     {
-                        int n = (int)D("FUNC:GEN:MPP:IND");
+                        int n = (int)Number("FUNC:GEN:MPP:IND");
                         if (n == 7) return Triple(mppResult);
-                        if (n == 9) return Triple(D("FUNC:GEN:MPP:LEV") == 0 ? mppActual : mppStored);
+                        if (n == 9) return Triple(Number("FUNC:GEN:MPP:LEV") == 0 ? mppActual : mppStored);
                         Param mp;
                         if (!Table.TryGetValue("MPP" + n, out mp)) { AddError(-221, "Settings conflict"); return null; }
                         return n == 8 ? Get(mp) + " V" : Get(mp);
@@ -207,7 +207,7 @@ namespace Instrument
                     values["SYST:MS:COND"] = "Init";
                     return;
                 case "FUNC:GEN:WAVE:SUB":
-                    if (D("FUNC:GEN:WAVE:STAR") > D("FUNC:GEN:WAVE:END")) AddError(-221, "Settings conflict");
+                    if (Number("FUNC:GEN:WAVE:STAR") > Number("FUNC:GEN:WAVE:END")) AddError(-221, "Settings conflict");
                     return;
                 case "FUNC:GEN:XY:SUB":
                     if (args.ToUpperInvariant() != "FIRS" && args.ToUpperInvariant() != "SEC") AddError(-224, "Illegal parameter value");
@@ -229,7 +229,7 @@ namespace Instrument
                 case "FUNC:GEN:MPP:DATA":
                     {
                         Param mp;
-                        if (!Table.TryGetValue("MPP" + (int)D("FUNC:GEN:MPP:IND"), out mp) || mp.ReadOnly) { AddError(-221, "Settings conflict"); return; }
+                        if (!Table.TryGetValue("MPP" + (int)Number("FUNC:GEN:MPP:IND"), out mp) || mp.ReadOnly) { AddError(-221, "Settings conflict"); return; }
                         Set(mp, args);
                         return;
                     }
@@ -254,11 +254,11 @@ namespace Instrument
             if (!Table.TryGetValue(key, out p) || p.ReadOnly) { AddError(-113, "Undefined header"); return; }
             string before = Get(p);
             if (!Set(p, args)) return;
-            string now2 = Get(p);
-            if (key == "OUTP" && now2 == "True") alarms = 0;   // switching on again resets the protection
-            if (now2 == "RUN" && before != "RUN") Started(key);
-            if (key == "FUNC:PHOT:STAT" && now2 == "STOP") pvError = false;
-            if (key == "BATT:STAT" && now2 == "STOP" && before == "RUN")
+            string after = Get(p);
+            if (key == "OUTP" && after == "True") alarms = 0;   // switching on again resets the protection
+            if (after == "RUN" && before != "RUN") Started(key);
+            if (key == "FUNC:PHOT:STAT" && after == "STOP") pvError = false;
+            if (key == "BATT:STAT" && after == "STOP" && before == "RUN")
             {
                 battSeconds = (DateTime.Now - battStart).TotalSeconds;
                 battCondition = "Finished";
@@ -272,15 +272,15 @@ namespace Instrument
             switch (key)
             {
                 case "FUNC:GEN:WAVE:STAT":
-                    ok = Get("FUNC:GEN:SEL").StartsWith("Arbitrary") && D("FUNC:GEN:WAVE:STAR") <= D("FUNC:GEN:WAVE:END");
+                    ok = Get("FUNC:GEN:SEL").StartsWith("Arbitrary") && Number("FUNC:GEN:WAVE:STAR") <= Number("FUNC:GEN:WAVE:END");
                     break;
                 case "FUNC:GEN:MPP:STAT":
                     ok = MppRun();
                     break;
                 case "FUNC:PHOT:STAT":
                     pvStart = DateTime.Now;
-                    pvError = !(D("FUNC:PHOT:STAN:OCV") > D("FUNC:PHOT:STAN:MPP:VOLT") && D("FUNC:PHOT:STAN:MPP:VOLT") > 0
-                        && D("FUNC:PHOT:STAN:SCC") > D("FUNC:PHOT:STAN:MPP:CURR") && D("FUNC:PHOT:STAN:MPP:CURR") > 0);
+                    pvError = !(Number("FUNC:PHOT:STAN:OCV") > Number("FUNC:PHOT:STAN:MPP:VOLT") && Number("FUNC:PHOT:STAN:MPP:VOLT") > 0
+                        && Number("FUNC:PHOT:STAN:SCC") > Number("FUNC:PHOT:STAN:MPP:CURR") && Number("FUNC:PHOT:STAN:MPP:CURR") > 0);
                     ok = !pvError;
                     if (ok) Record();
                     break;
@@ -359,7 +359,7 @@ namespace Instrument
             return Get(Table[header]);
         }
 
-        private double D(string header)
+        private double Number(string header)
         {
             return double.Parse(Get(header), CI);
         }
@@ -368,7 +368,7 @@ namespace Instrument
         {
             double d;
             if (b == null) return none;
-            return double.TryParse(b, NumberStyles.Float, CI, out d) ? d : D(Normalise(b));
+            return double.TryParse(b, NumberStyles.Float, CI, out d) ? d : Number(Normalise(b));
         }
 
         private static string Num(double d)
@@ -392,31 +392,31 @@ namespace Instrument
         {
             int stb = 0;
             if (errors.Count > 0) stb |= 0x04;
-            if ((quesEvent & (int)D("STAT:QUES:ENAB")) != 0) stb |= 0x08;
-            if ((esr & (int)D("*ESE")) != 0) stb |= 0x20;
-            if ((operEvent & (int)D("STAT:OPER:ENAB")) != 0) stb |= 0x80;
-            if ((stb & (int)D("*SRE")) != 0) stb |= 0x40;
+            if ((quesEvent & (int)Number("STAT:QUES:ENAB")) != 0) stb |= 0x08;
+            if ((esr & (int)Number("*ESE")) != 0) stb |= 0x20;
+            if ((operEvent & (int)Number("STAT:OPER:ENAB")) != 0) stb |= 0x80;
+            if ((stb & (int)Number("*SRE")) != 0) stb |= 0x40;
             return stb;
         }
 
         // Output model, protection, detection, status registers and the battery test clock.
-        private void Model()
+        private void UpdateModel()
         {
             bool on = Get("OUTP") == "True";
-            double ri = Get("SYST:CONF:MODE") == "UIR" ? D("RES") : 0;
+            double ri = Get("SYST:CONF:MODE") == "UIR" ? Number("RES") : 0;
             int oper = 0, detect = 0;
             measuredU = measuredI = measuredP = 0;
             if (on)
             {
-                double icv = D("VOLT") / (LoadOhms + ri), icc = D("CURR"), icp = Math.Sqrt(D("POW") / LoadOhms);
+                double icv = Number("VOLT") / (LoadOhms + ri), icc = Number("CURR"), icp = Math.Sqrt(Number("POW") / LoadOhms);
                 measuredI = Math.Min(icv, Math.Min(icc, icp));
                 measuredU = measuredI * LoadOhms;
                 measuredP = measuredU * measuredI;
                 oper = measuredI == icv ? (ri > 0 ? CR : CV) : measuredI == icc ? CC : CP;
-                int trip = (measuredU > D("VOLT:PROT") ? OVP : 0) | (measuredI > D("CURR:PROT") ? OCP : 0) | (measuredP > D("POW:PROT") ? OPP : 0);
-                detect = Detect("OVD", measuredU > D("SYST:CONF:OVD"), OVD) | Detect("UVD", measuredU < D("SYST:CONF:UVD"), UVD)
-                    | Detect("OCD", measuredI > D("SYST:CONF:OCD"), OCD) | Detect("UCD", measuredI < D("SYST:CONF:UCD"), UCD)
-                    | Detect("OPD", measuredP > D("SYST:CONF:OPD"), OPD);
+                int trip = (measuredU > Number("VOLT:PROT") ? OVP : 0) | (measuredI > Number("CURR:PROT") ? OCP : 0) | (measuredP > Number("POW:PROT") ? OPP : 0);
+                detect = Detect("OVD", measuredU > Number("SYST:CONF:OVD"), OVD) | Detect("UVD", measuredU < Number("SYST:CONF:UVD"), UVD)
+                    | Detect("OCD", measuredI > Number("SYST:CONF:OCD"), OCD) | Detect("UCD", measuredI < Number("SYST:CONF:UCD"), UCD)
+                    | Detect("OPD", measuredP > Number("SYST:CONF:OPD"), OPD);
                 foreach (string d in new[] { "OVD", "UVD", "OCD", "UCD", "OPD" })
                     if (Get("SYST:CONF:" + d + ":ACT") == "Alarm") trip |= detect & (d == "OVD" ? OVD : d == "UVD" ? UVD : d == "OCD" ? OCD : d == "UCD" ? UCD : OPD);
                 if (trip != 0)
@@ -447,7 +447,7 @@ namespace Instrument
 
         private void Count(string counter)
         {
-            values[counter] = (D(counter) + 1).ToString(CI);
+            values[counter] = (Number(counter) + 1).ToString(CI);
         }
     }
 }

@@ -24,8 +24,8 @@ namespace Instrument
         private double[] Pv()
         {
             string mode = Get("FUNC:PHOT:MOD");
-            double e = D("FUNC:PHOT:IRR"), t = D("FUNC:PHOT:TEMP"), ocv = D("FUNC:PHOT:STAN:OCV"), scc = D("FUNC:PHOT:STAN:SCC"),
-                vm = D("FUNC:PHOT:STAN:MPP:VOLT"), im = D("FUNC:PHOT:STAN:MPP:CURR");
+            double e = Number("FUNC:PHOT:IRR"), t = Number("FUNC:PHOT:TEMP"), ocv = Number("FUNC:PHOT:STAN:OCV"), scc = Number("FUNC:PHOT:STAN:SCC"),
+                vm = Number("FUNC:PHOT:STAN:MPP:VOLT"), im = Number("FUNC:PHOT:STAN:MPP:CURR");
             double[] point = DayPoint();
             if (point != null && mode == "DayTrendET") { e = point[0]; t = point[1]; }
             if (mode.EndsWith("UI"))
@@ -33,8 +33,8 @@ namespace Instrument
                 double umpp = point != null ? point[0] : vm, impp = point != null ? point[1] : im;
                 return new[] { Ratio(ocv * umpp, vm), Ratio(scc * impp, im), umpp, impp };
             }
-            double isc = scc * e / 1000 * (1 + D("FUNC:PHOT:FACT:ALPH") / 100 * (t - 25));
-            double uoc = e > 0 ? ocv * (1 + D("FUNC:PHOT:FACT:BETA") / 100 * (t - 25)) : 0;
+            double isc = scc * e / 1000 * (1 + Number("FUNC:PHOT:FACT:ALPH") / 100 * (t - 25));
+            double uoc = e > 0 ? ocv * (1 + Number("FUNC:PHOT:FACT:BETA") / 100 * (t - 25)) : 0;
             return new[] { uoc, isc, Ratio(vm * uoc, ocv), Ratio(im * isc, scc) };
         }
 
@@ -69,7 +69,7 @@ namespace Instrument
 
         private bool MppRun()
         {
-            double uoc = D("MPP1"), isc = D("MPP2"), um = D("MPP3"), pm = D("MPP5");
+            double uoc = Number("MPP1"), isc = Number("MPP2"), um = Number("MPP3"), pm = Number("MPP5");
             string mode = Get("MPP0");
             if (mode == "None" || !(uoc > um && um > 0 && pm > 0 && isc > pm / um)) return false;
             double im = pm / um;
@@ -79,7 +79,7 @@ namespace Instrument
                 mppActual = mppStored = mppResult;
                 return true;
             }
-            int start = (int)D("MPP11"), end = (int)D("MPP12");
+            int start = (int)Number("MPP11"), end = (int)Number("MPP12");
             if (start > end) return false;
             mppStored = null;
             for (int lev = start; lev <= end; lev++)
@@ -104,10 +104,10 @@ namespace Instrument
                 double full = Math.Floor(t / period), r = t - full * period;
                 return full * (i1 * t1 + i2 * t2) + (r <= t1 ? i1 * r : i1 * t1 + i2 * (r - t1));
             }
-            double u = D("VOLT"), current = double.MaxValue;
-            if (D("BATT:CURR") > 0) current = D("BATT:CURR");
-            if (D("BATT:POW") > 0 && u > 0) current = Math.Min(current, D("BATT:POW") / u);
-            if (D("BATT:RES") > 0) current = Math.Min(current, u / D("BATT:RES"));
+            double u = Number("VOLT"), current = double.MaxValue;
+            if (Number("BATT:CURR") > 0) current = Number("BATT:CURR");
+            if (Number("BATT:POW") > 0 && u > 0) current = Math.Min(current, Number("BATT:POW") / u);
+            if (Number("BATT:RES") > 0) current = Math.Min(current, u / Number("BATT:RES"));
             return current == double.MaxValue ? 0 : current * t;
         }
 
@@ -136,14 +136,14 @@ namespace Instrument
             if (Get("BATT:STAT") != "RUN") return;
             double elapsed = (DateTime.Now - battStart).TotalSeconds, inf = double.PositiveInfinity;
             string[] hms = Get("BATT:DISC:TIM").Split(':');
-            double tt = int.Parse(hms[0]) * 3600 + int.Parse(hms[1]) * 60 + int.Parse(hms[2]);
-            double tc = D("BATT:DISC:CAP") > 0 ? TimeToCharge(D("BATT:DISC:CAP") * 3600) : inf;
-            if (tt == 0) tt = inf;
-            string ta = Get("BATT:ACT:TIM"), ca = Get("BATT:ACT:CAP"), condition = null;
+            double timeLimit = int.Parse(hms[0]) * 3600 + int.Parse(hms[1]) * 60 + int.Parse(hms[2]);
+            double capacityTime = Number("BATT:DISC:CAP") > 0 ? TimeToCharge(Number("BATT:DISC:CAP") * 3600) : inf;
+            if (timeLimit == 0) timeLimit = inf;
+            string timeAction = Get("BATT:ACT:TIM"), capacityAction = Get("BATT:ACT:CAP"), condition = null;
             double end = inf;
-            if (ta == "End" && tt < end) { end = tt; condition = "EndTime"; }
-            if (ca == "End" && tc < end) { end = tc; condition = "EndAh"; }
-            if (D("VOLT") < D("BATT:DISC:VOLT")) { end = 0; condition = "Finished"; }
+            if (timeAction == "End" && timeLimit < end) { end = timeLimit; condition = "EndTime"; }
+            if (capacityAction == "End" && capacityTime < end) { end = capacityTime; condition = "EndAh"; }
+            if (Number("VOLT") < Number("BATT:DISC:VOLT")) { end = 0; condition = "Finished"; }
             if (elapsed >= end)
             {
                 battSeconds = end;
@@ -152,7 +152,7 @@ namespace Instrument
                 return;
             }
             battSeconds = elapsed;
-            battCondition = ca == "Signal" && elapsed >= tc ? "SignalAh" : ta == "Signal" && elapsed >= tt ? "SignalTime" : "Running";
+            battCondition = capacityAction == "Signal" && elapsed >= capacityTime ? "SignalAh" : timeAction == "Signal" && elapsed >= timeLimit ? "SignalTime" : "Running";
         }
     }
 }

@@ -130,12 +130,12 @@ namespace Instrument
 
         // Function 05 (write single coil): coil 0x01B0 set to ON (0xFF00) resets the device to
         // its defaults. A frame with a bad CRC or another request goes into the error queue.
-        private void RawFrame(byte[] f)
+        private void RawFrame(byte[] frame)
         {
-            ushort crc = Crc16(f, 6);
-            if (f[6] != (byte)crc || f[7] != (byte)(crc >> 8)) { AddError(-102, "Syntax error"); return; }
-            int coil = (f[2] << 8) | f[3], value = (f[4] << 8) | f[5];
-            if (f[1] == 5 && coil == 0x01B0 && value == 0xFF00) ResetToDefaults();
+            ushort crc = Crc16(frame, 6);
+            if (frame[6] != (byte)crc || frame[7] != (byte)(crc >> 8)) { AddError(-102, "Syntax error"); return; }
+            int coil = (frame[2] << 8) | frame[3], value = (frame[4] << 8) | frame[5];
+            if (frame[1] == 5 && coil == 0x01B0 && value == 0xFF00) ResetToDefaults();
             else AddError(-113, "Undefined header");
         }
     }
