@@ -424,7 +424,7 @@ namespace Easy_Power
                 }
                 else
                 {
-                    System.IO.DirectoryInfo di = System.IO.Directory.CreateDirectory(ini_folder);
+                    System.IO.Directory.CreateDirectory(ini_folder);
                 }
             }
             catch (Exception ex)
@@ -507,7 +507,7 @@ namespace Easy_Power
             {
                 // This advances the model one step with whatever inputs are already set, and
                 // returns its voltage as the first setpoint.
-                bool battery_simu_calculate_bool = battery_simulation_calculate(false, ref device_battery_simu_data, device_battery_simu_results);
+                battery_simulation_calculate(false, ref device_battery_simu_data, device_battery_simu_results);
 
                 // The result slots are in this order: 0 is SOC as a fraction, 1 is voltage, 2 is
                 // temperature and 3 is internal resistance.
@@ -628,7 +628,7 @@ namespace Easy_Power
                 else
                     device_battery_simu_charging = false;
 
-                bool battery_simu_calculate_bool = battery_simulation_calculate(false, ref device_battery_simu_data, device_battery_simu_results);
+                battery_simulation_calculate(false, ref device_battery_simu_data, device_battery_simu_results);
 
                 device_battery_simu_soc_from_dll = (float)device_battery_simu_results[0];
                 device_battery_simu_voltage_from_dll = (float)device_battery_simu_results[1];
@@ -681,30 +681,30 @@ namespace Easy_Power
 
                 byte[] cmd_list;
 
-                UInt16 temp_reg;
-                UInt16 temp_value;
-                int cmd_list_index;
+                UInt16 reg_addr;
+                UInt16 voltage_percent;
+                int cmd_length;
 
                 cmd_list = new byte[512];
-                temp_reg = 0;
+                reg_addr = 0;
 
                 // Register 500 receives the simulated voltage as a percentage value of the nominal
                 // voltage, not as volts.
-                temp_reg = 500;
+                reg_addr = 500;
 
                 // The model voltage is converted relative to _NominalVoltage before it is written.
                 // Changing the nominal voltage therefore changes the value sent for the same
                 // simulated voltage.
-                temp_value = GlobalVar.RealValueToPercentValue(device_battery_simu_voltage_from_dll, _NominalVoltage);
+                voltage_percent = GlobalVar.RealValueToPercentValue(device_battery_simu_voltage_from_dll, _NominalVoltage);
 
                 // The command is assembled in a 512 byte scratch buffer. Only the first
-                // cmd_list_index bytes are valid, and only those are copied and sent.
-                cmd_list_index = GlobalVar.mDeviceInfo.createMOBUSCommand(0, 6, temp_reg, temp_value, cmd_list);
+                // cmd_length bytes are valid, and only those are copied and sent.
+                cmd_length = GlobalVar.mDeviceInfo.createMOBUSCommand(0, 6, reg_addr, voltage_percent, cmd_list);
 
                 byte[] reply;
                 byte[] cmds_written_to_dev;
-                cmds_written_to_dev = new byte[cmd_list_index];
-                Array.Copy(cmd_list, 0, cmds_written_to_dev, 0, cmd_list_index);
+                cmds_written_to_dev = new byte[cmd_length];
+                Array.Copy(cmd_list, 0, cmds_written_to_dev, 0, cmd_length);
 
                 reply = GlobalVar.mDeviceInfo.sendMOBUSCommand(_index, cmds_written_to_dev);
                 // A reply whose function byte is above 16 is taken as an error reply. The
@@ -714,16 +714,9 @@ namespace Easy_Power
                     Debug.WriteLine("### Device ### Battery simu set new voltage reply error!");
 
                 {
-                    bool output_enable = true;
-
-                    if (_Output)
-                        output_enable = true;
-                    else
-                        output_enable = false;
-
                     // If the output is found off, the simulation is stopped as an error on the
                     // next tick, after the new voltage has already been sent.
-                    if (!output_enable)
+                    if (!_Output)
                     {
                         battery_simu_set_state_event(GlobalVar.StateBatterySimu.RUNNING, GlobalVar.EventBatterySimu.STOP_BY_ERROR);
                         Debug.WriteLine("### Device ### battery_simu_device_monitor_handler() detect output off!");
@@ -751,8 +744,8 @@ namespace Easy_Power
         {
             try
             {
-                // This state machine is polled on every timer tick. The handlers only change the
-                // state and event; nothing runs on the calling thread directly.
+                // This state machine is polled on every timer tick, which runs the handler for the
+                // current state and event.
                 switch (battery_simu_start_stop_state)
                 {
                     case GlobalVar.StateBatterySimu.STOPPED:

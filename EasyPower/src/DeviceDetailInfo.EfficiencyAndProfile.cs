@@ -45,12 +45,12 @@ namespace Easy_Power
                 // including the catch block. Any new return added below must clear it too.
                 _FgIsReadingRecords = true;
 
-                byte[] asciiReadPVRecordDataCommand;
+                byte[] read_command;
                 byte[] recvBuf;
-                byte[] rangeAddr;
-                int addr = 0;
+                byte[] record_bytes;
+                int selected_index = 0;
 
-                int device_record_parameters_addr = 0;
+                int device_record_index = 0;
                 bool FgDeviceTxRxOK = true;
 
                 bool FgDeviceTxToRxError = false;
@@ -75,8 +75,8 @@ namespace Easy_Power
                 // gap is used before every request and every retry.
                 System.Threading.Thread.Sleep(30);
 
-                asciiReadPVRecordDataCommand = GlobalVar.ArabicNumStrToHexValue("00 03 2E F4 00 02 8D 00"); // MOD_ADDR_PV_RECORD_COUNT addr = 12020
-                recvBuf = sendMOBUSCommand(asciiReadPVRecordDataCommand);
+                read_command = GlobalVar.ArabicNumStrToHexValue("00 03 2E F4 00 02 8D 00"); // MOD_ADDR_PV_RECORD_COUNT addr = 12020
+                recvBuf = sendMOBUSCommand(read_command);
                 // A null reply or a function byte above 0x10 counts as a failure. Modbus exception
                 // replies set the high bit of the function code, so they fall into this case. One
                 // retry is made before giving up.
@@ -84,7 +84,7 @@ namespace Easy_Power
                 {
                     Debug.WriteLine("### Device ### -------> GET_FG_PV_RECORD_COUNT reply error 1!");
                     System.Threading.Thread.Sleep(30);
-                    recvBuf = sendMOBUSCommand(asciiReadPVRecordDataCommand);
+                    recvBuf = sendMOBUSCommand(read_command);
                     if ((recvBuf == null) || (recvBuf[1] > 0x10))
                     {
                         Debug.WriteLine("### Device ### -------> GET_FG_PV_RECORD_COUNT reply error 2!");
@@ -96,13 +96,13 @@ namespace Easy_Power
 
                 // The record count is a 32-bit big-endian value in data bytes 3..6 of the reply.
                 // It is reversed so that BitConverter can read it on a little-endian host.
-                byte[] txaddrAA3 = new byte[4];
+                byte[] record_count_bytes = new byte[4];
                 for (int i = 0;  i < 4; i++)
                 {
-                    txaddrAA3[i] = recvBuf[3 + i];
+                    record_count_bytes[i] = recvBuf[3 + i];
                 }
-                Array.Reverse(txaddrAA3);
-                en50530_sas_pv_record_count_all = BitConverter.ToInt32(txaddrAA3, 0);
+                Array.Reverse(record_count_bytes);
+                en50530_sas_pv_record_count_all = BitConverter.ToInt32(record_count_bytes, 0);
                 // The read-OK count copied here is the one left by the previous call. It is
                 // updated again for each record read below.
                 fg_en50530_record_result_struct.pv_record_read_ok_count = (uint)(en50530_sas_pv_record_read_ok_count);
@@ -126,8 +126,7 @@ namespace Easy_Power
                     System.Threading.Thread.Sleep(30);
 
                     //MOD_ADDR_PV_ACTIVATE_RECORD
-                    ushort tempState = (ushort)(0);
-                    tempState = (ushort)(tempState);
+                    ushort tempState = 0;
                     FgDeviceTxRxOK = GlobalVar.write_single_coil(_index, tempState, 12018);
                     if (!FgDeviceTxRxOK)
                     {
@@ -146,9 +145,9 @@ namespace Easy_Power
                     System.Threading.Thread.Sleep(30);
 
                     // The elapsed-time display is refreshed on about one record in ten, and only
-                    // during a running, not yet complete test. addr still holds the previous index
-                    // at this point, so the check lags by one record.
-                    if ((addr % 10) == 5)
+                    // during a running, not yet complete test. selected_index still holds the
+                    // previous index at this point, so the check lags by one record.
+                    if ((selected_index % 10) == 5)
                     {
                         if (!test_complete)
                         {
@@ -156,21 +155,21 @@ namespace Easy_Power
                         }
                     }
 
-                    addr = record_index;
+                    selected_index = record_index;
                     // This selects which record the device exposes, by writing the 32-bit index to
                     // register 12022. The data read that follows returns whichever record was
                     // selected last, so this write must come before it.
-                    FgDeviceTxRxOK = device_write_multiple_register_data_uint32((uint)(addr), 12022);
+                    FgDeviceTxRxOK = device_write_multiple_register_data_uint32((uint)(selected_index), 12022);
                     if (!FgDeviceTxRxOK)
                     {
-                        int tmr;
+                        int retry;
                         // The loop makes exactly one more write attempt. A second failure stops
                         // the SAS test with STOP_BY_ERROR and abandons the rest of the records.
                         // The read-OK count keeps the last successful index, so the energy totals
                         // are not updated on this call.
-                        for (tmr = 0; tmr < 2; tmr++)
+                        for (retry = 0; retry < 2; retry++)
                         {
-                            if (tmr == (2 - 1))
+                            if (retry == (2 - 1))
                             {
                                 Debug.WriteLine("### Device ### !!! Set record index retry more than {0} times!", 2);
 
@@ -179,7 +178,7 @@ namespace Easy_Power
                                 return;
                             }
                             System.Threading.Thread.Sleep(30);
-                            FgDeviceTxRxOK = device_write_multiple_register_data_uint32((uint)(addr), 12022);
+                            FgDeviceTxRxOK = device_write_multiple_register_data_uint32((uint)(selected_index), 12022);
                             if (!FgDeviceTxRxOK)
                             {
 
@@ -196,24 +195,24 @@ namespace Easy_Power
                     // This reads 8 registers (16 bytes) starting at 12024. The block holds the six
                     // 16-bit values and the 32-bit record index the device is currently
                     // presenting.
-                    asciiReadPVRecordDataCommand = GlobalVar.ArabicNumStrToHexValue("00 03 2E F8 00 08 CD 04"); // MOD_ADDR_PV_RECORD_U_I_P start addr = 12024, count = 8
-                    recvBuf = sendMOBUSCommand(asciiReadPVRecordDataCommand);
+                    read_command = GlobalVar.ArabicNumStrToHexValue("00 03 2E F8 00 08 CD 04"); // MOD_ADDR_PV_RECORD_U_I_P start addr = 12024, count = 8
+                    recvBuf = sendMOBUSCommand(read_command);
                     // The retry loop makes one more request. On a good retry it also checks that
-                    // the echoed record index matches the one just set. A retry that succeeds with
-                    // a different index still leaves the error flag false, so it is accepted.
+                    // the echoed record index matches the one just set. A retry whose echoed index
+                    // differs ends the loop with the error flag set.
                     if ((recvBuf == null) || (recvBuf[1] > 0x10))
                     {
-                        int tmr;
-                        for (tmr = 0; tmr < 2; tmr++)
+                        int retry;
+                        for (retry = 0; retry < 2; retry++)
                         {
-                            if (tmr == (2 - 1))
+                            if (retry == (2 - 1))
                             {
                                 FgDeviceTxToRxError = true;
                                 break;
                             }
 
                             System.Threading.Thread.Sleep(30);
-                            recvBuf = sendMOBUSCommand(asciiReadPVRecordDataCommand);
+                            recvBuf = sendMOBUSCommand(read_command);
                             if ((recvBuf == null) || (recvBuf[1] > 0x10))
                             {
                             }
@@ -222,14 +221,14 @@ namespace Easy_Power
                                 // After reversing the 16-byte block, the 32-bit index sits at
                                 // offset 12 and the values at offsets 0..10 in reverse order. The
                                 // last register received ends up at offset 0.
-                                rangeAddr = new byte[16];
+                                record_bytes = new byte[16];
                                 for (int i = 0; i < 16; i++)
                                 {
-                                    rangeAddr[i] = recvBuf[3 + i];
+                                    record_bytes[i] = recvBuf[3 + i];
                                 }
-                                Array.Reverse(rangeAddr);
-                                device_record_parameters_addr = BitConverter.ToInt32(rangeAddr, 12);
-                                if (addr == device_record_parameters_addr)
+                                Array.Reverse(record_bytes);
+                                device_record_index = BitConverter.ToInt32(record_bytes, 12);
+                                if (selected_index == device_record_index)
                                 {
                                     break;
                                 }
@@ -256,21 +255,21 @@ namespace Easy_Power
                         fg_en50530_record_result_struct.pv_record_read_ok_count = (uint)(en50530_sas_pv_record_read_ok_count);
 
                         // u i p
-                        rangeAddr = new byte[16];
+                        record_bytes = new byte[16];
                         for (int i = 0; i < 16; i++)
                         {
-                            rangeAddr[i] = recvBuf[3 + i];
+                            record_bytes[i] = recvBuf[3 + i];
                         }
-                        Array.Reverse(rangeAddr);
-                        readed_u_meas = BitConverter.ToUInt16(rangeAddr, 10);
-                        readed_i_meas = BitConverter.ToUInt16(rangeAddr, 8);
-                        readed_p_meas = BitConverter.ToUInt16(rangeAddr, 6);
+                        Array.Reverse(record_bytes);
+                        readed_u_meas = BitConverter.ToUInt16(record_bytes, 10);
+                        readed_i_meas = BitConverter.ToUInt16(record_bytes, 8);
+                        readed_p_meas = BitConverter.ToUInt16(record_bytes, 6);
 
-                        readed_u_mpp = BitConverter.ToUInt16(rangeAddr, 4);
-                        readed_i_mpp = BitConverter.ToUInt16(rangeAddr, 2);
-                        readed_p_mpp = BitConverter.ToUInt16(rangeAddr, 0);
+                        readed_u_mpp = BitConverter.ToUInt16(record_bytes, 4);
+                        readed_i_mpp = BitConverter.ToUInt16(record_bytes, 2);
+                        readed_p_mpp = BitConverter.ToUInt16(record_bytes, 0);
 
-                        device_record_parameters_addr = BitConverter.ToInt32(rangeAddr, 12);
+                        device_record_index = BitConverter.ToInt32(record_bytes, 12);
 
                         // The device reports each value as a ushort scaled to the nominal rating.
                         // The conversion uses the matching nominal voltage, current or power, so
@@ -291,13 +290,13 @@ namespace Easy_Power
                         float temp_p_mpp = (float)(calc_p_mpp);
 
 
-                        en50530_sas_pv_record_data_array[addr - 1].index = (uint)(addr);
-                        en50530_sas_pv_record_data_array[addr - 1].U_ist = temp_u_meas;
-                        en50530_sas_pv_record_data_array[addr - 1].I_ist = temp_i_meas;
-                        en50530_sas_pv_record_data_array[addr - 1].P_ist = temp_p_meas;
-                        en50530_sas_pv_record_data_array[addr - 1].U_mpp = temp_u_mpp;
-                        en50530_sas_pv_record_data_array[addr - 1].I_mpp = temp_i_mpp;
-                        en50530_sas_pv_record_data_array[addr - 1].P_mpp = temp_p_mpp;
+                        en50530_sas_pv_record_data_array[selected_index - 1].index = (uint)(selected_index);
+                        en50530_sas_pv_record_data_array[selected_index - 1].U_ist = temp_u_meas;
+                        en50530_sas_pv_record_data_array[selected_index - 1].I_ist = temp_i_meas;
+                        en50530_sas_pv_record_data_array[selected_index - 1].P_ist = temp_p_meas;
+                        en50530_sas_pv_record_data_array[selected_index - 1].U_mpp = temp_u_mpp;
+                        en50530_sas_pv_record_data_array[selected_index - 1].I_mpp = temp_i_mpp;
+                        en50530_sas_pv_record_data_array[selected_index - 1].P_mpp = temp_p_mpp;
 
                         fg_en50530_record_result_struct.u_ist = temp_u_meas;
                         fg_en50530_record_result_struct.i_ist = temp_i_meas;
@@ -326,15 +325,15 @@ namespace Easy_Power
                 // efficiency history arrays.
                 int energy_collect_count_interval_max = 10;
                 int temp_effi_interval = 0;
-                int temp_settle_time_second = 0;
+                int settle_record_count = 0;
                 if (15 == _fg_feature_type)
                 {
                     fg_sas_struct.user_select_static = en50530_sas_user_select_static_or_dynamic();
                     // The settle time is multiplied by 10 and then compared against record
                     // indices. For example, a settle time of 5 skips array slots 0..49, and only
                     // records from slot 50 on add energy.
-                    if (fg_sas_struct.user_select_static) temp_settle_time_second = (fg_sas_struct.settle_time_static) * 10;
-                    else temp_settle_time_second = (fg_sas_struct.settle_time_dynamic) * 10;
+                    if (fg_sas_struct.user_select_static) settle_record_count = (fg_sas_struct.settle_time_static) * 10;
+                    else settle_record_count = (fg_sas_struct.settle_time_dynamic) * 10;
                 }
                 
                 // This walks only the records that are new since the last call, using 0-based
@@ -342,7 +341,7 @@ namespace Easy_Power
                 // 10..19.
                 for (int i = en50530_sas_pv_record_next_index - 1; i <= (en50530_sas_pv_record_read_ok_count - 1); i++)
                 {
-                    if (i < temp_settle_time_second) continue; // 稳定时间到达后再参与计算;
+                    if (i < settle_record_count) continue; // 稳定时间到达后再参与计算;
 
                     // Records whose theoretical MPP power is zero add nothing to either energy
                     // sum. This keeps the efficiency ratio from counting time when no power was
@@ -376,7 +375,7 @@ namespace Easy_Power
                     // The history arrays are indexed by a counter that only grows and never checks
                     // their length. Their capacity must cover the expected number of points for
                     // the test.
-                    temp_effi_interval = (int)(i % energy_collect_count_interval_max);
+                    temp_effi_interval = i % energy_collect_count_interval_max;
                     if (temp_effi_interval == 0)
                     {
                         // When i is a multiple of 10, the current totals are appended to the
@@ -533,31 +532,31 @@ namespace Easy_Power
                     // profile point. It is converted to a 0-based array slot and clamped at 0
                     // before the device has advanced. No upper bound is applied, so the profile
                     // arrays must be at least as long as the index the device can report.
-                    int temp_index_caculate = 0;
+                    int profile_index = 0;
                     if (fg_en50530_struct.simulation_mode == 3)
                     {
-                        temp_index_caculate = (int)fg_din_en_50530_day_ui_data_index_from_device - 1;
-                        if (temp_index_caculate < 0) temp_index_caculate = 0;
-                        fg_en50530_efficiency_calculate_struct.input_umpp = array_fg_din_en_50530_simulation_day_ui[temp_index_caculate].u;
-                        fg_en50530_efficiency_calculate_struct.input_impp = array_fg_din_en_50530_simulation_day_ui[temp_index_caculate].i;
+                        profile_index = (int)fg_din_en_50530_day_ui_data_index_from_device - 1;
+                        if (profile_index < 0) profile_index = 0;
+                        fg_en50530_efficiency_calculate_struct.input_umpp = array_fg_din_en_50530_simulation_day_ui[profile_index].u;
+                        fg_en50530_efficiency_calculate_struct.input_impp = array_fg_din_en_50530_simulation_day_ui[profile_index].i;
                     }
                     else if (fg_en50530_struct.simulation_mode == 2)
                     {
-                        temp_index_caculate = (int)fg_din_en_50530_day_et_data_index_from_device - 1;
-                        if (temp_index_caculate < 0) temp_index_caculate = 0;
-                        fg_en50530_efficiency_calculate_struct.simulation_e = array_fg_din_en_50530_simulation_day_et[temp_index_caculate].e;
-                        fg_en50530_efficiency_calculate_struct.simulation_t = array_fg_din_en_50530_simulation_day_et[temp_index_caculate].t;
+                        profile_index = (int)fg_din_en_50530_day_et_data_index_from_device - 1;
+                        if (profile_index < 0) profile_index = 0;
+                        fg_en50530_efficiency_calculate_struct.simulation_e = array_fg_din_en_50530_simulation_day_et[profile_index].e;
+                        fg_en50530_efficiency_calculate_struct.simulation_t = array_fg_din_en_50530_simulation_day_et[profile_index].t;
                     }
                     else if (fg_en50530_struct.simulation_mode == 5)
                     {
-                        temp_index_caculate = (int)fg_din_en_50530_day_up_data_index_from_device - 1;
-                        if (temp_index_caculate < 0) temp_index_caculate = 0;
-                        fg_en50530_efficiency_calculate_struct.input_umpp = array_fg_din_en_50530_simulation_day_up[temp_index_caculate].u;
+                        profile_index = (int)fg_din_en_50530_day_up_data_index_from_device - 1;
+                        if (profile_index < 0) profile_index = 0;
+                        fg_en50530_efficiency_calculate_struct.input_umpp = array_fg_din_en_50530_simulation_day_up[profile_index].u;
                         // Mode 5 profiles store U and P. The MPP current is taken as P divided by
                         // U, and set to 0 when U is 0 so the division is skipped.
                         float temp_impp = 0.0f;
-                        if (array_fg_din_en_50530_simulation_day_up[temp_index_caculate].u != 0.0f)
-                            temp_impp = array_fg_din_en_50530_simulation_day_up[temp_index_caculate].p / array_fg_din_en_50530_simulation_day_up[temp_index_caculate].u;
+                        if (array_fg_din_en_50530_simulation_day_up[profile_index].u != 0.0f)
+                            temp_impp = array_fg_din_en_50530_simulation_day_up[profile_index].p / array_fg_din_en_50530_simulation_day_up[profile_index].u;
                         fg_en50530_efficiency_calculate_struct.input_impp = temp_impp;
                     }
                     else if (fg_en50530_struct.simulation_mode == 4)
@@ -904,8 +903,8 @@ namespace Easy_Power
                     do
                     {
                         // ReadLine returns null at end of stream. A null line would throw on
-                        // Replace and land in the catch block, but the EndOfStream check normally
-                        // prevents that.
+                        // Replace and land in the catch block, which the EndOfStream check
+                        // prevents except on the first read of an empty file.
                         string readed_string = sr.ReadLine();
 
                         line_number_in_file++;
@@ -942,8 +941,8 @@ namespace Easy_Power
                 }
 
                 // The loop body always runs at least once, so this counter is never 0 here. An
-                // empty file instead produces an empty string on the first read, which breaks out
-                // of the loop and returns true.
+                // empty file gives a null first line, which throws on Replace and returns false
+                // from the catch block.
                 if (line_number_in_file == 0)
                 {
                     Debug.WriteLine("### Device ### No settings in the profile file!");

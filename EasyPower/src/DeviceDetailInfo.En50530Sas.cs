@@ -232,7 +232,7 @@ namespace Easy_Power
         private void en50530_sas_load_setting_handler()
         {
             bool send_flag = true;
-            ushort addr = 0;
+            ushort data16 = 0;
             
             try
             {
@@ -267,10 +267,10 @@ namespace Easy_Power
                 }
 
                 //V2 only
-                addr = 0xFF00; //EN50530 -> SAS
+                data16 = 0xFF00; //EN50530 -> SAS
                 // 0xFF00 is the Modbus value for switching a coil on. 0x0000, used when a static
                 // test ends, switches it off.
-                send_flag = device_write_single_coil(addr, 12000);
+                send_flag = device_write_single_coil(data16, 12000);
                 if (!send_flag)
                 {
                     Debug.WriteLine("### Device ### en50530_sas_load_setting_handler() MOD_ADDR_PV_START error!, index = {0}", _index);
@@ -335,13 +335,13 @@ namespace Easy_Power
 
                 //V2 only
                 byte[] SendData = new byte[512];
-                ushort WriteQuantity = 1;
+                ushort ReadQuantity = 1;
                 // Function code 1 is the Modbus read-coils request. Here it reads the same coil
                 // that was written to start the run.
                 int SendDataCount = GlobalVar.mDeviceInfo.createMOBUSCommand( 0, //Device slave node address
                                                                                 1, //function code
                                                                                 12000, //Internal Modbus Address
-                                                                                WriteQuantity,
+                                                                                ReadQuantity,
                                                                                 SendData);
                 byte[] tmp_SendData0 = new byte[SendDataCount];
                 Array.Copy(SendData, 0, tmp_SendData0, 0, SendDataCount);
@@ -382,7 +382,7 @@ namespace Easy_Power
                     {
                         // Writing 0 switches the coil off, ending this static test on the device
                         // before the next setting is loaded.
-                        ushort data16 = 0x0000; //low active
+                        ushort data16 = 0x0000; //coil off
                         bool send_flag = device_write_single_coil(data16, 12000);
                         if (!send_flag) Debug.WriteLine("### Device ### en50530_sas_device_monitor_handler() MOD_ADDR_PV_START cmd error!");
                         // The stopwatch must be reset before the next test is loaded. Otherwise
@@ -494,8 +494,8 @@ namespace Easy_Power
                 double umi, pri, pii;
 
                 /*1. read input data*/
-                double effective_area = fg_en50530_efficiency_calculate_struct.ffu;
-                double cells_connected_in_series = fg_en50530_efficiency_calculate_struct.ffi;
+                double ffu = fg_en50530_efficiency_calculate_struct.ffu;
+                double ffi = fg_en50530_efficiency_calculate_struct.ffi;
                 double alpha = fg_en50530_efficiency_calculate_struct.alpha;
                 double beta = fg_en50530_efficiency_calculate_struct.beta;
                 double cg = fg_en50530_efficiency_calculate_struct.cg;
@@ -508,15 +508,15 @@ namespace Easy_Power
                 double e1 = fg_en50530_efficiency_calculate_struct.simulation_e;
                 double t1 = fg_en50530_efficiency_calculate_struct.simulation_t;
 
-                /*3. calculate u0, i0, u1 i1*/
-                double u0 = fg_en50530_efficiency_calculate_struct.input_umpp / effective_area;
-                double i0 = fg_en50530_efficiency_calculate_struct.input_impp / cells_connected_in_series;
-                double u1 = i0 * Math.Pow(1 - cells_connected_in_series, 1 / (1 - effective_area)) * e1 / e0;
+                /*3. calculate u0, i0, i_sat, i1*/
+                double u0 = fg_en50530_efficiency_calculate_struct.input_umpp / ffu;
+                double i0 = fg_en50530_efficiency_calculate_struct.input_impp / ffi;
+                double i_sat = i0 * Math.Pow(1 - ffi, 1 / (1 - ffu)) * e1 / e0;
                 double i1 = i0 * (e1 / e0) * (1 + alpha * (t1 - t0));
 
-                double temp = Math.Log(e1 / cg + 1) * cu - cr * e1;
-                double u1_2 = u0 * (1 + beta * (t1 - t0)) * temp;
-                double n = (effective_area - 1) / Math.Log(1 - cells_connected_in_series);
+                double irradiance_factor = Math.Log(e1 / cg + 1) * cu - cr * e1;
+                double u1_2 = u0 * (1 + beta * (t1 - t0)) * irradiance_factor;
+                double n = (ffu - 1) / Math.Log(1 - ffi);
                 // The supplied MPP point is the fallback result in case no swept point yields
                 // positive power.
                 throretical_mpp_p = fg_en50530_efficiency_calculate_struct.input_umpp * fg_en50530_efficiency_calculate_struct.input_impp; //intial with microinverter provieded
@@ -528,7 +528,7 @@ namespace Easy_Power
                 for (int i = 0; i < 4096; i++)
                 {
                     umi = 1.25 * u0 / 4096 * i;
-                    pri = u1 * (Math.Exp(umi / (u1_2 * n)) - 1);
+                    pri = i_sat * (Math.Exp(umi / (u1_2 * n)) - 1);
                     pii = (float)(i1 - pri);
                     // The current is clamped to i0 at the top. Values below 0.22 % of i0 are
                     // replaced by 0.23 % of i0, so the curve never goes to zero or negative.

@@ -16,12 +16,12 @@ namespace Easy_Power
         //针对清除小数点位数多余数值(清除后四舍五入)
         private float truncate_unnecessary_decimal(float original, GlobalVar.Output_Type enSel, float flNom)
         {
-            float decimal_point_1 = 0;
+            float half_step = 0;
             float flReturn = 0;
             double dblReturn = 0;
             try
             {
-                float facter = 1;
+                float factor = 1;
                 // The decimal count depends on both the output type and the nominal value, so the
                 // same reading can round differently on devices with different ratings.
                 int decimal_point = GlobalVar.get_decimal_point(enSel, flNom);
@@ -34,31 +34,31 @@ namespace Easy_Power
                 }
                 else
                 {
-                    // decimal_point_1 is half of one display step and facter scales the value to
-                    // whole steps. Only 0 to 4 decimals are handled. Any other count keeps facter
-                    // = 1 and decimal_point_1 = 0, so the threshold check below works on the
+                    // half_step is half of one display step and factor scales the value to
+                    // whole steps. Only 0 to 4 decimals are handled. Any other count keeps factor
+                    // = 1 and half_step = 0, so the threshold check below works on the
                     // unscaled value and subtracts nothing.
                     switch (decimal_point)
                     {
                         case 0:
-                            decimal_point_1 = (float)0.5;
-                            facter = 1;
+                            half_step = (float)0.5;
+                            factor = 1;
                             break;
                         case 1:
-                            decimal_point_1 = (float)0.05;
-                            facter = 10;
+                            half_step = (float)0.05;
+                            factor = 10;
                             break;
                         case 2:
-                            decimal_point_1 = (float)0.005;
-                            facter = 100;
+                            half_step = (float)0.005;
+                            factor = 100;
                             break;
                         case 3:
-                            decimal_point_1 = (float)0.0005;
-                            facter = 1000;
+                            half_step = (float)0.0005;
+                            factor = 1000;
                             break;
                         case 4:
-                            decimal_point_1 = (float)0.00005;
-                            facter = 10000;
+                            half_step = (float)0.00005;
+                            factor = 10000;
                             break;
                         default:
                             Debug.WriteLine("### Device ### decimal_point error!");
@@ -69,17 +69,17 @@ namespace Easy_Power
                     // so the value is plain-rounded. 524.285 gives test = 52428.5, which is not
                     // below 52428, so half a step is taken off first and Math.Round(524.28, 2)
                     // returns 524.28.
-                    test = original * facter;
+                    test = original * factor;
                     float comparison = 52428;
                     // At or above the threshold, taking off half a step before rounding moves the
-                    // result down by about one step compared with plain rounding. Values at or
-                    // below the threshold are never affected.
+                    // result down by about one step compared with plain rounding. Values below
+                    // the threshold are never affected.
                     if (test >= comparison)
                     {
                         // Math.Round with only a digit count rounds midpoints to even. The float
                         // is widened to double first, so the result can differ from decimal
                         // arithmetic in the last digit.
-                        dblReturn = Math.Round(original - decimal_point_1, decimal_point);
+                        dblReturn = Math.Round(original - half_step, decimal_point);
                     }
                     else
                     {
