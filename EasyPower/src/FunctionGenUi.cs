@@ -107,8 +107,8 @@ namespace Easy_Power
                         fg_sandia_get_uoc_isc_from_csv_file();
                     // A read failure is only logged, and the globals below are still overwritten
                     // with the calculated values.
-                    bool rtn_b = GlobalVar.fg_sandia_read_csv_file_for_data( GlobalVar.fg_sandia_calculate_result_csv_file_name, fg_nominal_current );
-                    if (!rtn_b) Debug.WriteLine("### FG ### fg_sandia_read_csv_file_for_data() error!");
+                    bool read_ok = GlobalVar.fg_sandia_read_csv_file_for_data( GlobalVar.fg_sandia_calculate_result_csv_file_name, fg_nominal_current );
+                    if (!read_ok) Debug.WriteLine("### FG ### fg_sandia_read_csv_file_for_data() error!");
 
                     GlobalVar.g_fg_pvTable_UMPP = fg_sandia_struct.calculated_umpp;
                     GlobalVar.g_fg_pvTable_IMPP = fg_sandia_struct.calculated_impp;
@@ -134,18 +134,17 @@ namespace Easy_Power
         {
             try
             {
-                FrmXYZoomScroll FrmXYZoomScroll = new FrmXYZoomScroll(device_index, false, GlobalVar.dTable_sandia);
-                FrmXYZoomScroll.Owner = this;
-                FrmXYZoomScroll.Show();
+                FrmXYZoomScroll curve_form = new FrmXYZoomScroll(device_index, false, GlobalVar.dTable_sandia);
+                curve_form.Owner = this;
+                curve_form.Show();
             }
             catch { Debug.WriteLine("### FG ### btn_fcTable_show_Click() exception!"); }
         }
 
         private bool fg_sandia_get_uoc_isc_from_csv_file()
         {
-            float result_one_point;
-            bool bool_check_decimal_point = false;
-            string decimal_point_signal = "";
+            bool separator_checked = false;
+            string field_separator = "";
             try
             {
                 if (!File.Exists(GlobalVar.fg_sandia_calculate_result_csv_file_name))
@@ -159,27 +158,26 @@ namespace Easy_Power
                 {
                     line = rdr.ReadLine();
                 }
-                // bool_check_decimal_point was set to false just above, so this block always runs.
+                // separator_checked was set to false just above, so this block always runs.
                 // It picks the field separator from the format of the first line.
-                if ( !bool_check_decimal_point )
+                if ( !separator_checked )
                 {
-                    bool_check_decimal_point = true;
+                    separator_checked = true;
                     if ( GlobalVar.get_config_file_format(line) )
-                        decimal_point_signal = ",";
+                        field_separator = ",";
                     else
-                        decimal_point_signal = ";";
+                        field_separator = ";";
 
                 }
                 // Only the first token of the first line is used and is taken as Isc. The
                 // separator depends on get_config_file_format, so a file written with the other
                 // separator yields one token holding the whole line, and float.Parse fails into
                 // the catch.
-                var tokens = line.Split( decimal_point_signal.ToCharArray() );
+                var tokens = line.Split( field_separator.ToCharArray() );
 
                 // float.Parse uses the current culture, so the decimal mark in the file has to
                 // match the operating system setting.
-                result_one_point = float.Parse(tokens[0]);
-                fg_sandia_struct.isc = (float)result_one_point;
+                fg_sandia_struct.isc = float.Parse(tokens[0]);
                 // Uoc is back-solved from FF = Umpp*Impp/(Uoc*Isc), so the stored Uoc stays
                 // consistent with the calculated fill factor and the Isc just read. Example: Umpp
                 // 30, Impp 8, Isc 9, FF 0.75 gives Uoc = 240/9/0.75 = 35.56. An Isc or FF of zero
@@ -722,7 +720,7 @@ namespace Easy_Power
                     isc_sandia = Convert.ToDouble(fg_sandia_struct.isc);
                     // Example: a Pmpp of 184.32 with Uoc 37 and Isc 8.5 gives FF 0.5861, rounded
                     // to four places.
-                    ff_sandia = Convert.ToDouble(Math.Round(pmpp_calc / (uoc_sandia * isc_sandia), 4));
+                    ff_sandia = Math.Round(pmpp_calc / (uoc_sandia * isc_sandia), 4);
                 }
                 fg_sandia_struct.calculated_umpp = (float)umpp_calc;
                 fg_sandia_struct.calculated_impp = (float)impp_calc;
@@ -781,11 +779,11 @@ namespace Easy_Power
             // The button is disabled while loading so that a second click cannot start another
             // load.
             btn_sandia_load.Enabled = false;
-            bool rtn_b = GlobalVar.mDeviceInfo.fg_load_setup_to_device( device_index );
-            fg_refresh_ui_after_loading( rtn_b );
+            bool load_ok = GlobalVar.mDeviceInfo.fg_load_setup_to_device( device_index );
+            fg_refresh_ui_after_loading( load_ok );
             // After a successful load the preset voltage is set to Uoc, the open-circuit end of
             // the curve.
-            if (rtn_b)
+            if (load_ok)
                 fg_set_preset_voltage(fg_sandia_struct.uoc);
             btn_sandia_load.Enabled = true;
         }
@@ -797,7 +795,6 @@ namespace Easy_Power
                 // Saving does nothing in demo mode.
                 if (GlobalVar.boolDemoMode)
                     return;
-                string str1 = "";
                 // The dialog starts in the public documents folder the first time, and after that
                 // in the folder of the last saved file.
                 if ("" == fg_sandia_user_save_csv_file_name)
@@ -826,16 +823,15 @@ namespace Easy_Power
                     // File.Create truncates the file before the writer opens it, so an older
                     // longer file leaves no trailing lines.
                     File.Create(saveFileDialog_arbitrary.FileName).Dispose();
-                    using (TextWriter tw2 = new StreamWriter(saveFileDialog_arbitrary.FileName))
+                    using (TextWriter writer = new StreamWriter(saveFileDialog_arbitrary.FileName))
                     {
                         // The table is always written as 4096 lines, one current value per point,
                         // and needs dTable_sandia to hold at least that many entries.
-                        for (int index1 = 0; index1 < 4096; ++index1)
+                        for (int point = 0; point < 4096; ++point)
                         {
-                            str1 = GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Current, fg_nominal_current, (float)GlobalVar.dTable_sandia[index1]);
-                            tw2.WriteLine(str1);
+                            writer.WriteLine(GlobalVar.get_string_with_right_digit_point(GlobalVar.Output_Type.Current, fg_nominal_current, (float)GlobalVar.dTable_sandia[point]));
                         }
-                        tw2.Close();
+                        writer.Close();
                     }
                 }
             }
