@@ -93,15 +93,15 @@ namespace Tests.EasyPower
                     using (TcpClient program = line.AcceptTcpClient())
                     using (TcpClient dev = new TcpClient("127.0.0.1", server.Port))
                     {
-                        NetworkStream a = program.GetStream(), b = dev.GetStream();
+                        NetworkStream program_stream = program.GetStream(), device_stream = dev.GetStream();
                         byte[] buffer = new byte[1024];
                         int n;
-                        while ((n = a.Read(buffer, 0, buffer.Length)) > 0)
+                        while ((n = program_stream.Read(buffer, 0, buffer.Length)) > 0)
                         {
-                            b.Write(buffer, 0, n);
-                            n = b.Read(buffer, 0, buffer.Length);
+                            device_stream.Write(buffer, 0, n);
+                            n = device_stream.Read(buffer, 0, buffer.Length);
                             buffer[n - 1] ^= 1;
-                            a.Write(buffer, 0, n);
+                            program_stream.Write(buffer, 0, n);
                         }
                     }
                 }
@@ -141,10 +141,10 @@ namespace Tests.EasyPower
 
         private static int FreePort()
         {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
             return port;
         }
     }

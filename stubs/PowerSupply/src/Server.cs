@@ -151,20 +151,20 @@ namespace PowerSupply
         }
 
         // Builds the reply without its CRC.
-        private byte[] Answer(byte[] f)
+        private byte[] Answer(byte[] request)
         {
-            byte slave = f[0], fc = f[1];
-            if (fc != 1 && fc != 3 && fc != 5 && fc != 6 && fc != 16) return Exception(slave, fc, 1);
-            int addr = (f[2] << 8) | f[3];
-            int value = (f[4] << 8) | f[5];
+            byte slave = request[0], fc = request[1];
+            if (fc != 1 && fc != 3 && fc != 5 && fc != 6 && fc != 16) return ExceptionReply(slave, fc, 1);
+            int addr = (request[2] << 8) | request[3];
+            int value = (request[4] << 8) | request[5];
             switch (fc)
             {
                 case 1:
                 case 3:
                     {
                         int max = fc == 1 ? 2000 : 125;
-                        if (value < 1 || value > max) return Exception(slave, fc, 3);
-                        if (addr + value > 65536) return Exception(slave, fc, 2);
+                        if (value < 1 || value > max) return ExceptionReply(slave, fc, 3);
+                        if (addr + value > 65536) return ExceptionReply(slave, fc, 2);
                         Refresh();
                         byte[] r;
                         if (fc == 3)
@@ -191,34 +191,34 @@ namespace PowerSupply
                         return r;
                     }
                 case 5:
-                    if (value != 0xFF00 && value != 0x0000) return Exception(slave, fc, 3);
+                    if (value != 0xFF00 && value != 0x0000) return ExceptionReply(slave, fc, 3);
                     WriteCoil(addr, value == 0xFF00);
                     Refresh();
-                    return Echo(f, 6);
+                    return Echo(request, 6);
                 case 6:
                     Registers[addr] = (ushort)value;
                     Refresh();
-                    return Echo(f, 6);
+                    return Echo(request, 6);
                 default:
                     {
-                        if (value < 1 || value > 123 || f[6] != 2 * value) return Exception(slave, fc, 3);
-                        if (addr + value > 65536) return Exception(slave, fc, 2);
+                        if (value < 1 || value > 123 || request[6] != 2 * value) return ExceptionReply(slave, fc, 3);
+                        if (addr + value > 65536) return ExceptionReply(slave, fc, 2);
                         for (int i = 0; i < value; i++)
-                            Registers[addr + i] = (ushort)((f[7 + 2 * i] << 8) | f[8 + 2 * i]);
+                            Registers[addr + i] = (ushort)((request[7 + 2 * i] << 8) | request[8 + 2 * i]);
                         Refresh();
-                        return Echo(f, 6);
+                        return Echo(request, 6);
                     }
             }
         }
 
-        private static byte[] Echo(byte[] f, int count)
+        private static byte[] Echo(byte[] request, int count)
         {
             byte[] r = new byte[count];
-            Array.Copy(f, r, count);
+            Array.Copy(request, r, count);
             return r;
         }
 
-        private static byte[] Exception(byte slave, byte fc, byte code)
+        private static byte[] ExceptionReply(byte slave, byte fc, byte code)
         {
             return new byte[] { slave, (byte)(fc | 0x80), code };
         }
