@@ -122,7 +122,7 @@ namespace FlashMagicExtFlashNET
 
 
         /// <summary>
-        /// Path comes last here but first in fm_program and fm_read_data. The parameter order must
+        /// Path comes last here but first in fm_program and fm_verify. The parameter order must
         /// follow each export exactly, because the marshaller matches arguments by position.
         /// </summary>
         [DllImport(DLLName, EntryPoint = "_fm_erase", CallingConvention = CallingConvention.Cdecl,
@@ -428,18 +428,18 @@ namespace FlashMagicExtFlashNET
         /// <returns>Decimal number representing the chip signature</returns>
         public Int32 Connect(COMOptions Options)
         {
-            IntPtr COM = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(COMOptions)));
+            IntPtr OptionsPtr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(COMOptions)));
             IntPtr Res;
 
-            Marshal.StructureToPtr(Options, COM, true);
+            Marshal.StructureToPtr(Options, OptionsPtr, true);
             // The native side receives the byte size of the marshalled COMOptions together with
             // the pointer. Any change to COMOptions changes both.
-            Res = fm_connect(COM, Marshal.SizeOf(Options));
+            Res = fm_connect(OptionsPtr, Marshal.SizeOf(Options));
 
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
             // Freed after the result has been copied out and before the error check. This way the
             // options block is released on the throwing path as well.
-            Marshal.FreeHGlobal(COM);
+            Marshal.FreeHGlobal(OptionsPtr);
             if (InternalResult.result != Errors.FM_OK)
             {
                 // The link is closed before throwing, so a failed Connect leaves nothing for the
@@ -674,7 +674,7 @@ namespace FlashMagicExtFlashNET
         {
 
             // Holds one int per status byte. Only the first 96 of the 128 data bytes are copied.
-            int[] Vectors = new int[96];
+            int[] Bits = new int[96];
 
             IntPtr Res;
             Res = fm_read_security_bits();
@@ -686,13 +686,13 @@ namespace FlashMagicExtFlashNET
                 throw LastError;
             }
 
-            // The bound must stay equal to the size of Vectors.
+            // The bound must stay equal to the size of Bits.
             for (int i = 0; i < 96; i++)
             {
-                Vectors[i] = InternalResult.data[i];
+                Bits[i] = InternalResult.data[i];
             }
 
-            return Vectors;
+            return Bits;
         }
 
         /// <summary>
@@ -1310,7 +1310,7 @@ namespace FlashMagicExtFlashNET
         {
             IntPtr Res;
             // Only data[0..2] are returned, one int per byte.
-            int[] Value = new int[3];
+            int[] Bits = new int[3];
 
             Res = fm_read_addl_security_bits();
             RESULTS InternalResult = (RESULTS)Marshal.PtrToStructure(Res, typeof(RESULTS));
@@ -1323,10 +1323,10 @@ namespace FlashMagicExtFlashNET
 
             for (int i = 0; i < 3; i++)
             {
-                Value[i] = InternalResult.data[i];
+                Bits[i] = InternalResult.data[i];
             }
 
-            return Value;
+            return Bits;
         }
 
         /// <summary>
