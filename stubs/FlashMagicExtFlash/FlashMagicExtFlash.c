@@ -881,15 +881,15 @@ EXPORT RESULTS *_fm_raw_transmit(const uint8_t *buffer, uint32_t count)
     return out();
 }
 
-EXPORT RESULTS *_fm_raw_receive(uint8_t *buffer, uint32_t count, uint32_t *read)
+EXPORT RESULTS *_fm_raw_receive(uint8_t *buffer, uint32_t count, uint32_t *bytesread)
 {
     begin("fm_raw_receive");
-    *read = 0;
+    *bytesread = 0;
     TRY(need_raw());
-    *read = count < t.rxlen ? count : t.rxlen;
-    memcpy(buffer, t.rx, *read);
-    memmove(t.rx, t.rx + *read, t.rxlen - *read);
-    t.rxlen -= *read;
+    *bytesread = count < t.rxlen ? count : t.rxlen;
+    memcpy(buffer, t.rx, *bytesread);
+    memmove(t.rx, t.rx + *bytesread, t.rxlen - *bytesread);
+    t.rxlen -= *bytesread;
     return out();
 }
 
